@@ -1,0 +1,9 @@
+namespace FendaTo.TextQuest
+{
+	using FendaTo.Common;
+	using TMPro;
+
+	public class AudioOption : OptionsControl
+  {
+  }
+}

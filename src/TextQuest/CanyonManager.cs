@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace FendaTo.TextQuest
+{
+	/// <summary>
+	/// Keeps LevelManager's behaviour unchanged under a canyon-specific type.
+	/// </summary>
+	public class CanyonManager : LevelManager { }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace FendaTo.TextQuest
+{
+	/// <summary>
+	/// Uses the base level behaviour unchanged.
+	/// </summary>
+	public class CavesManager : LevelManager
+	{
+		
+	}
+}

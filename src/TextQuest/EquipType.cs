@@ -1,0 +1,19 @@
+using System;
+
+namespace FendaTo.TextQuest
+{
+	/// <summary>
+	/// An enum flag used for merging clothing and body part visibility into equipment and clothing itself respectively.
+	/// </summary>
+	[Flags]
+	public enum EquipType : int
+	{
+		#region -
+
+		Visible = 1,
+
+		Overlay = 2,
+			
+		#endregion
+	};
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class WoodsPath : MonoBehaviour {
+
+	/// <summary>
+	/// Starts with an empty handler so raising the event needs no null check when nothing has
+	/// subscribed.
+	/// </summary>
+	public event PathEvent OnPathEnter = delegate (WoodsPath path) { return; };
+	public delegate void PathEvent (WoodsPath path);
+
+	public Transform pathTarget;
+	public string pathLetter = string.Empty;
+
+    void OnTriggerEnter(Collider col)
+    {
+        // Fires for any collider entering the trigger, not only the player.
+        OnPathEnter(this);
+    }
+}
