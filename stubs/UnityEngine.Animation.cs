@@ -47,9 +47,9 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		[SerializeField] private RuntimeAnimatorController controller;
+		private RuntimeAnimatorController controller;
 		private readonly Dictionary<string, float> values = new Dictionary<string, float>();
-		private RuntimeAnimatorController.State current;
+		[NonSerialized] private RuntimeAnimatorController.State current;
 
 		public RuntimeAnimatorController runtimeAnimatorController
 		{

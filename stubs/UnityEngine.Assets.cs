@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public class TextAsset : Object
 	{
-		[SerializeField] private string content = string.Empty;
+		private string content = string.Empty;
 
 		public TextAsset() { }
 		public TextAsset(string text) { content = text; }

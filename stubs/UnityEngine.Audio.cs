@@ -7,8 +7,8 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		[SerializeField] private int sampleCount, channelCount, rate;
-		[SerializeField] private float[] data = new float[0];
+		private int sampleCount, channelCount, rate;
+		private float[] data = new float[0];
 
 		public float length { get { return rate > 0 ? (float)sampleCount / rate : 0f; } }
 		public int samples { get { return sampleCount; } }
@@ -24,9 +24,7 @@ namespace UnityEngine
 		{
 			int start = offsetSamples * channelCount;
 			if (data == null || start < 0 || start >= this.data.Length) return false;
-			var copy = (float[])this.data.Clone(); // never changed in place, so copies may share it
-			System.Array.Copy(data, 0, copy, start, System.Math.Min(data.Length, copy.Length - start));
-			this.data = copy;
+			System.Array.Copy(data, 0, this.data, start, System.Math.Min(data.Length, this.data.Length - start));
 			return true;
 		}
 	}
@@ -41,11 +39,11 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public AudioMixerGroup outputAudioMixerGroup;
-		[SerializeField] private float m_Volume = 1f;
-		private bool playing;
-		private float position, oneShotsLeft;
+		private float level = 1f;
+		[System.NonSerialized] private bool playing;
+		[System.NonSerialized] private float position, oneShotsLeft;
 
-		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
+		public float volume { get { return level; } set { level = Mathf.Clamp01(value); } }
 		public float time { get { return position; } set { position = value; } }
 		public bool isPlaying { get { return playing || oneShotsLeft > 0f; } }
 

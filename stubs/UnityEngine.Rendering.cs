@@ -1,6 +1,7 @@
 // Plain stand-in for the Unity engine's rendering objects (renderers, materials, textures, meshes,
 // sprites, lights, cameras, particle systems, substances, global illumination): nothing is drawn;
 // each object keeps the state that scripts set and read.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -22,8 +23,7 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Shader shader;
-		// Replaced (not changed in place) on each write, so field-by-field copies never share edits.
-		[SerializeField] private Dictionary<string, object> properties = new Dictionary<string, object>();
+		private Dictionary<string, object> properties = new Dictionary<string, object>();
 
 		public Material(Shader shader) { this.shader = shader; }
 
@@ -31,10 +31,10 @@ namespace UnityEngine
 		{
 			shader = source.shader;
 			name = source.name;
-			properties = source.properties;
+			properties = new Dictionary<string, object>(source.properties);
 		}
 
-		private void Set(string name, object value) { properties = new Dictionary<string, object>(properties) { [name] = value }; }
+		private void Set(string name, object value) { properties[name] = value; }
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
@@ -58,7 +58,7 @@ namespace UnityEngine
 	/// <summary>A Substance material: procedural inputs are kept by name; a rebuild takes one frame.</summary>
 	public class ProceduralMaterial : Material
 	{
-		[SerializeField] private Dictionary<string, object> inputs = new Dictionary<string, object>();
+		private Dictionary<string, object> inputs = new Dictionary<string, object>();
 		private int rebuildFrame = -1;
 
 		/// <summary>Stand-in only: a substance that declares the given input names.</summary>
@@ -69,10 +69,10 @@ namespace UnityEngine
 
 		public ProceduralMaterial(ProceduralMaterial source) : base(source)
 		{
-			inputs = source.inputs;
+			inputs = new Dictionary<string, object>(source.inputs);
 		}
 
-		private void Set(string inputName, object value) { inputs = new Dictionary<string, object>(inputs) { [inputName] = value }; }
+		private void Set(string inputName, object value) { inputs[inputName] = value; }
 
 		public bool isProcessing { get { return rebuildFrame >= 0 && Time.frameCount <= rebuildFrame; } }
 
@@ -89,7 +89,7 @@ namespace UnityEngine
 	public class Texture : Object
 	{
 		internal static int anisoMin, anisoMax;
-		[SerializeField] protected int w, h;
+		protected int w, h;
 
 		public int width { get { return w; } }
 		public int height { get { return h; } }
@@ -157,10 +157,9 @@ namespace UnityEngine
 
 	public class Mesh : Object
 	{
-		// Arrays are never changed in place, so copies may share them.
-		[SerializeField] private Vector3[] verts = new Vector3[0], norms = new Vector3[0];
-		[SerializeField] private Vector2[] uvs = new Vector2[0];
-		[SerializeField] private int[] tris = new int[0];
+		private Vector3[] verts = new Vector3[0], norms = new Vector3[0];
+		private Vector2[] uvs = new Vector2[0];
+		private int[] tris = new int[0];
 
 		public Bounds bounds;
 		public int vertexCount { get { return verts.Length; } }
@@ -198,8 +197,8 @@ namespace UnityEngine
 
 	public class MeshFilter : Component
 	{
-		[SerializeField] private Mesh shared;
-		private bool instanced;
+		private Mesh shared;
+		[NonSerialized] private bool instanced;
 
 		public Mesh sharedMesh { get { return shared; } set { shared = value; instanced = false; } }
 
@@ -223,8 +222,8 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		[SerializeField] private Material shared;
-		private bool instanced;
+		private Material shared;
+		[NonSerialized] private bool instanced;
 
 		public Material sharedMaterial { get { return shared; } set { shared = value; instanced = false; } }
 
@@ -297,7 +296,7 @@ namespace UnityEngine
 		/// <summary>A perspective ray from the near plane through the viewport point (0..1, 0..1).</summary>
 		public Ray ViewportPointToRay(Vector3 position)
 		{
-			float t = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			float t = (float)System.Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			var local = new Vector3((position.x * 2f - 1f) * t * aspect, (position.y * 2f - 1f) * t, 1f);
 			var rot = transform.rotation;
 			return new Ray(transform.position + rot * (local * nearClipPlane), (rot * local).normalized);
@@ -307,10 +306,10 @@ namespace UnityEngine
 	/// <summary>No particles are simulated: a system plays until stopped, or for main.duration when not looping.</summary>
 	public class ParticleSystem : Component
 	{
-		[SerializeField] private bool looping = true;
-		[SerializeField] private float durationSeconds = 5f;
-		private bool playing;
-		private float startTime;
+		private bool looping = true;
+		private float durationSeconds = 5f;
+		[NonSerialized] private bool playing;
+		[NonSerialized] private float startTime;
 
 		public struct MainModule
 		{
