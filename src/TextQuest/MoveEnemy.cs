@@ -36,13 +36,20 @@ namespace FendaTo.TextQuest
 
 		private IEnumerator Move(Transform target)
 		{
-			float speed = duration > 0f ? Vector3.Distance(startPoint.position, endPoint.position) / duration : float.MaxValue;
+			Vector3 from = transform.position;
+			float distance = Vector3.Distance(from, target.position);
+			float fullDistance = Vector3.Distance(startPoint.position, endPoint.position);
+			// The part of the way still to go takes its share of the duration.
+			float time = fullDistance > 0f ? duration * distance / fullDistance : 0f;
+			float t = 0f;
 
-			while (transform.position != target.position)
+			while (t < time)
 			{
-				transform.position = Vector3.MoveTowards(transform.position, target.position, speed * Time.deltaTime);
+				transform.position = Vector3.Lerp(from, target.position, t / time);
+				t += Time.deltaTime;
 				yield return null;
 			}
+			transform.position = target.position;
 			moveCoroutine = null;
 		}
 

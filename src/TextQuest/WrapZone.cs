@@ -56,18 +56,15 @@ namespace FendaTo.TextQuest
 				return;
 			}
 
-			Vector3 min = renderers[0].bounds.min;
-			Vector3 max = renderers[0].bounds.max;
+			Bounds box = renderers[0].bounds;
 			for (int i = 1; i < renderers.Length; i++)
 			{
-				Bounds b = renderers[i].bounds;
-				min = new Vector3(Mathf.Min(min.x, b.min.x), Mathf.Min(min.y, b.min.y), Mathf.Min(min.z, b.min.z));
-				max = new Vector3(Mathf.Max(max.x, b.max.x), Mathf.Max(max.y, b.max.y), Mathf.Max(max.z, b.max.z));
+				box.Encapsulate(renderers[i].bounds);
 			}
 
 			CachedCollider.isTrigger = true;
-			CachedCollider.center = (min + max) / 2f - transform.position;
-			CachedCollider.size = max - min;
+			CachedCollider.center = box.center - transform.position;
+			CachedCollider.size = box.size;
 		}
 
 		/// <summary>
@@ -79,8 +76,8 @@ namespace FendaTo.TextQuest
 		}
 
 		/// <summary>
-		/// The closest point of the box to the leaving player tells which edge it crossed; x edges
-		/// are checked before z edges.
+		/// The side of the box the leaving player is on tells which edge it crossed; x edges are
+		/// checked before z edges.
 		/// </summary>
 		protected virtual void OnTriggerExit(Collider col)
 		{
@@ -93,29 +90,28 @@ namespace FendaTo.TextQuest
 			Bounds bounds = CachedCollider.bounds;
 			Vector3 position = target.position;
 			Vector3 offset = position - bounds.center;
-			Vector3 point = CachedCollider.ClosestPointOnBounds(position);
 			WrapZone destination;
 			bool flip = false;
 
-			if (point.x <= bounds.min.x)
+			if (position.x <= bounds.min.x)
 			{
 				destination = wrapOverrideMaxX ? wrapOverrideMaxX : this;
 				position = destination.CalculateBounds().center + offset;
 				position.x = destination.MaxX - (bounds.min.x - target.position.x);
 			}
-			else if (point.x >= bounds.max.x)
+			else if (position.x >= bounds.max.x)
 			{
 				destination = wrapOverrideMinX ? wrapOverrideMinX : this;
 				position = destination.CalculateBounds().center + offset;
 				position.x = destination.MinX + (target.position.x - bounds.max.x);
 			}
-			else if (point.z <= bounds.min.z)
+			else if (position.z <= bounds.min.z)
 			{
 				destination = wrapOverrideMaxZ ? wrapOverrideMaxZ : this;
 				position = destination.CalculateBounds().center + offset;
 				position.z = destination.MaxZ - (bounds.min.z - target.position.z);
 			}
-			else if (point.z >= bounds.max.z)
+			else if (position.z >= bounds.max.z)
 			{
 				destination = wrapOverrideMinZ ? wrapOverrideMinZ : this;
 				if (flipOverrideMinZ && wrapOverrideMinZ)
