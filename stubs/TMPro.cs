@@ -29,7 +29,7 @@ namespace TMPro
         [SerializeField] SubmitEvent m_OnSubmit = new SubmitEvent();
         [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        bool m_Focused;
+        [NonSerialized] bool m_Focused;
 
         public SubmitEvent onSubmit { get { return m_OnSubmit; } set { m_OnSubmit = value; } }
         public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }

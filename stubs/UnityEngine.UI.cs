@@ -58,14 +58,13 @@ namespace UnityEngine.EventSystems
         protected virtual void OnEnable() { }
         protected virtual void Start() { }
         protected virtual void OnDisable() { }
-        protected virtual void OnDestroy() { }
     }
 
     public class EventSystem : UIBehaviour
     {
         static EventSystem s_Current;
-        GameObject m_Selected;
-        bool m_Selecting;
+        [NonSerialized] GameObject m_Selected;
+        [NonSerialized] bool m_Selecting;
 
         // With no EventSystem in the scene, one is made on first use and kept across scenes.
         public static EventSystem current
@@ -80,7 +79,6 @@ namespace UnityEngine.EventSystems
                 }
                 return s_Current;
             }
-            set { s_Current = value; }
         }
 
         public GameObject currentSelectedGameObject { get { return m_Selected; } }
@@ -124,30 +122,14 @@ namespace UnityEngine.UI
         public float fadeDuration;
     }
 
+    [RequireComponent(typeof(RectTransform)), RequireComponent(typeof(CanvasRenderer))]
     public abstract class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        CanvasRenderer m_CanvasRenderer;
-        RectTransform m_RectTransform;
-        Coroutine m_Fade;
+        [NonSerialized] Coroutine m_Fade;
 
-        public CanvasRenderer canvasRenderer
-        {
-            get
-            {
-                if (m_CanvasRenderer == null)
-                {
-                    m_CanvasRenderer = GetComponent<CanvasRenderer>();
-                    if (m_CanvasRenderer == null) m_CanvasRenderer = gameObject.AddComponent<CanvasRenderer>();
-                }
-                return m_CanvasRenderer;
-            }
-        }
-
-        public RectTransform rectTransform
-        {
-            get { return m_RectTransform != null ? m_RectTransform : (m_RectTransform = GetComponent<RectTransform>()); }
-        }
+        public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>(); } }
+        public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
 
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
@@ -331,7 +313,7 @@ namespace UnityEngine.UI
         [SerializeField] protected string m_Text = string.Empty;
         [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        bool m_Focused;
+        [NonSerialized] bool m_Focused;
 
         public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
         public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
