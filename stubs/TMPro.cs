@@ -29,7 +29,7 @@ namespace TMPro
         [SerializeField] SubmitEvent m_OnSubmit = new SubmitEvent();
         [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        [NonSerialized] bool m_Focused;
+        [NonSerialized] bool m_Focused, m_AllSelected;
 
         public SubmitEvent onSubmit { get { return m_OnSubmit; } set { m_OnSubmit = value; } }
         public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
@@ -51,7 +51,7 @@ namespace TMPro
         public void ActivateInputField()
         {
             if (m_Focused || !isActiveAndEnabled || !IsInteractable()) return;
-            m_Focused = true;
+            m_Focused = m_AllSelected = true;
             TextEntry.Focus(gameObject);
         }
 
@@ -73,7 +73,7 @@ namespace TMPro
 
         void Update()
         {
-            if (m_Focused && TextEntry.Type(() => text, v => text = v)) EndEdit(true);
+            if (m_Focused && TextEntry.Type(() => text, v => text = v, ref m_AllSelected)) EndEdit(true);
         }
     }
 

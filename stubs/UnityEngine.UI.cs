@@ -313,7 +313,7 @@ namespace UnityEngine.UI
         [SerializeField] protected string m_Text = string.Empty;
         [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        [NonSerialized] bool m_Focused;
+        [NonSerialized] bool m_Focused, m_AllSelected;
 
         public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
         public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
@@ -334,7 +334,7 @@ namespace UnityEngine.UI
         public void ActivateInputField()
         {
             if (m_Focused || !isActiveAndEnabled || !IsInteractable()) return;
-            m_Focused = true;
+            m_Focused = m_AllSelected = true;
             TextEntry.Focus(gameObject);
         }
 
@@ -353,7 +353,7 @@ namespace UnityEngine.UI
 
         void Update()
         {
-            if (m_Focused && TextEntry.Type(() => text, v => text = v)) DeactivateInputField();
+            if (m_Focused && TextEntry.Type(() => text, v => text = v, ref m_AllSelected)) DeactivateInputField();
         }
     }
 
@@ -374,10 +374,13 @@ namespace UnityEngine.UI
         }
 
         // Applies this frame's typed characters; returns true when Return or KeypadEnter went down.
-        internal static bool Type(Func<string> get, Action<string> set)
+        // Focus selects the whole text, as the engine's fields do, so the first key replaces it.
+        internal static bool Type(Func<string> get, Action<string> set, ref bool allSelected)
         {
             foreach (char c in Input.inputString ?? string.Empty)
             {
+                if (allSelected && get().Length > 0) set(string.Empty);
+                allSelected = false;
                 string t = get();
                 if (c == '\b') { if (t.Length > 0) set(t.Substring(0, t.Length - 1)); }
                 else if (c != '\n' && c != '\r') set(t + c);
