@@ -119,17 +119,13 @@ namespace FendaTo.TextQuest
 		}
 
 		/// <summary>
-		/// Brings the hero (back) to life on arrival in a level; reset also resets its modules.
+		/// Brings the hero (back) to life on arrival in a level, at rest; reset also hands every
+		/// module to the hero again.
 		/// </summary>
 		public void Spawn(bool reset)
 		{
-			CurrentState = ActorState.Spawning;
-			for (int m = 0; m < Modules.Count; m++)
-			{
-				Modules[m].Activate(reset, this);
-			}
 			movement.movement.Velocity = Vector3.zero;
-			CurrentState = ActorState.Alive;
+			ActivateModules(reset);
 		}
 
 		/// <summary>
@@ -142,7 +138,7 @@ namespace FendaTo.TextQuest
 				return;
 			}
 
-			CurrentState = ActorState.Dead;
+			base.Die();
 			UI.Get<GameOverView>().OpenWithText(InDark && !HasLightSource ? DARK_DEATH_TEXT : DEATH_TEXT);
 		}
 
