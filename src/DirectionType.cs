@@ -11,6 +11,7 @@ public enum DirectionType : int
 {
 	#region -
 
+		None = 0,
 		Up = 1,
 		Down = 2,
 		Left = 4,

@@ -15,5 +15,7 @@ public enum OutputType : int
 
 	Default_Fail = 4,
 
+	Random_Response = 5,
+
 	#endregion
 };

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FendaTo.Common.UI;
 using FendaTo.Common;
 using FendaTo.Common.Collections;
 

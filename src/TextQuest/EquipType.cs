@@ -10,6 +10,8 @@ namespace FendaTo.TextQuest
 	{
 		#region -
 
+		Empty = 0,
+
 		Visible = 1,
 
 		Overlay = 2,

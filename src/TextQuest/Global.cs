@@ -182,7 +182,7 @@ namespace FendaTo.TextQuest
 
 		public static void MoveHero(Transform target, float fadeTime = 1.0f)
 		{
-			MoveHero(target, Color.black, TextColors.white, fadeTime);
+			MoveHero(target, Color.black, TextColors.White, fadeTime);
 		}
 
 		public static void MoveHero(Transform target, Color fadeColor, TextColors textColor, float fadeTime = 1.0f)

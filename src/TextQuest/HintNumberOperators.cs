@@ -11,6 +11,7 @@ namespace FendaTo.TextQuest
 		#region -
 
 		Equals = 10,
+		EQUAL = 10,
 			
 		Less = 20,
 			

@@ -94,7 +94,7 @@ namespace FendaTo.TextQuest
 			{
 				var combatItems = new List<Item>();
 				foreach (var item in Contents)
-					if (item.combatEffect != CombatEffect.None)
+					if (item.combatEffect != ItemCombatEffect.None)
 						combatItems.Add(item);
 				return combatItems;
 			}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using FendaTo.Common.UI;
 using FendaTo.Common;
 
 namespace FendaTo.TextQuest

@@ -71,6 +71,7 @@ namespace FendaTo.TextQuest
 	public enum WoodsWrapType : byte
 	{
 		None = 0,
+		Empty = None,
 		Self = 5,
 		Target = 10,
 	}

@@ -188,7 +188,7 @@ namespace FendaTo.TextQuest
 		{
 			// The hero goes back to the pool before the main menu loads.
 			PoolManager.Recycle(Global.Hero.gameObject);
-			TextQuestSceneLoader.LoadScene(LevelId.MainMenu);
+			TextQuestSceneLoader.LoadScene(LevelId.MainMenu, SpawnPointId.None);
 		}
 
 		// Events -------------------------------------------------------------------------------------------------------

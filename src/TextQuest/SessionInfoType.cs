@@ -18,6 +18,7 @@ namespace FendaTo.TextQuest
 		Int = 30,
 
 		Bool = 40,
+		VALUE = Bool,
 
 		String = 50,
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using FendaTo.Common;
-using FendaTo.Common.UI;
 
 namespace FendaTo.TextQuest
 {

@@ -153,7 +153,7 @@ namespace FendaTo.TextQuest
 			if (currentManager)
 			{
 				currentManager.OnMenuLoadComplete();
-				currentManager.OnLevelLoadComplete(autoSave: autosave);
+				currentManager.OnLevelLoadComplete(autosave: autosave);
 			}
 
 			FadeOutBeginEvent();
@@ -170,7 +170,7 @@ namespace FendaTo.TextQuest
 			// The HUD opens in every scene except the one named "Main Menu".
 			if (SceneManager.GetActiveScene().name != "Main Menu")
 			{
-				UI.Open<HUDView>(immediately: false);
+				UI.Open<HUDView>(closeOthers: false);
 			}
 
 			FadeOutEndEvent();

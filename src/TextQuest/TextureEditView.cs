@@ -1,7 +1,6 @@
 using UnityEngine;
 using FendaTo.Common;
 using UnityEngine.UI;
-using FendaTo.Common.UI;
 using FendaTo.Common.Beta;
 using System.Collections.Generic;
 using System.Linq;

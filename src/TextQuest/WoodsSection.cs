@@ -1,6 +1,5 @@
 using FendaTo.Common;
 using FendaTo.Common.Collections;
-using FendaTo.Common.UI;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
