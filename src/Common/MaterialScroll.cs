@@ -30,8 +30,8 @@ namespace FendaTo.Common
             if (!cachedRenderer) cachedRenderer = GetComponent<Renderer>();
             Material material = cachedRenderer.material;
             Vector2 offset = material.mainTextureOffset + speed * Time.deltaTime;
-            // Kept within 0..1 so the offset never grows large enough to lose precision.
-            material.mainTextureOffset = new Vector2(Mathf.Repeat(offset.x, 1f), Mathf.Repeat(offset.y, 1f));
+            // Kept within -1..1 so the offset never grows large enough to lose precision.
+            material.mainTextureOffset = new Vector2(offset.x % 1f, offset.y % 1f);
         }
 
         #endregion
