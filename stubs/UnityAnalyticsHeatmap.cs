@@ -19,25 +19,25 @@ namespace UnityAnalyticsHeatmap
 	{
 		public static readonly List<HeatmapEventRecord> Sent = new List<HeatmapEventRecord>();
 
-		public static void Send(string eventName, Vector3 v, Dictionary<string, object> options = null) =>
+		public static void Send(string eventName, Vector3 v, Dictionary<string, object> options) =>
 			Add(new HeatmapEventRecord { name = eventName, position = v, options = options });
 
-		public static void Send(string eventName, Vector3 v, float time, Dictionary<string, object> options = null) =>
+		public static void Send(string eventName, Vector3 v, float time, Dictionary<string, object> options) =>
 			Add(new HeatmapEventRecord { name = eventName, position = v, time = time, options = options });
 
-		public static void Send(string eventName, Vector3 v, float time, float rotation, Dictionary<string, object> options = null) =>
+		public static void Send(string eventName, Vector3 v, float time, float rotation, Dictionary<string, object> options) =>
 			Add(new HeatmapEventRecord { name = eventName, position = v, time = time, rotation = rotation, options = options });
 
-		public static void Send(string eventName, Vector3 v, Vector3 destination, Dictionary<string, object> options = null) =>
+		public static void Send(string eventName, Vector3 v, Vector3 destination, Dictionary<string, object> options) =>
 			Add(new HeatmapEventRecord { name = eventName, position = v, destination = destination, options = options });
 
-		public static void Send(string eventName, Vector3 v, Vector3 destination, float time, Dictionary<string, object> options = null) =>
+		public static void Send(string eventName, Vector3 v, Vector3 destination, float time, Dictionary<string, object> options) =>
 			Add(new HeatmapEventRecord { name = eventName, position = v, destination = destination, time = time, options = options });
 
-		public static void Send(string eventName, Transform trans, Dictionary<string, object> options = null) =>
+		public static void Send(string eventName, Transform trans, Dictionary<string, object> options) =>
 			Send(eventName, trans.position, options);
 
-		public static void Send(string eventName, Transform trans, float time, Dictionary<string, object> options = null) =>
+		public static void Send(string eventName, Transform trans, float time, Dictionary<string, object> options) =>
 			Send(eventName, trans.position, time, options);
 
 		private static void Add(HeatmapEventRecord e)
