@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;
+using TMProExtension;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,6 @@
 using System.Collections;
 using TMPro;
+using TMProExtension;
 using UnityEngine;
 using UnityEngine.Events;
 using FendaTo.Common;
