@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using FendaTo.Common;
+using FendaTo.TextQuest;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace FendaTo.Host
+{
+	/// <summary>
+	/// What the engine does for the game: loads the prefabs into Resources, builds each scene's
+	/// content when it loads (<see cref="SceneContent"/>), runs frames and passes keys and text.
+	/// </summary>
+	public class HostGame
+	{
+		public const float FrameTime = 1f / 30f;
+		public const string FirstScene = "Boot";
+
+		readonly Dictionary<Component, string> shown = new Dictionary<Component, string>();
+
+		/// <summary>Starts the game from the first scene and runs it until the splash is up.</summary>
+		public void Boot()
+		{
+			EngineHost.Reset();
+			GamePrefabs.Register();
+			EngineHost.SceneBuilder = SceneContent.Build;
+			SceneManager.LoadScene(FirstScene);
+			Settle();
+		}
+
+		/// <summary>Types a line into the focused field and presses Return, or presses "/Key [seconds]".</summary>
+		public void Enter(string line)
+		{
+			if (line.StartsWith("/") && line.Length > 1)
+			{
+				string[] parts = line.Substring(1).Split(' ');
+				if (Enum.TryParse(parts[0], true, out KeyCode key))
+				{
+					if (parts.Length > 1 && float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float seconds))
+					{
+						Input.PressKey(key);
+						EngineHost.RunFor(seconds, FrameTime);
+						Input.ReleaseKey(key);
+					}
+					else Input.TapKey(key);
+				}
+			}
+			else
+			{
+				Input.TypeText(line);
+				EngineHost.RunFrame(FrameTime);
+				Input.TapKey(KeyCode.Return);
+			}
+			Settle();
+		}
+
+		/// <summary>Runs frames until the screen's text has not changed for a second, at most ten seconds.</summary>
+		public void Settle()
+		{
+			string last = Snapshot();
+			float still = 0f;
+			for (float t = 0f; t < 10f && still < 1f; t += FrameTime)
+			{
+				EngineHost.RunFrame(FrameTime);
+				string now = Snapshot();
+				still = now == last ? still + FrameTime : 0f;
+				last = now;
+			}
+		}
+
+		/// <summary>The text of every label in the open views, rich-text tags removed.</summary>
+		public IEnumerable<KeyValuePair<Component, string>> VisibleText()
+		{
+			foreach (GameView view in UnityEngine.Object.FindObjectsOfType<GameView>())
+			{
+				if (!view.IsOpen) continue;
+				foreach (TMP_Text label in view.GetComponentsInChildren<TMP_Text>())
+				{
+					if (!label.enabled) continue;
+					string text = Regex.Replace(label.text ?? string.Empty, "<[^>]*>", string.Empty).Trim();
+					if (text.Length > 0) yield return new KeyValuePair<Component, string>(label, text);
+				}
+			}
+		}
+
+		/// <summary>All the text on screen, one label a line.</summary>
+		public string ScreenText { get { return string.Join("\n", VisibleText().Select(p => p.Value)); } }
+
+		string Snapshot() { return ScreenText; }
+
+		/// <summary>The labels whose text changed since the last call, each with its view's name.</summary>
+		public string TakeNewText()
+		{
+			var sb = new StringBuilder();
+			foreach (var pair in VisibleText().ToList())
+			{
+				if (shown.TryGetValue(pair.Key, out string before) && before == pair.Value) continue;
+				shown[pair.Key] = pair.Value;
+				GameView view = pair.Key.GetComponentInParent<GameView>();
+				sb.Append('[').Append(view.GetType().Name).Append("] ").AppendLine(pair.Value.Replace("\n", "\n    "));
+			}
+			return sb.ToString();
+		}
+	}
+}

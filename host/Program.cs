@@ -1,0 +1,27 @@
+using System;
+using UnityEngine;
+
+namespace FendaTo.Host
+{
+	/// <summary>
+	/// The start: plays the engine's part for the game. Each line typed is entered into the focused
+	/// input field and Return pressed; a line "/Key" presses that key (e.g. /Escape, /E, /F12), and
+	/// "/Key seconds" holds it. After each line the text that appeared on screen is printed.
+	/// </summary>
+	public static class Program
+	{
+		public static void Main(string[] args)
+		{
+			var game = new HostGame();
+			game.Boot();
+			Console.Write(game.TakeNewText());
+			string line;
+			while (!Application.isQuitting && (line = Console.ReadLine()) != null)
+			{
+				Console.WriteLine("> " + line);
+				game.Enter(line);
+				Console.Write(game.TakeNewText());
+			}
+		}
+	}
+}
