@@ -64,7 +64,7 @@ namespace FendaTo.TextQuest {
             ShowBackground();
             // The indicator takes the inverse of the session's favourite colour; an inverse of
             // pure black falls back to defaultIndicatorColor on the next line.
-            indicator.color = GlobalVariables.ColorCheck(Session.FavoriteColor, false).HexToColor().Invert();
+            indicator.color = Session.FavoriteColor.ColorCheck(false).HexToColor().Invert();
             indicator.color = indicator.color == Color.black ? defaultIndicatorColor : indicator.color;
             attackMessage = word;
             currentIndex = 0;

@@ -184,7 +184,7 @@ namespace FendaTo.TextQuest
         /// With richText, Red gives "&lt;color=#FF0000&gt;". Without it, only "FF0000" is returned.
         /// Default and unknown values both use TextColorDefault.
         /// </summary>
-        public static string ColorCheck(TextColors textColor, bool richText = true)
+        public static string ColorCheck(this TextColors textColor, bool richText = true)
         {
             string color = richText ? "<color=#" : string.Empty;
             switch (textColor)
