@@ -35,6 +35,11 @@ namespace UnityEngine
 		public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+		public Vector3 ClosestPointOnBounds(Vector3 position)
+		{
+			Bounds b = bounds;
+			return Vector3.Max(b.min, Vector3.Min(b.max, position));
+		}
 	}
 
 	public class BoxCollider : Collider

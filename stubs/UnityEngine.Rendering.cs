@@ -45,6 +45,12 @@ namespace UnityEngine
 			set { Set("_MainTex_Scale", value); }
 		}
 
+		public Vector2 mainTextureOffset
+		{
+			get { object v; return properties.TryGetValue("_MainTex_Offset", out v) ? (Vector2)v : Vector2.zero; }
+			set { Set("_MainTex_Offset", value); }
+		}
+
 		public void SetColor(string name, Color value) { Set(name, value); }
 		public Color GetColor(string name) { object v; return properties.TryGetValue(name, out v) && v is Color c ? c : default(Color); }
 		public void SetFloat(string name, float value) { Set(name, value); }
@@ -355,3 +361,7 @@ namespace UnityEngine
 		public static Color GetEmissive(Renderer renderer) { Color c; return emissive.TryGetValue(renderer, out c) ? c : default(Color); }
 	}
 }
+
+// Namespaces that the game's using lines name; nothing in them is called.
+namespace UnityEngine.Experimental.Rendering { internal static class NamespaceMarker { } }
+namespace UnityEngine.Internal { internal static class NamespaceMarker { } }
