@@ -100,7 +100,7 @@ namespace FendaTo.TextQuest
                         {
                             Parser.OutputResult("What would you like to unlock the door with?", true);
                             Parser.StopParser(false);
-                            SetParserInfo(this, sentence.verb, true);
+                            StartCoroutine(SetParserInfo(this, sentence.verb, true));
                             return;
                         }
                         else
