@@ -326,24 +326,33 @@ namespace FendaTo.TextQuest
         }
 
         /// <summary>
-        /// Reads the "Info" section and the "Verbs" array, replacing the current words and verbs.
-        /// Entries of the "Required Items" and "Obtainable Items" arrays go to the verb they name.
+        /// Reads the "Info" section and the "Verbs" array, each replacing the current words or
+        /// verbs only when present. Entries of the "Required Items" and "Obtainable Items" arrays
+        /// go to the verb they name.
         /// </summary>
         public virtual void FromJson(JsonObject json)
         {
             JsonObject info = json.GetObject(InteractiveObjectUtility.INFO);
 
-            names = info.GetArray(InteractiveObjectUtility.NAMES, new JsonArray()).RawStringValues;
-            pluralNames = info.GetArray(InteractiveObjectUtility.PLURAL_NAMES, new JsonArray()).RawStringValues;
-            adjectives = info.GetArray(InteractiveObjectUtility.ADJECTIVES, new JsonArray()).RawStringValues;
-            description = info.GetStringValue(InteractiveObjectUtility.DESCRIPTION, string.Empty);
-            textColor = info.GetStringValue(InteractiveObjectUtility.TEXT_COLOR, TextColors.Default.ToString()).ToEnum<TextColors>();
-            ignoreInGroups = info.GetBoolValue(InteractiveObjectUtility.IGNORE_IN_GROUP, false);
+            if (info != null)
+            {
+                names = info.GetArray(InteractiveObjectUtility.NAMES, new JsonArray()).RawStringValues;
+                pluralNames = info.GetArray(InteractiveObjectUtility.PLURAL_NAMES, new JsonArray()).RawStringValues;
+                adjectives = info.GetArray(InteractiveObjectUtility.ADJECTIVES, new JsonArray()).RawStringValues;
+                description = info.GetStringValue(InteractiveObjectUtility.DESCRIPTION, string.Empty);
+                textColor = info.GetStringValue(InteractiveObjectUtility.TEXT_COLOR, TextColors.Default.ToString()).ToEnum<TextColors>();
+                ignoreInGroups = info.GetBoolValue(InteractiveObjectUtility.IGNORE_IN_GROUP, false);
+            }
 
-            verbs = new List<Verb>();
+            JsonArray verbArray = json.GetArray(InteractiveObjectUtility.VERB_INFO);
 
-            foreach (JsonObject verbObject in json.GetArray(InteractiveObjectUtility.VERB_INFO, new JsonArray()).ObjectValues)
-                verbs.Add(new Verb(verbObject));
+            if (verbArray != null)
+            {
+                verbs = new List<Verb>();
+
+                foreach (JsonObject verbObject in verbArray.ObjectValues)
+                    verbs.Add(new Verb(verbObject));
+            }
 
             foreach (JsonObject requiredObject in json.GetArray(InteractiveObjectUtility.REQUIRED_ITEM, new JsonArray()).ObjectValues)
             {
