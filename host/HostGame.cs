@@ -58,17 +58,39 @@ namespace FendaTo.Host
 			Settle();
 		}
 
-		/// <summary>Runs frames until the screen's text has not changed for a second, at most ten seconds.</summary>
+		/// <summary>
+		/// Runs frames until the game waits for the player (a field takes typing, or no menu is
+		/// up) and the screen's text has not changed for a second; at most ten seconds.
+		/// </summary>
 		public void Settle()
 		{
 			string last = Snapshot();
 			float still = 0f;
-			for (float t = 0f; t < 10f && still < 1f; t += FrameTime)
+			for (float t = 0f; t < 10f && (still < 1f || !Waiting); t += FrameTime)
 			{
 				EngineHost.RunFrame(FrameTime);
 				string now = Snapshot();
 				still = now == last ? still + FrameTime : 0f;
 				last = now;
+			}
+		}
+
+		/// <summary>
+		/// True when no level is loading or fading, and an input field has focus or the hero walks
+		/// with no menu up.
+		/// </summary>
+		public bool Waiting
+		{
+			get
+			{
+				GameObject selected = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+				TMP_InputField input = selected ? selected.GetComponent<TMP_InputField>() : null;
+				TextQuestSceneLoader loader = UnityEngine.Object.FindObjectOfType<TextQuestSceneLoader>();
+				float fade = UI.LoadingCanvasGroup.alpha;
+				if ((loader != null && EngineHost.HasCoroutines(loader)) || (fade > 0f && fade < 1f)) return false;
+				if (input != null && input.isFocused) return true;
+				Player hero = UnityEngine.Object.FindObjectOfType<Player>();
+				return hero != null && (GameView.CurrentMenu == null || GameView.CurrentMenu is HUDView);
 			}
 		}
 
@@ -78,10 +100,10 @@ namespace FendaTo.Host
 			foreach (GameView view in UnityEngine.Object.FindObjectsOfType<GameView>())
 			{
 				if (!view.IsOpen) continue;
-				foreach (TMP_Text label in view.GetComponentsInChildren<TMP_Text>())
+				foreach (Component label in view.GetComponentsInChildren<Component>())
 				{
-					if (!label.enabled) continue;
-					string text = Regex.Replace(label.text ?? string.Empty, "<[^>]*>", string.Empty).Trim();
+					string text = label is TMP_Text tmp && tmp.enabled ? tmp.text : label is TMP_InputField field ? field.text : null;
+					text = Regex.Replace(text ?? string.Empty, "<[^>]*>", string.Empty).Trim();
 					if (text.Length > 0) yield return new KeyValuePair<Component, string>(label, text);
 				}
 			}

@@ -361,6 +361,12 @@ namespace UnityEngine
 			return c;
 		}
 
+		/// <summary>Stand-in only: whether coroutines started on the behaviour are still running.</summary>
+		public static bool HasCoroutines(MonoBehaviour owner)
+		{
+			return coroutines.Any(c => c.owner == (object)owner && !c.done);
+		}
+
 		internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> match)
 		{
 			foreach (Coroutine c in coroutines.ToList())

@@ -79,6 +79,7 @@ namespace UnityEngine
 			}
 			if (type == typeof(Transform)) return transform;
 			var c = (Component)Activator.CreateInstance(type, true);
+			Cloner.InitSerializedFields(c);
 			AttachComponent(c);
 			EngineHost.ComponentAdded(c);
 			return c;

@@ -92,6 +92,7 @@ namespace UnityEngine
 		{
 			var so = (ScriptableObject)Activator.CreateInstance(type, true);
 			so.name = string.Empty;
+			Cloner.InitSerializedFields(so);
 			return so;
 		}
 	}
@@ -219,6 +220,30 @@ namespace UnityEngine
 				return copy;
 			}
 			return fresh;
+		}
+
+		/// <summary>
+		/// As the engine's serializer does, serialized fields of the game's own types are never null:
+		/// strings become empty, lists and arrays empty, [Serializable] classes default instances.
+		/// </summary>
+		internal static void InitSerializedFields(object obj, int depth = 0)
+		{
+			if (obj.GetType().Assembly == engineAssembly || depth >= MaxDepth) return;
+			foreach (FieldInfo f in SerializedFields(obj.GetType()))
+			{
+				if (f.GetValue(obj) != null) continue;
+				Type ft = f.FieldType;
+				if (ft == typeof(string)) f.SetValue(obj, string.Empty);
+				else if (ft.IsArray) f.SetValue(obj, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(obj, Activator.CreateInstance(ft));
+				else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract && ft.IsDefined(typeof(SerializableAttribute), false)
+					&& ft.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null) != null)
+				{
+					object value = Activator.CreateInstance(ft, true);
+					f.SetValue(obj, value);
+					InitSerializedFields(value, depth + 1);
+				}
+			}
 		}
 
 		static bool IsEvent(Type type)

@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using FendaTo.Common;
+using FendaTo.TextQuest;
+using UnityEngine;
+
+namespace FendaTo.Host
+{
+	/// <summary>
+	/// Scene files are not read: when a scene loads, this builds the plainest content the game's
+	/// code needs in it. Each level has its manager, a floor, a spawn point and its objects.
+	/// </summary>
+	public static partial class SceneContent
+	{
+		static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
+		{
+			{ HostGame.FirstScene, Boot },
+			{ Scenes.MainMenu, MainMenu },
+			{ Scenes.Tutorial, Tutorial },
+		};
+
+		static SceneContent()
+		{
+			AddScenes(builders);
+		}
+
+		/// <summary>Builds the named scene, as loading its file would.</summary>
+		public static void Build(string scene)
+		{
+			if (builders.TryGetValue(scene, out Action build)) build();
+			else Debug.LogError("Scene '" + scene + "' couldn't be loaded because it has not been added to the build settings.");
+		}
+
+		/// <summary>More scenes, from the other parts of the host.</summary>
+		static partial void AddScenes(Dictionary<string, Action> scenes);
+
+		/// <summary>The first scene: the scene loader, and the splash that loads the main menu.</summary>
+		static void Boot()
+		{
+			new GameObject("_SceneLoader").AddComponent<TextQuestSceneLoader>();
+			var camera = new GameObject("Splash Camera").AddComponent<Camera>();
+			var splash = new GameObject("Splash").AddComponent<SplashDelay>();
+			splash.nextScene = LevelId.MainMenu;
+			splash.sceneCamera = camera;
+		}
+
+		static void MainMenu()
+		{
+			var menu = new GameObject("Menu");
+			menu.AddComponent<OpenMenuAtStart>();
+			menu.AddComponent<LoadMenuLevel>();
+			new GameObject("Menu Camera").AddComponent<Camera>();
+			new GameObject("Audio System").AddComponent<SECTR_AudioSystem>();
+		}
+
+		/// <summary>A level: its manager, a floor, a menu camera and the spawn points.</summary>
+		public static T Level<T>(LevelId id, params SpawnPointId[] spawns) where T : LevelManager
+		{
+			var go = new GameObject(id + " Manager");
+			T manager = go.AddComponent<T>();
+			manager.id = id;
+			new GameObject("Audio System").AddComponent<SECTR_AudioSystem>();
+			var floor = new GameObject("Floor").AddComponent<BoxCollider>();
+			floor.size = new Vector3(100f, 1f, 100f);
+			floor.center = new Vector3(0f, -0.5f, 0f);
+			var menuCamera = new GameObject("Menu Camera").AddComponent<Camera>();
+			manager.menuCameras.Add(menuCamera);
+			float x = 0f;
+			foreach (SpawnPointId spawn in spawns.Length > 0 ? spawns : new[] { SpawnPointId.None })
+			{
+				var point = new GameObject("Spawn " + spawn).AddComponent<SpawnPoint>();
+				point.spawnPointId = spawn;
+				point.transform.position = new Vector3(x, 0f, 0f);
+				x += 10f;
+			}
+			return manager;
+		}
+
+		/// <summary>An object of the level, from its object JSON (Data/Objects/file).</summary>
+		public static T Object<T>(string file, Vector3 position) where T : InteractiveObject
+		{
+			TextAsset json = GamePrefabs.Data("Objects/" + file);
+			var go = new GameObject(json.name);
+			go.SetActive(false);
+			go.transform.position = position;
+			T obj = go.AddComponent<T>();
+			obj.objectInfoJson = json;
+			var model = new GameObject("Model");
+			model.transform.SetParent(go.transform, false);
+			model.AddComponent<BoxCollider>();
+			model.AddComponent<ModelModule>();
+			go.SetActive(true);
+			return obj;
+		}
+
+		static void Tutorial()
+		{
+			Level<LevelManager>(LevelId.Tutorial);
+			TutorialObjects();
+		}
+
+		/// <summary>The first level's objects, from the commands part of the host.</summary>
+		static partial void TutorialObjects();
+	}
+}
