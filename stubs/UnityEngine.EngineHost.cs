@@ -160,6 +160,7 @@ namespace UnityEngine
 			live.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); Exceptions.Clear();
 			SceneManager.Reset();
 			Input.Reset();
+			PlayerPrefs.Forget();
 			Time.timeScale = 1f;
 			Time.time = Time.unscaledTime = Time.timeSinceLevelLoad = 0f;
 			Application.isQuitting = false;

@@ -1,0 +1,36 @@
+using System.IO;
+using FendaTo.Common;
+using FendaTo.TextQuest;
+using UnityEngine;
+using Xunit;
+
+namespace FendaTo.Tests
+{
+	public class StartTests
+	{
+		[Fact]
+		public void BootShowsTheTitleAndStartOpensTheMainMenu()
+		{
+			using (var game = new GameRun())
+			{
+				Assert.IsType<TitleView>(GameView.CurrentMenu);
+				Assert.Contains("That's not how you spell 'Start'!", game.Enter("strat"));
+				game.Enter("quit", "y");
+				Assert.True(Application.isQuitting);
+			}
+		}
+
+		[Fact]
+		public void NewGameArrivesInTheFirstLevelAndAutosaves()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame("Ada");
+				Assert.Equal(Scenes.Tutorial, SceneLoader.CurrentSceneName);
+				Assert.True(UI.Get<HUDView>().IsOpen);
+				Assert.Equal("Ada", Session.Name);
+				Assert.True(File.Exists(Path.Combine(game.DataDir, "Saves", "autosave1.tqs")));
+			}
+		}
+	}
+}
