@@ -21,7 +21,8 @@ namespace FendaTo.Host
 
 		static SceneContent()
 		{
-			AddScenes(builders);
+			AddLevelScenes(builders);
+			AddCombatScenes(builders);
 		}
 
 		/// <summary>Builds the named scene, as loading its file would.</summary>
@@ -31,8 +32,9 @@ namespace FendaTo.Host
 			else Debug.LogError("Scene '" + scene + "' couldn't be loaded because it has not been added to the build settings.");
 		}
 
-		/// <summary>More scenes, from the other parts of the host.</summary>
-		static partial void AddScenes(Dictionary<string, Action> scenes);
+		/// <summary>More levels (SceneContent.Levels.cs) and the combat scenes (SceneContent.Combat.cs).</summary>
+		static partial void AddLevelScenes(Dictionary<string, Action> scenes);
+		static partial void AddCombatScenes(Dictionary<string, Action> scenes);
 
 		/// <summary>The first scene: the scene loader, and the splash that loads the main menu.</summary>
 		static void Boot()

@@ -31,6 +31,14 @@ namespace FendaTo.TextQuest
             return collection;
         }
 
+        /// <summary>
+        /// Each part of the game adds what it keeps in "_Global", in its own GamePrefabs file.
+        /// </summary>
+        static partial void AddCommandsToGlobal(GameObject go, Global global);
+        static partial void AddCombatToGlobal(GameObject go, Global global);
+        static partial void AddLevelsToGlobal(GameObject go, Global global);
+        static partial void AddExtrasToGlobal(GameObject go, Global global);
+
         private static GameObject BuildGlobal()
         {
             var go = new GameObject("_Global");
@@ -55,6 +63,10 @@ namespace FendaTo.TextQuest
             global.globalInteractions = Child<GlobalInteractions>(go.transform, "Global Interactions");
             global.itemDatabase = BuildItems(itemIds);
             global.heroPrefab = BuildHero();
+            AddCommandsToGlobal(go, global);
+            AddCombatToGlobal(go, global);
+            AddLevelsToGlobal(go, global);
+            AddExtrasToGlobal(go, global);
             return go;
         }
 

@@ -18,8 +18,26 @@ namespace FendaTo.TextQuest
     {
         #region Methods
 
+        /// <summary>
+        /// Each part of the game sets the values of its own views, in its own GamePrefabs file.
+        /// </summary>
+        static partial void ConfigureCommandViews(GameView view);
+        static partial void ConfigureSaveViews(GameView view);
+        static partial void ConfigureCombatViews(GameView view);
+        static partial void ConfigureLevelViews(GameView view);
+        static partial void ConfigureOptionViews(GameView view);
+        static partial void ConfigureClassicViews(GameView view);
+        static partial void ConfigureExtraViews(GameView view);
+
         private static void ConfigureView(GameView view)
         {
+            ConfigureCommandViews(view);
+            ConfigureSaveViews(view);
+            ConfigureCombatViews(view);
+            ConfigureLevelViews(view);
+            ConfigureOptionViews(view);
+            ConfigureClassicViews(view);
+            ConfigureExtraViews(view);
             switch (view)
             {
                 case CursorOverlay cursor:
