@@ -99,9 +99,16 @@ namespace FendaTo.Host
 		{
 			Level<LevelManager>(LevelId.Tutorial);
 			TutorialObjects();
+			TutorialEnemy();
+			TutorialExits();
 		}
 
-		/// <summary>The first level's objects, from the commands part of the host.</summary>
+		/// <summary>
+		/// The first level's objects (SceneContent.Commands.cs), its enemy (SceneContent.Combat.cs)
+		/// and its ways to other levels (SceneContent.Levels.cs).
+		/// </summary>
 		static partial void TutorialObjects();
+		static partial void TutorialEnemy();
+		static partial void TutorialExits();
 	}
 }
