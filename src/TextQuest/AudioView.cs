@@ -60,8 +60,6 @@ namespace FendaTo.TextQuest
             // Pushes the stored values into the controls. The default is 100 when nothing has been
             // saved yet.
             UpdateSliderValues();
-            // Handles typed commands while the view is open.
-            StartCoroutine(ListenForSubmit());
         }
 
         public override void Close()

@@ -169,15 +169,15 @@ public class FPSController : MonoBehaviour
 			}
 			else
 			{
-				position.y = ground;
+				position.y = ground + movement.skinWidth;
 			}
 		}
 		else
 		{
 			fallStartHeight = Mathf.Max(fallStartHeight, position.y);
-			if (velocity.y <= 0f && position.y <= ground)
+			if (velocity.y <= 0f && position.y <= ground + movement.skinWidth)
 			{
-				position.y = ground;
+				position.y = ground + movement.skinWidth;
 				velocity.y = 0f;
 				grounded = true;
 				jumping.IsJumping = false;

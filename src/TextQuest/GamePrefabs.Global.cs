@@ -84,6 +84,9 @@ namespace FendaTo.TextQuest
             player.mouseX.axes = FPSMouseLook.RotationAxes.MouseX;
             player.interaction = go.AddComponent<Interaction>();
             go.AddComponent<Health>();
+            go.AddComponent<AudioSource>();
+            go.AddComponent<RespectAudioSettings>().id = SettingsUtility.SettingsId.AudioVolumeSfx;
+            go.AddComponent<FPSSoundController>().walkSoundClips = go.AddComponent<WalkSounds>();
             go.AddComponent<Rigidbody>().isKinematic = true;
             var body = go.AddComponent<BoxCollider>();
             body.center = new Vector3(0f, 0.9f, 0f);
@@ -94,6 +97,7 @@ namespace FendaTo.TextQuest
             eyes.transform.localPosition = new Vector3(0f, 1.6f, 0f);
             eyes.AddComponent<Camera>();
             eyes.AddComponent<AudioListener>();
+            eyes.AddComponent<FPSCameraBob>();
             player.mouseY = eyes.AddComponent<FPSMouseLook>();
             player.mouseY.axes = FPSMouseLook.RotationAxes.MouseY;
             player.equipPoint = Child(eyes.transform, "Equip Point").transform;

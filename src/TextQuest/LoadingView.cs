@@ -210,7 +210,6 @@ namespace FendaTo.TextQuest
             }
             
             SelectInput();
-            StartCoroutine(ListenForSubmit());
         }
 
         private IEnumerator FadeInCoroutine()
