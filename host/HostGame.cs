@@ -7,7 +7,9 @@ using FendaTo.Common;
 using FendaTo.TextQuest;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace FendaTo.Host
 {
@@ -32,10 +34,22 @@ namespace FendaTo.Host
 			Settle();
 		}
 
-		/// <summary>Types a line into the focused field and presses Return, or presses "/Key [seconds]".</summary>
+		/// <summary>
+		/// Types a line into the focused field and presses Return; or "/Key [seconds]" presses a
+		/// key; "/click name" clicks the control of that name in the open views; "/set name value"
+		/// moves a slider.
+		/// </summary>
 		public void Enter(string line)
 		{
-			if (line.StartsWith("/") && line.Length > 1)
+			string[] words = line.Split(' ');
+			if ((words[0] == "/click" || words[0] == "/set") && words.Length > 1)
+			{
+				Selectable control = Control(words[1]);
+				if (control is Slider slider && words.Length > 2) slider.value = float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture);
+				else if (control is IPointerClickHandler clickable) clickable.OnPointerClick(new PointerEventData(EventSystem.current));
+				else Console.Error.WriteLine("No control named " + words[1]);
+			}
+			else if (line.StartsWith("/") && line.Length > 1)
 			{
 				string[] parts = line.Substring(1).Split(' ');
 				if (Enum.TryParse(parts[0], true, out KeyCode key))
@@ -92,6 +106,13 @@ namespace FendaTo.Host
 				Player hero = UnityEngine.Object.FindObjectOfType<Player>();
 				return hero != null && (GameView.CurrentMenu == null || GameView.CurrentMenu is HUDView);
 			}
+		}
+
+		/// <summary>The first active control of that name in the open views.</summary>
+		public Selectable Control(string name)
+		{
+			return UnityEngine.Object.FindObjectsOfType<Selectable>()
+				.FirstOrDefault(s => string.Equals(s.name, name, StringComparison.OrdinalIgnoreCase) && s.GetComponentInParent<GameView>() is GameView v && v.IsOpen);
 		}
 
 		/// <summary>The text of every label in the open views, rich-text tags removed.</summary>

@@ -5,8 +5,9 @@ namespace FendaTo.Host
 {
 	/// <summary>
 	/// The start: plays the engine's part for the game. Each line typed is entered into the focused
-	/// input field and Return pressed; a line "/Key" presses that key (e.g. /Escape, /E, /F12), and
-	/// "/Key seconds" holds it. After each line the text that appeared on screen is printed.
+	/// input field and Return pressed; a line "/Key" presses that key (e.g. /Escape, /E, /F12),
+	/// "/Key seconds" holds it, "/click name" clicks a button or toggle of the open views by name
+	/// and "/set name value" moves a slider. After each line the new text on screen is printed.
 	/// </summary>
 	public static class Program
 	{

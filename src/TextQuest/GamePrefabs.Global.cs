@@ -83,6 +83,7 @@ namespace FendaTo.TextQuest
             player.mouseX = go.AddComponent<FPSMouseLook>();
             player.mouseX.axes = FPSMouseLook.RotationAxes.MouseX;
             player.interaction = go.AddComponent<Interaction>();
+            go.AddComponent<MenuControls>();
             go.AddComponent<Health>();
             go.AddComponent<Rigidbody>().isKinematic = true;
             var body = go.AddComponent<BoxCollider>();
