@@ -1,4 +1,5 @@
 using FendaTo.Common;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.Experimental.Rendering;
@@ -68,8 +69,8 @@ namespace FendaTo.TextQuest
 		}
 
 		/// <summary>
-		/// This lazily falls back to SettingsUtility.DefaultSettings. It is separate from the
-		/// audio, display and graphics fields, which Load and Save handle alone.
+		/// This lazily falls back to SettingsUtility.DefaultSettings. Load lays the file's sections
+		/// over the defaults here, and Save writes it beside the display and graphics fields.
 		/// </summary>
 		private static JsonObject SettingsInfo {
 			get {
@@ -292,9 +293,9 @@ namespace FendaTo.TextQuest
             if (type == default(SettingsUtility.SettingsType)) {
                 SettingsInfo.SetValue(SettingsUtility.GetKey(id), new JsonNumber(value));
             } else {
-                // The nested object is fetched, changed and then written back under its type key.
-                // Writing it back keeps the change even if GetObject hands back a separate object.
-                JsonObject typeInfo = SettingsInfo.GetObject(SettingsUtility.GetType(type));
+                // The nested object is fetched (a missing one is added), changed and then written
+                // back under its type key.
+                JsonObject typeInfo = SettingsInfo.GetObject(SettingsUtility.GetType(type), new JsonObject());
                 typeInfo.SetValue(SettingsUtility.GetKey(id), new JsonNumber(value));
                 SettingsInfo.SetValue(SettingsUtility.GetType(type), typeInfo);
             }
@@ -308,7 +309,7 @@ namespace FendaTo.TextQuest
             if (type == default(SettingsUtility.SettingsType)) {
                 SettingsInfo.SetValue(SettingsUtility.GetKey(id), new JsonBool(value));
             } else {
-                JsonObject typeInfo = SettingsInfo.GetObject(SettingsUtility.GetType(type));
+                JsonObject typeInfo = SettingsInfo.GetObject(SettingsUtility.GetType(type), new JsonObject());
                 typeInfo.SetValue(SettingsUtility.GetKey(id), new JsonBool(value));
                 SettingsInfo.SetValue(SettingsUtility.GetType(type), typeInfo);
             }
@@ -322,7 +323,7 @@ namespace FendaTo.TextQuest
             if (type == default(SettingsUtility.SettingsType)) {
                 SettingsInfo.SetValue(SettingsUtility.GetKey(id), new JsonString(value));
             } else {
-                JsonObject typeInfo = SettingsInfo.GetObject(SettingsUtility.GetType(type));
+                JsonObject typeInfo = SettingsInfo.GetObject(SettingsUtility.GetType(type), new JsonObject());
                 typeInfo.SetValue(SettingsUtility.GetKey(id), new JsonString(value));
                 SettingsInfo.SetValue(SettingsUtility.GetType(type), typeInfo);
             }
@@ -401,20 +402,30 @@ namespace FendaTo.TextQuest
                 loadedInfo = JsonParser.Parse(settingsText);
 			}
 
+            // Every section of the file is laid over the defaults, before the reads below add
+            // their own defaults to loadedInfo.
+            JsonObject settings = SettingsUtility.DefaultSettings;
+            foreach (string section in loadedInfo.Names) {
+                foreach (KeyValuePair<JsonString, JsonValue> pair in loadedInfo.GetObject(section).NameValuePairs) {
+                    settings.GetObject(section, new JsonObject()).SetValue(pair.Key.Value, pair.Value);
+                }
+            }
+            settingsInfo = settings;
+
             // For Audio.
             var audioInfo = loadedInfo.GetObject("audio", new JsonObject());
             // Volumes are clamped to 0..1, so a saved 1.5 loads as 1 and a negative value loads as
             // 0. These same values are sent straight to the mixer in RefreshAudioSettings.
-            audioMaster = Mathf.Clamp01(audioInfo.GetFloatValue("Master", 1f));
+            audioMaster = Mathf.Clamp01(audioInfo.GetFloatValue("volume-master", 1f));
             audioAmbience = Mathf.Clamp01(audioInfo.GetFloatValue("volume-ambience", 1f));
             audioMusic = Mathf.Clamp01(audioInfo.GetFloatValue("volume-music", 1f));
             audioSfx = Mathf.Clamp01(audioInfo.GetFloatValue("volume-sfx", 1f));
 
             // For Display.
             var displayInfo = loadedInfo.GetObject("display", new JsonObject());
-            // Frame rate has only a floor of 30 and no upper bound. A saved 20 loads as 30, and a
-            // saved 144 stays 144.
-            frameRate = Mathf.Max(displayInfo.GetIntValue("fps", 60), 30);
+            // Frame rate has only a floor of 30 and no upper bound. A saved 20 loads as 30, a saved
+            // 144 stays 144, and -1 (unlimited) stays -1.
+            frameRate = displayInfo.GetIntValue("fps", 60) == -1 ? -1 : Mathf.Max(displayInfo.GetIntValue("fps", 60), 30);
             // vsync is clamped to 0..2 before it reaches QualitySettings.vSyncCount. A saved 5
             // becomes 2 and a saved -1 becomes 0.
             vsync = Mathf.Clamp(displayInfo.GetIntValue("vsync", 0), 0, 2);
@@ -449,14 +460,8 @@ namespace FendaTo.TextQuest
 		private void Save()
 		{
 			JsonObject saveObject  = new JsonObject();
-            JsonObject audioInfo = new JsonObject();
             JsonObject displayInfo = new JsonObject();
             JsonObject graphicsInfo = new JsonObject();
-
-            audioInfo.Add("Master", audioMaster);
-            audioInfo.Add("volume-ambience", audioAmbience);
-            audioInfo.Add("volume-music", audioMusic);
-            audioInfo.Add("volume-sfx", audioSfx);
 
             displayInfo.Add("fps", frameRate);
             displayInfo.Add("vsync", vsync);
@@ -472,9 +477,15 @@ namespace FendaTo.TextQuest
             graphicsInfo.Add("aniso-level", anisoFiltering);
 			graphicsInfo.Add("texture-resolution", (int)textureResolution);
 
-            saveObject.Add("audio", audioInfo);
             saveObject.Add("display", displayInfo);
             saveObject.Add("graphics", graphicsInfo);
+            // The rest comes from SettingsInfo: the audio volumes the audio view sets (0..100), the
+            // game, controls and unlocks sections, and keys the fields above do not hold.
+            foreach (string section in SettingsInfo.Names) {
+                foreach (KeyValuePair<JsonString, JsonValue> pair in SettingsInfo.GetObject(section).NameValuePairs) {
+                    saveObject.GetObject(section, new JsonObject()).Add(pair.Key.Value, pair.Value);
+                }
+            }
 
             // The directory is created first so that WriteFile has a folder to write into on the
             // first run.

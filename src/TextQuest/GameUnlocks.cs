@@ -67,9 +67,9 @@ public class GameUnlocks : MonoBehaviour {
     }
 
     private void Save() {
-        // The cleared flag is read in Load but never written here, so each Save drops it from the
-        // file.
+        // The cleared flag is written back under the same id Load reads it from.
         JsonObject saveFile = new JsonObject();
+        saveFile.Add(gameClearId.name, gameCleared);
         JsonObject unlocksObject = new JsonObject();
 
         JsonArray colors = new JsonArray();

@@ -6,9 +6,8 @@ using System;
 namespace FendaTo.TextQuest {
 
 	/// <summary>
-	/// Groups settings by section. GetType maps each type except None to its section key. Nothing
-	/// in this file maps Graphics to SETTINGS_CONTROLS, so controls have no SettingsType of their
-	/// own.
+	/// Groups settings by section. GetType maps each type except None to its section key; the key
+	/// bindings (Keys) live in SETTINGS_CONTROLS beside the mouse settings.
 	/// </summary>
 	public static class SettingsUtility {
 		public enum SettingsType : byte {
@@ -242,6 +241,7 @@ namespace FendaTo.TextQuest {
 				controlsJsonObject.Add(KEY_BIND_MOVE_RIGHT, new JsonString(KeyCode.D.ToString()));
 				controlsJsonObject.Add(KEY_BIND_SPRINT, new JsonString(KeyCode.LeftShift.ToString()));
 				controlsJsonObject.Add(KEY_BIND_JUMP, new JsonString(KeyCode.Space.ToString()));
+				controlsJsonObject.Add(KEY_BIND_CROUCH, new JsonString(KeyCode.LeftControl.ToString()));
 				controlsJsonObject.Add(KEY_BIND_INTERACT, new JsonString(KeyCode.E.ToString()));
 				controlsJsonObject.Add(KEY_BIND_INVENTORY, new JsonString(KeyCode.I.ToString()));
 				controlsJsonObject.Add(KEY_BIND_HELP, new JsonString(KeyCode.H.ToString()));
@@ -321,7 +321,7 @@ namespace FendaTo.TextQuest {
 				key = SETTINGS_UNLOCKS;
 				break;
 			case SettingsType.Keys:
-				key = SETTINGS_KEYS;
+				key = SETTINGS_CONTROLS;
 				break;
 			}
 
