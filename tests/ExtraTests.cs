@@ -249,5 +249,207 @@ namespace FendaTo.Tests
 				Assert.Contains("[GameOverView] Splat.", game.Host.TakeNewText());
 			}
 		}
+	
+		[Fact]
+		public void TrackersSendHeatmapEventsAndUnknownWordsRaiseAnAnalyticsEvent()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				HeatmapEvent.Sent.Clear();
+				var tracker = new GameObject("Tracker").AddComponent<HeatmapPositionTracker>();
+				tracker.transform.position = new Vector3(1f, 0f, 2f);
+				new GameObject("Once").AddComponent<HeatmapPositionTracker>().duration = 0f;
+				EngineHost.RunFor(10.5f, HostGameFrame);
+				Assert.Single(HeatmapEvent.Sent, e => e.position == Vector3.zero && e.time == 0f);
+				List<HeatmapEventRecord> sent = HeatmapEvent.Sent.Where(e => e.position == tracker.transform.position).ToList();
+				Assert.Equal(new[] { 0, 5, 10 }, sent.Select(e => Mathf.RoundToInt(e.time.Value)));
+				Assert.All(sent, e => Assert.Equal("Misc", e.name));
+
+				HeatmapUtility.HeatmapEnabled = false;
+				EngineHost.RunFor(5f, HostGameFrame);
+				Assert.Equal(4, HeatmapEvent.Sent.Count);
+
+				game.Enter("/Return", "blorf the lamp");
+				var unknown = AnalyticsManager.Events.Single(e => e.Key == "Unknown Word").Value;
+				Assert.Equal("blorf", unknown["Word"]);
+				Assert.Equal("blorf,the,lamp", unknown["Sentence"]);
+			}
+		}
+
+		[Fact]
+		public void MusicTriggerPlaysItsClipOnceAndVolumesFollowTheAudioSettings()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				var zone = new GameObject("Music Zone");
+				zone.transform.position = new Vector3(0f, 1f, 3f);
+				var box = zone.AddComponent<BoxCollider>();
+				box.isTrigger = true;
+				box.size = new Vector3(4f, 2f, 2f);
+				var trigger = zone.AddComponent<MusicTrigger>();
+				trigger.musicClip = AudioClip.Create("Theme", 44100 * 5, 1, 44100, false);
+				game.Enter("/W 0.5");
+				AudioSource music = Global.Get<MusicManager>().GetComponent<AudioSource>();
+				Assert.Same(trigger.musicClip, music.clip);
+				Assert.True(music.isPlaying && music.loop);
+				Assert.InRange(music.volume, 0.1f, 0.9f);
+				EngineHost.RunFor(1.5f, HostGameFrame);
+				Assert.Equal(1f, music.volume);
+				EngineHost.RunFor(3f, HostGameFrame);
+				Assert.False(music.isPlaying);
+				game.Enter("/S 1", "/W 1");
+				Assert.False(music.isPlaying);
+
+				// Footsteps follow the effects volume times the master volume; a SECTR source keeps its own level as the top.
+				var ambience = new GameObject("Wind").AddComponent<SECTR_AudioSource>();
+				ambience.Volume = 0.8f;
+				ambience.gameObject.AddComponent<RespectSECTRAudioSettings>().id = SettingsUtility.SettingsId.AudioVolumeAmbience;
+				game.Enter("/Escape", "options", "audio");
+				List<AudioView.AudioOption> sliders = UI.Get<AudioView>().controls;
+				sliders.Single(o => o.control.id == SettingsUtility.SettingsId.AudioVolumeMaster).control.slider.value = 50f;
+				sliders.Single(o => o.control.id == SettingsUtility.SettingsId.AudioVolumeSfx).control.slider.value = 40f;
+				game.Enter("apply");
+				Assert.Equal(0.2f, Hero.GetComponent<AudioSource>().volume, 3);
+				Assert.Equal(0.4f, ambience.Volume, 3);
+			}
+		}
+	
+		const string ButtonJson = "{\"Info\": {\"NAMES\": [\"button\"], \"DESCRIPTION\": \"A stone button.\"}, \"Verbs\": [{\"VERB\": \"Move\", "
+			+ "\"EFFECT\": \"Text_Only\", \"RANDOMIZE_OUTPUT\": false, \"RESET_ON_INTERACT\": true, \"USE_ALL_REQ_ITEMS\": false, \"OUTPUT_DATA_ID\": \"Extras_Button_Pressed\", "
+			+ "\"OUTPUT_DATA_VALUE\": \"Toggle\", \"OUTPUT\": [\"Click.\"], \"DESTROY_AFTER\": false}]}";
+
+		/// <summary>
+		/// A button two metres ahead that the interaction ray finds through its collision module, with an
+		/// animator driven by its listening module; its first state loads the pressed flag and its second
+		/// records that it was seen pressed.
+		/// </summary>
+		static InteractiveObject Button()
+		{
+			var go = new GameObject("Button");
+			go.SetActive(false);
+			go.transform.position = new Vector3(0f, 1.6f, 2f);
+			var button = go.AddComponent<InteractiveObject>();
+			button.objectInfoJson = new TextAsset(ButtonJson);
+			GameObject model = GamePrefabs.Child(go.transform, "Model");
+			model.layer = 9;
+			model.AddComponent<BoxCollider>();
+			model.AddComponent<CollisionModule>();
+			var animator = model.AddComponent<Animator>();
+			var load = ScriptableObject.CreateInstance<LoadAnimationSaveState>();
+			load.dataId = CollectionManager.Find<DataId>("Extras_Button_Pressed");
+			load.animVariableId = "Pressed";
+			var seen = ScriptableObject.CreateInstance<SetAnimationSaveState>();
+			seen.dataId = CollectionManager.Find<DataId>("Extras_Button_Seen");
+			seen.value = true;
+			animator.runtimeAnimatorController = new RuntimeAnimatorController
+			{
+				states =
+				{
+					new RuntimeAnimatorController.State { name = "Up", behaviours = { load }, transitions = { new RuntimeAnimatorController.Transition { to = "Down", when = a => a.GetBool("Pressed") } } },
+					new RuntimeAnimatorController.State { name = "Down", behaviours = { seen } },
+				}
+			};
+			model.AddComponent<ListeningAnimationModule>().listeners.Add(new ListeningAnimationModule.AnimListener { dataId = load.dataId, animId = "Pressed" });
+			go.SetActive(true);
+			return button;
+		}
+
+		[Fact]
+		public void ModulesFollowTheVerbsAndFlagsOfTheirOwner()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				InteractiveObject button = Button();
+				Animator animator = button.GetComponentInChildren<Animator>();
+				var gateObject = new GameObject("Gate");
+				gateObject.SetActive(false);
+				var gate = gateObject.AddComponent<Actor>();
+				var movement = gateObject.AddComponent<MovementModule>();
+				movement.startPoint = gate.transform;
+				movement.endPoint = new GameObject("Gate Open").transform;
+				movement.endPoint.position = new Vector3(0f, 3f, 5f);
+				movement.listeners = new[] { new MovementModule.MovementInfo { dataId = CollectionManager.Find<DataId>("Extras_Button_Pressed"), overrideTarget = button } };
+				gateObject.SetActive(true);
+
+				Assert.Contains("A stone button.", game.Enter("/E"));
+				Assert.Contains("Click.", game.Enter("push button"));
+				Assert.True(Session.GetBool("Extras_Button_Pressed"));
+				Assert.True(animator.GetBool("Pressed"));
+				Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Down"));
+				Assert.True(Session.GetBool("Extras_Button_Seen"));
+				Assert.Equal(MovementModule.MoveState.Moving, movement.CurrentState);
+				EngineHost.RunFor(3f, HostGameFrame);
+				Assert.Equal(MovementModule.MoveState.AtEnd, movement.CurrentState);
+				Assert.Equal(new Vector3(0f, 3f, 5f), gate.transform.position);
+
+				game.Enter("push button");
+				Assert.False(animator.GetBool("Pressed"));
+				EngineHost.RunFor(3f, HostGameFrame);
+				Assert.Equal(new Vector3(0f, 3f, 5f), gate.transform.position);
+			}
+		}
+	
+		/// <summary>An owner that keeps who its collision modules report.</summary>
+		class Recorder : Actor
+		{
+			public readonly List<string> met = new List<string>();
+			public override void CollisionEnter(Actor other) { met.Add("enter " + other.GetType().Name); }
+			public override void CollisionExit(Actor other) { met.Add("exit " + other.GetType().Name); }
+		}
+
+		static T Inactive<T>(string name, Vector3 position) where T : Component
+		{
+			var go = new GameObject(name);
+			go.SetActive(false);
+			go.transform.position = position;
+			return go.AddComponent<T>();
+		}
+
+		[Fact]
+		public void CollisionHealthAndParticleModulesActForTheirOwner()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				// Only the plain module reports the hero; the selective one lets enemies through alone.
+				Recorder post = Inactive<Recorder>("Post", new Vector3(0f, 1f, 3f));
+				var filter = GamePrefabs.Child<SelectiveCollisionModule>(post.transform, "Filter");
+				filter.targetTypes.Add(ActorType.Enemy);
+				foreach (CollisionModule module in new[] { GamePrefabs.Child<CollisionModule>(post.transform, "Zone"), filter })
+				{
+					var box = module.gameObject.AddComponent<BoxCollider>();
+					box.isTrigger = true;
+					box.size = new Vector3(2f, 2f, 1f);
+				}
+				post.gameObject.SetActive(true);
+				game.Enter("/W 1.5");
+				Assert.Equal(new[] { "enter Player", "exit Player" }, post.met);
+
+				Enemy guard = Inactive<Enemy>("Guard", Vector3.zero);
+				guard.defeatedId = new DataId("Extras_Guard_Defeated");
+				var health = guard.gameObject.AddComponent<HealthModule>();
+				var particles = GamePrefabs.Child<ParticleModule>(guard.transform, "Sparks");
+				particles.initiallyEnabled = false;
+				particles.gameObject.AddComponent<ParticleSystem>().Play();
+				guard.gameObject.SetActive(true);
+				Assert.False(particles.BaseSystem.isPlaying);
+
+				health.Damage(2f);
+				Assert.False(Session.GetBool("Extras_Guard_Defeated"));
+				health.Damage(1f);
+				Assert.True(Session.GetBool("Extras_Guard_Defeated"));
+
+				particles.StartParticles(1f);
+				EngineHost.RunFor(0.5f, HostGameFrame);
+				Assert.False(particles.BaseSystem.isPlaying);
+				EngineHost.RunFor(0.6f, HostGameFrame);
+				Assert.True(particles.BaseSystem.isPlaying);
+				particles.Deactivate();
+				Assert.False(particles.BaseSystem.isPlaying);
+			}
+		}
 	}
 }
