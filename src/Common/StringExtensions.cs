@@ -370,7 +370,7 @@ namespace FendaTo.Common
                 var newstr = string.Empty;
                 foreach (char c in _arr[i].ToCharArray())
                 {
-                    if (char.IsNumber(c) || object.Equals(c, '.')) newstr += c;
+                    if (char.IsNumber(c) || object.Equals(c, '.') || object.Equals(c, '-')) newstr += c;
                 }
                 _arr[i] = newstr;
             }

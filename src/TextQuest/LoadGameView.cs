@@ -87,11 +87,11 @@ namespace FendaTo.TextQuest
                             break;
                         case "l":
                         case "load":
-                            // When a file is selected, this condition is true unless both
-                            // confirmations are already set.
+                            // When a file is selected, the last of L or D typed is the one Y answers.
                             if ((fileSelected && !confirmLoad) || (fileSelected && !confirmDelete))
                             {
                                 confirmLoad = true;
+                                confirmDelete = false;
                                 OutputText = string.Format("Load {0} - {1}? Y/N", currentButton.Name, currentButton.Level);
                                 awaitingConfirmation = true;
                             }
@@ -101,6 +101,7 @@ namespace FendaTo.TextQuest
                             if ((fileSelected && !confirmLoad) || (fileSelected && !confirmDelete))
                             {
                                 confirmDelete = true;
+                                confirmLoad = false;
                                 OutputText = GlobalVariables.ColorCheck(TextColors.Red) + string.Format("Delete {0} - {1}? Y/N</color>", currentButton.Name, currentButton.Level);
                                 awaitingConfirmation = true;
                             }
@@ -258,11 +259,11 @@ namespace FendaTo.TextQuest
                 switch (saveButtons[i].Difficulty)
                 {
                     case "Normal":
-                    // Any difficulty other than "Hard" gets the yellow index color.
+                    // Any difficulty other than "Sierra" gets the yellow index color.
                     default:
                         start = GlobalVariables.ColorCheck(TextColors.Yellow);
                         break;
-                    case "Hard":
+                    case "Sierra":
                         start = GlobalVariables.ColorCheck(TextColors.Red);
                         break;
                 }

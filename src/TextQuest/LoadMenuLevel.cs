@@ -33,7 +33,11 @@ namespace FendaTo.TextQuest
 			LevelManager manager = FindObjectOfType<LevelManager>();
 			if (manager != null)
 			{
+				// Items spawned now belong to the level, not to the menu scene that Continue unloads.
+				Scene menu = SceneManager.GetActiveScene();
+				SceneManager.SetActiveScene(manager.gameObject.scene);
 				manager.OnMenuLoadComplete();
+				SceneManager.SetActiveScene(menu);
 			}
 		}
 

@@ -134,19 +134,22 @@ namespace FendaTo.TextQuest
       if (SessionUtility.SaveFiles.Count > 0)
       {
         Session.LoadSession(SessionUtility.ContinueSaveFile);
-        // The save is read a second time for level and spawn, but those values are not used below.
+        // The save is read a second time for level and spawn, loaded when the menu's level is another.
         var json = JsonParser.Parse(FileManager.ReadEncryptedFile(SessionUtility.ContinueSaveFile)).GetObject("session");
         var level = json.GetStringValue("level").ToEnum<LevelId>();
         var spawn = json.GetStringValue("spawn").ToEnum<SpawnPointId>();
         
         var lm = UnityEngine.Object.FindObjectOfType<LevelManager>();
-        if (lm != null)
+        if (lm != null && lm.id == level)
         {
           var scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-          // The active scene is unloaded before LevelManager is told loading is done. Without a
-          // LevelManager the menu just closes.
+          // The active scene is unloaded before LevelManager is told loading is done.
           UnityEngine.SceneManagement.SceneManager.UnloadScene(scene);
           lm.OnLevelLoadComplete(false);
+        }
+        else
+        {
+          TextQuestSceneLoader.LoadScene(level, spawn, false);
         }
         
         Close();

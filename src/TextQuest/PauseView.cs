@@ -187,6 +187,7 @@ namespace FendaTo.TextQuest
 		private void QuitGame()
 		{
 			// The hero goes back to the pool before the main menu loads.
+			Close();
 			PoolManager.Recycle(Global.Hero.gameObject);
 			TextQuestSceneLoader.LoadScene(LevelId.MainMenu, SpawnPointId.None);
 		}

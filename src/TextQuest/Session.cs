@@ -223,9 +223,9 @@ namespace FendaTo.TextQuest {
       coord.rotation = item.transform.rotation;
       coord.scale = item.transform.localScale;
 
-      // Items count as the same when the id, level, position and scale all match; rotation is not
-      // compared, and exact Vector3 equality means a moved item will not match.
-      var result = GetLevelInfo(Level).items.FirstOrDefault(ic => (CollectionItem)ic.id == (CollectionItem)coord.id && ic.level == coord.level && ic.position == coord.position && ic.scale == coord.scale);
+      // Items count as the same when the id, level, position and scale all match, to within the
+      // rounding of a save file; rotation is not compared.
+      var result = GetLevelInfo(Level).items.FirstOrDefault(ic => (CollectionItem)ic.id == (CollectionItem)coord.id && ic.level == coord.level && Vector3.Distance(ic.position, coord.position) < 0.1f && Vector3.Distance(ic.scale, coord.scale) < 0.1f);
       if (result != null) {
         Debug.Log("TEST");
         GetLevelInfo(Level).items.Remove(result);
@@ -243,7 +243,6 @@ namespace FendaTo.TextQuest {
       if (!FileManager.DirectoryExists(SessionUtility.SaveDirectoryPath)) {
         FileManager.CreateDirectory(SessionUtility.SaveDirectoryPath);
       }
-      SaveTemp();
 
       JsonObject saveObject = new JsonObject();
       JsonObject sessionInfo = new JsonObject();
@@ -269,6 +268,10 @@ namespace FendaTo.TextQuest {
       sessionInfo.Add(SessionUtility.SESSION_FAVORITE_COLOR, FavoriteColor.ToString());
       sessionInfo.Add(SessionUtility.SESSION_LEVEL, level);
       sessionInfo.Add(SessionUtility.SESSION_SPAWN, spawn);
+      sessionInfo.Add(SessionUtility.SESSION_PLAYER_HP, HP.ToString());
+      sessionInfo.Add(SessionUtility.INT_WORD_COUNT, WordsTyped.ToString());
+      sessionInfo.Add(SessionUtility.INT_SENTENCE_COUNT, SentencesTyped.ToString());
+      sessionInfo.Add(SessionUtility.INT_TREASURE_COUNT, TreasuresFound.ToString());
 
       // Only one equipped item and one worn clothing id are kept; if several are equipped, the
       // last one in inventory order wins.
@@ -311,6 +314,8 @@ namespace FendaTo.TextQuest {
       saveObject.Add(SessionUtility.ELEMENT_STRINGS, stringInfo);
       saveObject.Add(SessionUtility.ELEMENT_LEVELS, levelInfo);
       saveObject.Add(SessionUtility.ELEMENT_INVENTORY, inventoryInfo);
+      tempJson = saveObject;
+      SaveTemp();
 
       FileManager.WriteEncryptedFile(saveObject.ToFormattedString(), saveFile);
       // The write time is set on purpose because the save list is sorted by it, newest first.
