@@ -1,7 +1,10 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using FendaTo.Host;
 using UnityEngine;
 using Xunit;
@@ -19,14 +22,55 @@ namespace FendaTo.Tests
 		public readonly HostGame Host = new HostGame();
 		public readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 
+		/// <summary>The static fields of the game's types as they were when the program started.</summary>
+		static readonly Dictionary<FieldInfo, object> initialStatics = InitialStatics();
+
+		static Dictionary<FieldInfo, object> InitialStatics()
+		{
+			var values = new Dictionary<FieldInfo, object>();
+			foreach (Type type in typeof(TextQuest.Global).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+			{
+				RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (field.IsLiteral) continue;
+					object value = field.GetValue(null);
+					// Collections are kept as a copy of their first content.
+					if (value is IDictionary dictionary) value = new Hashtable(dictionary);
+					else if (value is IList list && !(value is Array)) value = new ArrayList(list);
+					values[field] = value;
+				}
+			}
+			return values;
+		}
+
+		static void ResetStatics()
+		{
+			foreach (var pair in initialStatics)
+			{
+				object current = pair.Key.GetValue(null);
+				if (pair.Value is Hashtable entries && current is IDictionary dictionary)
+				{
+					dictionary.Clear();
+					foreach (DictionaryEntry entry in entries) dictionary.Add(entry.Key, entry.Value);
+				}
+				else if (pair.Value is ArrayList items && current is IList list)
+				{
+					list.Clear();
+					foreach (object item in items) list.Add(item);
+				}
+				else if (!pair.Key.IsInitOnly && !(pair.Value is Hashtable || pair.Value is ArrayList))
+				{
+					pair.Key.SetValue(null, pair.Value);
+				}
+			}
+		}
+
 		public GameRun(bool boot = true)
 		{
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 			EngineHost.Reset();
-			foreach (Type type in typeof(TextQuest.Global).Assembly.GetTypes().Where(t => t.TypeInitializer != null && !t.ContainsGenericParameters))
-			{
-				type.TypeInitializer.Invoke(null, null);
-			}
+			ResetStatics();
 			if (boot)
 			{
 				Host.Boot();

@@ -29,7 +29,7 @@ namespace FendaTo.Tests
 				Assert.Equal(Scenes.Tutorial, SceneLoader.CurrentSceneName);
 				Assert.True(UI.Get<HUDView>().IsOpen);
 				Assert.Equal("Ada", Session.Name);
-				Assert.True(File.Exists(Path.Combine(game.DataDir, "Saves", "autosave1.tqs")));
+				Assert.True(File.Exists(Path.Combine(game.DataDir, "Saves", "autosave1.tqs")), string.Join(",", Directory.GetFiles(game.DataDir, "*", SearchOption.AllDirectories)) + " env=" + System.Environment.GetEnvironmentVariable("GAME_DATA_DIR") + " pdp=" + Application.persistentDataPath);
 			}
 		}
 	}
