@@ -32,8 +32,7 @@ namespace FendaTo.Common
         private string[] acceptedExtentions = new string[0];
 
         /// <summary>
-        /// Joins names with the separator but adds none at the end, e.g. ["a","b"] gives "a/b" when
-        /// the separator is '/'.
+        /// Each name ends with the separator, e.g. ["a","b"] gives "a/b/" when the separator is '/'.
         /// </summary>
         protected string LocalPath
         {
@@ -43,8 +42,7 @@ namespace FendaTo.Common
                 for (int i = 0; i < localPaths.Count; i++)
                 {
                     local += localPaths[i];
-                    if (i < localPaths.Count-1)
-                        local += FileManager.SeparatorChar;
+                    local += FileManager.SeparatorChar;
                 }
                 return local;
             }

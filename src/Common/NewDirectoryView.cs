@@ -28,9 +28,9 @@ namespace FendaTo.Common
 
         #region Methods
 
-        public override void Open()
+        public override void Open(bool closeOthers)
         {
-            base.Open();
+            base.Open(closeOthers);
             nameField.text = string.Empty;
             RefreshConfirmButton();
         }

@@ -93,7 +93,7 @@ namespace FendaTo.TextQuest
 
         private void OnNewHoverExit()
         {
-            if (cachedHint == backHint)
+            if (cachedHint == newHint)
             {
                 cachedHint = string.Empty;
             }

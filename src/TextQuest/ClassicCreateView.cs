@@ -39,6 +39,7 @@ namespace FendaTo.TextQuest
         public string backHint = "Return to the Classic Mode main menu.";
 
         private string cachedHint = string.Empty;
+        private string gamePath = string.Empty;
 
         /// <summary>
         /// Starts a brand-new game: the default classic template is overwritten with the dialog's
@@ -59,13 +60,15 @@ namespace FendaTo.TextQuest
             FileManager.WriteFile(gameInfo.ToJson().ToFormattedString(), baseInfo.GetStringValue("game-path"));
             
             // The title is set after opening so that nothing done by the open itself replaces it.
-            Open(string.Empty, closeOthers);
+            Open(baseInfo.GetStringValue("game-path"), closeOthers);
             titleLabel.text = gameInfo.gameName;
         }
 
         public void Open(string path, bool closeOthers = true)
         {
             base.Open(closeOthers);
+            gamePath = path;
+            OnLoadClicked();
         }
 
         private void OnPlayClicked()
@@ -79,6 +82,7 @@ namespace FendaTo.TextQuest
 
         private void OnMapClicked()
         {
+            UI.Get<CustomGameMapView>().Open(gameInfo.ToJson(), false);
         }
 
         private void OnMapHover()
@@ -105,8 +109,23 @@ namespace FendaTo.TextQuest
             infoLabel.text = saveHint;
         }
 
+        /// <summary>
+        /// FileSaveView is shared, so its saves are only taken as this game's file while the
+        /// editor is open.
+        /// </summary>
+        private void OnSavePathSet(string path)
+        {
+            if (IsOpen)
+            {
+                gamePath = path;
+                FileManager.WriteFile(gameInfo.ToJson().ToFormattedString(), gamePath);
+            }
+        }
+
         private void OnLoadClicked()
         {
+            gameInfo.FromJson(JsonParser.Parse(FileManager.ReadFile(gamePath)));
+            titleLabel.text = gameInfo.gameName;
         }
 
         private void OnLoadHover()
@@ -155,6 +174,7 @@ namespace FendaTo.TextQuest
         
         private void OnBackClicked()
         {
+            Close();
             UI.Open<ClassicModeView>();
         }
         
@@ -203,6 +223,8 @@ namespace FendaTo.TextQuest
             backButton.onClick.AddListener(OnBackClicked);
             backButton.onHoverEnter.AddListener(OnBackHover);
             backButton.onHoverExit.AddListener(OnButtonHoverExit);
+
+            UI.Get<FileSaveView>().OnSave += OnSavePathSet;
         }
     }
 }

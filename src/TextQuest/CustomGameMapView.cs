@@ -288,6 +288,7 @@ namespace FendaTo.TextQuest
 
         private void OnQuitClicked()
         {
+            Close();
         }
 
         private IEnumerator PositionNodesCoroutine()

@@ -31,9 +31,9 @@ namespace FendaTo.TextQuest
         /// </summary>
         private string DefaultSaveExtension { get { return gameTypeDropdown.value > 0 ? ".gtba" : ".ctba"; } }
 
-        public override void Open()
+        public override void Open(bool closeOthers)
         {
-            base.Open();
+            base.Open(closeOthers);
             
             gameNameInput.text = string.Empty;
             creatorNameInput.text = string.Empty;
@@ -73,12 +73,13 @@ namespace FendaTo.TextQuest
             JsonObject baseInfo = new JsonObject();
             baseInfo.Add("game-name", !gameNameInput.text.IsNullOrEmpty() ? gameNameInput.text : defaultGameName);
             baseInfo.Add("game-creator", !creatorNameInput.text.IsNullOrEmpty() ? creatorNameInput.text : defaultCreatorName);
-            // The type is read from the dropdown's item text and must parse as a CustomGameType.
-            baseInfo.Add("game-type", gameTypeDropdown.itemText.text);
-            // Without a chosen path the default name goes under CustomPath, e.g. "Custom
+            // The type is the chosen option's text and must parse as a CustomGameType.
+            baseInfo.Add("game-type", gameTypeDropdown.options[gameTypeDropdown.value].text);
+            // Without a chosen path the game's name goes under CustomPath, e.g. "Custom
             // Game.ctba", which replaces any earlier file of that name.
-            baseInfo.Add("game-path", !savePath.IsNullOrEmpty() ? savePath : FileManager.CustomPath + defaultGameName + DefaultSaveExtension);
+            baseInfo.Add("game-path", !savePath.IsNullOrEmpty() ? savePath : FileManager.CustomPath + baseInfo.GetStringValue("game-name") + DefaultSaveExtension);
 
+            Close();
             UI.Get<ClassicCreateView>().Open(baseInfo);
         }
 
