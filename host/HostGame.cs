@@ -15,7 +15,7 @@ namespace FendaTo.Host
 	/// What the engine does for the game: loads the prefabs into Resources, builds each scene's
 	/// content when it loads (<see cref="SceneContent"/>), runs frames and passes keys and text.
 	/// </summary>
-	public class HostGame
+	public partial class HostGame
 	{
 		public const float FrameTime = 1f / 30f;
 		public const string FirstScene = "Boot";
@@ -48,6 +48,7 @@ namespace FendaTo.Host
 					}
 					else Input.TapKey(key);
 				}
+				else Point(parts[0], line.Substring(parts[0].Length + 1).Trim());
 			}
 			else
 			{
@@ -102,7 +103,8 @@ namespace FendaTo.Host
 				if (!view.IsOpen) continue;
 				foreach (Component label in view.GetComponentsInChildren<Component>())
 				{
-					string text = label is TMP_Text tmp && tmp.enabled ? tmp.text : label is TMP_InputField field ? field.text : null;
+					string text = label is TMP_Text tmp && tmp.enabled ? tmp.text : label is TMP_InputField field ? field.text
+						: label is UnityEngine.UI.Text legacy && legacy.enabled ? legacy.text : label is UnityEngine.UI.InputField input ? input.text : null;
 					text = Regex.Replace(text ?? string.Empty, "<[^>]*>", string.Empty).Trim();
 					if (text.Length > 0) yield return new KeyValuePair<Component, string>(label, text);
 				}
