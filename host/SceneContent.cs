@@ -44,7 +44,11 @@ namespace FendaTo.Host
 			var splash = new GameObject("Splash").AddComponent<SplashDelay>();
 			splash.nextScene = LevelId.MainMenu;
 			splash.sceneCamera = camera;
+			BootObjects();
 		}
+
+		/// <summary>What the first scene keeps for the whole game (SceneContent.Screenshot.cs).</summary>
+		static partial void BootObjects();
 
 		static void MainMenu()
 		{
