@@ -1,7 +1,6 @@
 #region Using Statements
 
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 
