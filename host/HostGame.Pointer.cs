@@ -11,16 +11,17 @@ using UnityEngine.EventSystems;
 namespace FendaTo.Host
 {
 	/// <summary>
-	/// The mouse, played by lines: "/click Name" clicks the control of an open view whose label or
-	/// object name is Name (or picks a dropdown's option of that text), "/hover Name" moves the
-	/// pointer onto it and off the last one ("/hover" alone moves it off), "/drag Name dx dy" drags
-	/// it by that many pixels. The view on top is searched first.
+	/// More of the mouse, played by lines: "/click Label" clicks what no control is named but an
+	/// open view shows with that label (a list entry, a file, a dropdown's option), "/hover Name"
+	/// moves the pointer onto it and off the last one ("/hover" alone moves it off), "/drag Name dx
+	/// dy" drags it by that many pixels. The view on top is searched first.
 	/// </summary>
 	public partial class HostGame
 	{
 		GameObject hovered;
 
-		void Point(string command, string target)
+		/// <summary>False when the command is none of these or finds nothing to click.</summary>
+		bool Point(string command, string target)
 		{
 			var data = new PointerEventData(EventSystem.current);
 			switch (command.ToLowerInvariant())
@@ -28,24 +29,23 @@ namespace FendaTo.Host
 				case "click":
 					GameObject clicked = Find(target);
 					if (clicked != null) Send<IPointerClickHandler>(clicked, h => h.OnPointerClick(data));
-					else Pick(target);
-					break;
+					return clicked != null || Pick(target);
 				case "hover":
 					if (hovered != null) Send<IPointerExitHandler>(hovered, h => h.OnPointerExit(data));
 					hovered = target.Length > 0 ? Find(target) : null;
 					if (hovered != null) Send<IPointerEnterHandler>(hovered, h => h.OnPointerEnter(data));
-					break;
+					return true;
 				case "drag":
 					string[] words = target.Split(' ');
-					if (words.Length < 3) break;
-					GameObject dragged = Find(string.Join(" ", words.Take(words.Length - 2)));
-					if (dragged == null) break;
+					GameObject dragged = words.Length < 3 ? null : Find(string.Join(" ", words.Take(words.Length - 2)));
+					if (dragged == null) return false;
 					data.delta = new Vector2(float.Parse(words[words.Length - 2], CultureInfo.InvariantCulture), float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture));
 					Send<IBeginDragHandler>(dragged, h => h.OnBeginDrag(data));
 					Send<IDragHandler>(dragged, h => h.OnDrag(data));
 					Send<IEndDragHandler>(dragged, h => h.OnEndDrag(data));
-					break;
+					return true;
 			}
+			return false;
 		}
 
 		/// <summary>The open views, the current menu first.</summary>
@@ -72,7 +72,7 @@ namespace FendaTo.Host
 		}
 
 		/// <summary>Picks the dropdown option of that text, as clicking it in the opened list does.</summary>
-		static void Pick(string option)
+		static bool Pick(string option)
 		{
 			foreach (TMP_Dropdown dropdown in OpenViews().SelectMany(v => v.GetComponentsInChildren<TMP_Dropdown>()))
 			{
@@ -80,9 +80,10 @@ namespace FendaTo.Host
 				if (index >= 0 && dropdown.IsInteractable())
 				{
 					dropdown.value = index;
-					return;
+					return true;
 				}
 			}
+			return false;
 		}
 
 		static void Send<T>(GameObject target, Action<T> send) where T : class, IEventSystemHandler

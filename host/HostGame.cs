@@ -47,7 +47,7 @@ namespace FendaTo.Host
 				Selectable control = Control(words[1]);
 				if (control is Slider slider && words.Length > 2) slider.value = float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture);
 				else if (control is IPointerClickHandler clickable) clickable.OnPointerClick(new PointerEventData(EventSystem.current));
-				else Console.Error.WriteLine("No control named " + words[1]);
+				else if (!Point(words[0].Substring(1), line.Substring(words[0].Length + 1))) Console.Error.WriteLine("No control named " + words[1]);
 			}
 			else if (line.StartsWith("/") && line.Length > 1)
 			{
