@@ -17,7 +17,7 @@ namespace FendaTo.Host
 	/// What the engine does for the game: loads the prefabs into Resources, builds each scene's
 	/// content when it loads (<see cref="SceneContent"/>), runs frames and passes keys and text.
 	/// </summary>
-	public class HostGame
+	public partial class HostGame
 	{
 		public const float FrameTime = 1f / 30f;
 		public const string FirstScene = "Boot";
@@ -47,7 +47,7 @@ namespace FendaTo.Host
 				Selectable control = Control(words[1]);
 				if (control is Slider slider && words.Length > 2) slider.value = float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture);
 				else if (control is IPointerClickHandler clickable) clickable.OnPointerClick(new PointerEventData(EventSystem.current));
-				else Console.Error.WriteLine("No control named " + words[1]);
+				else if (!Point(words[0].Substring(1), line.Substring(words[0].Length + 1))) Console.Error.WriteLine("No control named " + words[1]);
 			}
 			else if (line.StartsWith("/") && line.Length > 1)
 			{
@@ -62,6 +62,7 @@ namespace FendaTo.Host
 					}
 					else Input.TapKey(key);
 				}
+				else Point(parts[0], line.Substring(parts[0].Length + 1).Trim());
 			}
 			else
 			{
@@ -123,7 +124,8 @@ namespace FendaTo.Host
 				if (!view.IsOpen) continue;
 				foreach (Component label in view.GetComponentsInChildren<Component>())
 				{
-					string text = label is TMP_Text tmp && tmp.enabled ? tmp.text : label is TMP_InputField field ? field.text : null;
+					string text = label is TMP_Text tmp && tmp.enabled ? tmp.text : label is TMP_InputField field ? field.text
+						: label is UnityEngine.UI.Text legacy && legacy.enabled ? legacy.text : label is UnityEngine.UI.InputField input ? input.text : null;
 					text = Regex.Replace(text ?? string.Empty, "<[^>]*>", string.Empty).Trim();
 					if (text.Length > 0) yield return new KeyValuePair<Component, string>(label, text);
 				}
