@@ -107,11 +107,23 @@ namespace UnityEngine
 		internal static IDisposable SuspendMessages() { suspendDepth++; return new Scope(() => suspendDepth--); }
 
 		internal static SceneData SceneForNewObjects() { return SceneManager.SceneForNewObjects(); }
-		internal static void Register(GameObject go) { live.Add(go); }
+		internal static void Register(GameObject go) { live.Add(go); Changed(); }
 
-		internal static IEnumerable<GameObject> LiveObjects()
+		static int version, liveVersion = -1, behavioursVersion = -1;
+		static List<GameObject> liveObjects;
+		static List<Behaviour> activeBehaviours;
+
+		/// <summary>Objects, components, activity, parents or scenes changed: the cached lists are rebuilt.</summary>
+		internal static void Changed() { version++; }
+
+		internal static List<GameObject> LiveObjects()
 		{
-			return live.Where(g => !g.destroyed && g.RootScene != null && g.RootScene.loaded).ToList();
+			if (liveVersion != version)
+			{
+				liveObjects = live.Where(g => !g.destroyed && g.RootScene != null && g.RootScene.loaded).ToList();
+				liveVersion = version;
+			}
+			return liveObjects;
 		}
 
 		/// <summary>Runs one frame of deltaTime seconds.</summary>
@@ -157,7 +169,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in live.ToList()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
-			live.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); Exceptions.Clear();
+			live.Clear(); Changed(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); Exceptions.Clear();
 			SceneManager.Reset();
 			Input.Reset();
 			PlayerPrefs.Forget();
@@ -179,13 +191,18 @@ namespace UnityEngine
 
 		static List<Behaviour> ActiveBehaviours()
 		{
-			var list = new List<Behaviour>();
-			foreach (GameObject go in LiveObjects())
+			if (behavioursVersion != version)
 			{
-				if (!go.activeInHierarchy) continue;
-				foreach (Component c in go.components) if (c is Behaviour b) list.Add(b);
+				var list = new List<Behaviour>();
+				foreach (GameObject go in LiveObjects())
+				{
+					if (!go.activeInHierarchy) continue;
+					foreach (Component c in go.components) if (c is Behaviour b) list.Add(b);
+				}
+				activeBehaviours = list;
+				behavioursVersion = version;
 			}
-			return list;
+			return activeBehaviours;
 		}
 
 		static void Broadcast(string message)
@@ -324,12 +341,14 @@ namespace UnityEngine
 				go.transform.SetParentRaw(null);
 				go.destroyed = true;
 				live.Remove(go);
+				Changed();
 			}
 			else if (obj is Component c)
 			{
 				if (c is Transform) { Debug.LogError("Destroying the transform component is not permitted."); return; }
 				DestroyComponent(c, c.go.IsLive && c.go.activeInHierarchy);
 				c.go.components.Remove(c);
+				Changed();
 			}
 			else obj.destroyed = true;
 		}

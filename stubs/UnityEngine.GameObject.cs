@@ -59,6 +59,7 @@ namespace UnityEngine
 		{
 			c.go = this;
 			components.Add(c);
+			EngineHost.Changed();
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -75,6 +76,7 @@ namespace UnityEngine
 				rect.go = this;
 				rect.TakeOver(transform);
 				components[0] = rect;
+				EngineHost.Changed();
 				return rect;
 			}
 			if (type == typeof(Transform)) return transform;
@@ -135,6 +137,7 @@ namespace UnityEngine
 			if (activeSelfValue == value) return;
 			bool wasActive = activeInHierarchy;
 			activeSelfValue = value;
+			EngineHost.Changed();
 			if (isAsset) return;
 			bool nowActive = activeInHierarchy;
 			if (!wasActive && nowActive) EngineHost.Activate(this);
@@ -293,7 +296,7 @@ namespace UnityEngine
 			SceneData oldScene = go.RootScene;
 			bool wasActive = go.activeInHierarchy;
 			SetParentRaw(p);
-			if (p == null) go.sceneData = oldScene;
+			if (p == null) { go.sceneData = oldScene; EngineHost.Changed(); }
 			if (worldPositionStays)
 			{
 				position = pos;
@@ -316,6 +319,7 @@ namespace UnityEngine
 			if (parentValue != null) parentValue.children.Remove(this);
 			parentValue = p;
 			if (p != null) p.children.Add(this);
+			EngineHost.Changed();
 		}
 
 		public int GetSiblingIndex() { return parentValue != null ? parentValue.children.IndexOf(this) : 0; }

@@ -57,6 +57,7 @@ namespace UnityEngine
 			// Only root objects can be kept across loads, as in the engine.
 			if (go.transform.parent != null) { Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects."); return; }
 			go.sceneData = SceneManagement.SceneManager.DontDestroyScene;
+			EngineHost.Changed();
 		}
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -132,7 +133,7 @@ namespace UnityEngine
 
 			Transform t = root.transform;
 			if (parent != null) t.SetParent(parent, worldPositionStays);
-			else root.sceneData = EngineHost.SceneForNewObjects();
+			else { root.sceneData = EngineHost.SceneForNewObjects(); EngineHost.Changed(); }
 			if (position.HasValue) t.position = position.Value;
 			if (rotation.HasValue) t.rotation = rotation.Value;
 			if (parent == null && !position.HasValue)

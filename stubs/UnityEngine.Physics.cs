@@ -94,14 +94,22 @@ namespace UnityEngine
 		public static bool queriesHitTriggers = true;
 		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-		static List<Collider> Colliders()
+		static List<Collider> colliders;
+		static List<GameObject> collidersFrom;
+
+		static IEnumerable<Collider> Colliders()
 		{
-			var list = new List<Collider>();
-			foreach (GameObject go in EngineHost.LiveObjects())
-				if (go.activeInHierarchy)
-					foreach (Component c in go.components)
-						if (c is Collider col && col.enabled) list.Add(col);
-			return list;
+			List<GameObject> live = EngineHost.LiveObjects();
+			if (collidersFrom != live)
+			{
+				colliders = new List<Collider>();
+				foreach (GameObject go in live)
+					if (go.activeInHierarchy)
+						foreach (Component c in go.components)
+							if (c is Collider col) colliders.Add(col);
+				collidersFrom = live;
+			}
+			return colliders.Where(c => c.enabled && !c.destroyed);
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
@@ -171,7 +179,7 @@ namespace UnityEngine
 		/// <summary>Sends OnTriggerEnter/Stay/Exit (a trigger in the pair) or OnCollisionEnter/Stay/Exit to both objects.</summary>
 		internal static void Simulate()
 		{
-			List<Collider> all = Colliders();
+			List<Collider> all = Colliders().ToList();
 			var now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < all.Count; i++)
 			{

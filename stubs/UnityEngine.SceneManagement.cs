@@ -67,6 +67,7 @@ namespace UnityEngine.SceneManagement
 				{
 					active = new SceneData("Untitled");
 					scenes.Add(active);
+					EngineHost.Changed();
 				}
 				return active;
 			}
@@ -110,6 +111,7 @@ namespace UnityEngine.SceneManagement
 			DestroyContent(scene);
 			scenes.Remove(scene);
 			scene.loaded = false;
+			EngineHost.Changed();
 			if (active == scene) active = scenes[0];
 			return true;
 		}
@@ -146,12 +148,14 @@ namespace UnityEngine.SceneManagement
 				{
 					DestroyContent(old);
 					old.loaded = false;
+					EngineHost.Changed();
 				}
 				scenes.Clear();
 				active = scene;
 				Time.timeSinceLevelLoad = 0f;
 			}
 			scenes.Add(scene);
+			EngineHost.Changed();
 			loading = scene;
 			try { EngineHost.SceneBuilder?.Invoke(r.name); }
 			catch (Exception e) { EngineHost.LogException(e); }
@@ -166,6 +170,7 @@ namespace UnityEngine.SceneManagement
 			active = loading = null;
 			DontDestroyScene.loaded = false;
 			DontDestroyScene = new SceneData("DontDestroyOnLoad");
+			EngineHost.Changed();
 		}
 	}
 }
