@@ -135,7 +135,15 @@ namespace FendaTo.Host
 		/// <summary>All the text on screen, one label a line.</summary>
 		public string ScreenText { get { return string.Join("\n", VisibleText().Select(p => p.Value)); } }
 
-		string Snapshot() { return ScreenText; }
+		/// <summary>The raw text of the open views' labels, to see whether the screen changed.</summary>
+		static string Snapshot()
+		{
+			var sb = new StringBuilder();
+			foreach (GameView view in UnityEngine.Object.FindObjectsOfType<GameView>())
+				if (view.IsOpen)
+					foreach (TMP_Text label in view.GetComponentsInChildren<TMP_Text>()) sb.Append(label.text).Append('\n');
+			return sb.ToString();
+		}
 
 		/// <summary>The labels whose text changed since the last call, each with its view's name.</summary>
 		public string TakeNewText()
