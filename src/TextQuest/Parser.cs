@@ -1003,12 +1003,17 @@ namespace FendaTo.TextQuest
             else
             {
                 // With no preposition the direct object noun marks the split point instead; if
-                // there is no noun either, prepCount stays 0 and no adjectives are read.
+                // there is no noun either, the whole sentence is read, e.g. "rusty" answering a
+                // "Which..." question.
                 TQWord directObj = ParserUtility.GetNoun(sentence);
                 if (directObj != null)
                 {
                     firstPrep = directObj;
                     prepCount = sentence.sentence.IndexOf(firstPrep);
+                }
+                else
+                {
+                    prepCount = sentence.sentence.Count;
                 }
             }
 

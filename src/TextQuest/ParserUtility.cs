@@ -39,8 +39,14 @@ namespace FendaTo.TextQuest
 					Session.SaveSession(true);
 					Parser.OutputResult("Game Saved", true);
 					break;
+				case CommandType.Load:
+					UI.Open<LoadGameView>();
+					break;
 				case CommandType.Help:
 					Parser.OutputResult(GlobalVariables.HelpText, true);
+					break;
+				case CommandType.Hint:
+					Parser.OutputResult(LevelManager.CurrentLevel.GetHint() ?? "There are no hints here.", true);
 					break;
 				case CommandType.Clear:
 					UI.Get<InputView>().Clear();
