@@ -46,14 +46,16 @@ namespace FendaTo.Host
 			Reachable(complex);
 
 			var ladder = Object<ClimbableObject>("Ladder.json", Row(8));
-			ladder.climbableDirections[0].targetPoint = Point("Ladder Top", new Vector3(8f, 3f, 1f));
+			ladder.climbableDirections[0].targetPoint = Point("Ladder Top", new Vector3(8f, 3f, 0.8f));
 			ladder.climbableDirections[1].targetPoint = Point("Ladder Bottom", new Vector3(8f, 0f, 0f));
-			Reachable(ladder);
+			var ledge = Point("Ledge", new Vector3(8f, 2.5f, 0.8f)).gameObject.AddComponent<BoxCollider>();
+			ledge.size = new Vector3(1f, 1f, 0.6f);
+			Reachable(ladder, 6f);
 
 			var man = Object<Character>("OldMan.json", Row(10));
-			man.unrecognizedPhrase.output = "The OBJECTNAME shrugs.";
+			man.unrecognizedPhrase.output = "\"Eh? Speak up,\" says the OBJECTNAME.";
 			man.phrases.Add(new CharacterPhrase { words = new List<string> { "key", "keys", "door" }, output = "\"The rusty key opens the door,\" says the OBJECTNAME." });
-			man.phrases.Add(new CharacterPhrase { words = new List<string> { "lever", "dial" }, output = "\"Mind the levers,\" says the OBJECTNAME." });
+			man.phrases.Add(new CharacterPhrase { words = new List<string> { "lever", "levers", "dial" }, output = "\"The iron lever has lost its handle,\" says the OBJECTNAME." });
 			Reachable(man);
 
 			var altar = Object<CombinationObject>("Altar.json", Row(12));
@@ -83,15 +85,15 @@ namespace FendaTo.Host
 
 		/// <summary>
 		/// Makes the object's model what the interaction ray finds: on layer 9, with a collision
-		/// module, two metres tall so that it meets the ray from the hero's eyes.
+		/// module, tall enough (two metres) to meet the ray from the hero's eyes.
 		/// </summary>
-		static void Reachable(InteractiveObject obj)
+		static void Reachable(InteractiveObject obj, float height = 2f)
 		{
 			GameObject model = obj.transform.Find("Model").gameObject;
 			model.layer = 9;
 			var box = model.GetComponent<BoxCollider>();
-			box.center = new Vector3(0f, 1f, 0f);
-			box.size = new Vector3(1f, 2f, 1f);
+			box.center = new Vector3(0f, height / 2f, 0f);
+			box.size = new Vector3(1f, height, 1f);
 			model.AddComponent<CollisionModule>();
 			obj.Modules = null;
 			obj.ActivateModules();

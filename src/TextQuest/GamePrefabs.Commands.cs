@@ -18,6 +18,9 @@ namespace FendaTo.TextQuest
         static partial void AddCommandsToGlobal(GameObject go, Global global)
         {
             global.heroPrefab.gameObject.AddComponent<MenuControls>();
+            // Missing art: blank placeholder reticles, so that the HUD can tell them apart.
+            global.heroPrefab.interaction.normalReticle = Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero);
+            global.heroPrefab.interaction.interactableReticle = Sprite.Create(new Texture2D(64, 64), new Rect(0, 0, 64, 64), Vector2.zero);
 
             foreach (string file in new[] { "Objects/Self.json", "Objects/Hands.json" })
             {

@@ -290,7 +290,10 @@ namespace FendaTo.TextQuest
                                         }
                                         else
                                         {
-                                            output = CachedInventory.InventoryFull ? "Your inventory is full! You will have to drop something to pick up the OBJECTNAME." : "You are overburdened! You will have to drop something to pick up the OBJECTNAME.";
+                                            // Returns before the success event, which would take the item out of the container.
+                                            Parser.OutputResult((CachedInventory.InventoryFull ? "Your inventory is full! You will have to drop something to pick up the OBJECTNAME." : "You are overburdened! You will have to drop something to pick up the OBJECTNAME.").Replace("OBJECTNAME", Name));
+                                            Parser.StopParser();
+                                            return;
                                         }
                                     }
                                     else
@@ -816,7 +819,8 @@ namespace FendaTo.TextQuest
 
                     Model.layer = 9;
 
-                    foreach (Transform child in Model.transform.GetComponentInChildren<Transform>())
+                    // The model is inactive now, so its own Transform is iterated directly.
+                    foreach (Transform child in Model.transform)
                         child.gameObject.layer = 9;
                 }
 
