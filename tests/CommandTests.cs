@@ -18,9 +18,6 @@ namespace FendaTo.Tests
 		static GameRun Start()
 		{
 			var game = new GameRun();
-			// Re-running type initializers does not reset the parser's static lists, so an earlier
-			// run's objects would still be in reach.
-			Parser.ResetParser(true, true, true);
 			game.NewGame();
 			return game;
 		}
@@ -129,7 +126,6 @@ namespace FendaTo.Tests
 				game.Host.Settle();
 				Assert.DoesNotContain("close", game.Host.ScreenText);
 				Input.TypeText("\b\b");
-				GameSettings.SetBool(SettingsUtility.SettingsId.GameShowWordHints, true, SettingsUtility.SettingsType.Game);
 
 				game.Enter("examine chest", "open chest", "/UpArrow");
 				TMPro.TMP_InputField field = UI.Get<InputView>().input;

@@ -8,7 +8,7 @@ using UnityEngine;
 namespace FendaTo.TextQuest
 {
     /// <summary>
-    /// The typed commands' part of the prefabs: the hero's menu keys, the global interactions and
+    /// The typed commands' part of the prefabs: the reticles, the global interactions and
     /// the item prefabs' inspector values that their JSON does not hold.
     /// </summary>
     public static partial class GamePrefabs
@@ -17,7 +17,6 @@ namespace FendaTo.TextQuest
 
         static partial void AddCommandsToGlobal(GameObject go, Global global)
         {
-            global.heroPrefab.gameObject.AddComponent<MenuControls>();
             // Missing art: blank placeholder reticles, so that the HUD can tell them apart.
             global.heroPrefab.interaction.normalReticle = Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero);
             global.heroPrefab.interaction.interactableReticle = Sprite.Create(new Texture2D(64, 64), new Rect(0, 0, 64, 64), Vector2.zero);
