@@ -59,6 +59,8 @@ namespace FendaTo.Tests
 				Assert.Equal(new Vector2(64f, 64f), reticle.rectTransform.sizeDelta);
 				Assert.Contains("A wooden chest sits in front of you.", Say(game, "/E"));
 				Assert.True(UI.Get<InputView>().IsOpen);
+				game.Enter("");
+				Assert.Contains("A wooden chest sits in front of you.", Say(game, "/Mouse0"));
 
 				game.Enter("", "/S 0.5");
 				Assert.Equal(new Vector2(8f, 8f), reticle.rectTransform.sizeDelta);
@@ -180,7 +182,9 @@ namespace FendaTo.Tests
 			{
 				game.Enter("/E", "open chest", "take all");
 				Assert.Contains("Which key would you like to drop?\nRusty Key, or Silver Key?", Say(game, "drop key"));
-				Assert.Contains(">rusty\nDropped.", Say(game, "rusty"));
+				Assert.Contains(">golden\nWhich golden  would you like to drop?", Say(game, "golden"));
+				Assert.Contains("What would you like to drop?", Say(game, "rusty"));
+				Assert.Contains(">rusty key\nDropped.", Say(game, "rusty key"));
 				Assert.False(Carries("Rusty_Key"));
 				Assert.True(Carries("Silver_Key"));
 
@@ -274,6 +278,7 @@ namespace FendaTo.Tests
 			{
 				Walk(game, -1);
 				Assert.Contains("Taken.", Say(game, "take lantern"));
+				Assert.True(Session.GetBool("Tutorial_Lantern_Taken"));
 				Assert.Contains("Best equip the Lantern before lighting it.", Say(game, "light lantern"));
 				Assert.Contains("Equipped Lantern.", Say(game, "equip lantern"));
 				Assert.True(UI.Get<HUDView>().effectOvelay.enabled);

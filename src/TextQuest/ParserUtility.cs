@@ -183,9 +183,9 @@ namespace FendaTo.TextQuest
 		/// <param name="objects">The different objects to check against.</param>
 		public static string GetSharedName(List<InteractiveObject> objects)
 		{
-			// Intersects the name lists of all objects, keeping the first object's ordering.
-			// Throws if the list is empty.
-			List<string> result = new List<string>(objects[0].names);
+			// Intersects the name lists of all objects, keeping the first object's ordering. An
+			// empty list (no object had the adjectives of a "Which..." answer) shares no name.
+			List<string> result = objects.Count == 0 ? new List<string>() : new List<string>(objects[0].names);
 
 			foreach (InteractiveObject obj in objects)
 			{
