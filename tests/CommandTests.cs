@@ -172,6 +172,11 @@ namespace FendaTo.Tests
 				Assert.Contains("An iron lever with a sturdy handle.", Say(game, "examine iron lever"));
 				Assert.Contains("The Iron Lever has been activated.", Say(game, "pull iron lever down"));
 				Assert.True(Session.GetBool("Tutorial_Iron_Lever_Down"));
+
+				game.Enter("save", "load", "1", "l", "y", "start");
+				Walk(game, 3);
+				Assert.Contains("An iron lever with a sturdy handle.", Say(game, "examine iron lever"));
+				Assert.Contains("The dial points to the star.", Say(game, "turn dial clockwise"));
 			}
 		}
 
