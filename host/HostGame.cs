@@ -7,7 +7,9 @@ using FendaTo.Common;
 using FendaTo.TextQuest;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace FendaTo.Host
 {
@@ -15,7 +17,7 @@ namespace FendaTo.Host
 	/// What the engine does for the game: loads the prefabs into Resources, builds each scene's
 	/// content when it loads (<see cref="SceneContent"/>), runs frames and passes keys and text.
 	/// </summary>
-	public class HostGame
+	public partial class HostGame
 	{
 		public const float FrameTime = 1f / 30f;
 		public const string FirstScene = "Boot";
@@ -32,10 +34,22 @@ namespace FendaTo.Host
 			Settle();
 		}
 
-		/// <summary>Types a line into the focused field and presses Return, or presses "/Key [seconds]".</summary>
+		/// <summary>
+		/// Types a line into the focused field and presses Return; or "/Key [seconds]" presses a
+		/// key; "/click name" clicks the control of that name in the open views; "/set name value"
+		/// moves a slider.
+		/// </summary>
 		public void Enter(string line)
 		{
-			if (line.StartsWith("/") && line.Length > 1)
+			string[] words = line.Split(' ');
+			if ((words[0] == "/click" || words[0] == "/set") && words.Length > 1)
+			{
+				Selectable control = Control(words[1]);
+				if (control is Slider slider && words.Length > 2) slider.value = float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture);
+				else if (control is IPointerClickHandler clickable) clickable.OnPointerClick(new PointerEventData(EventSystem.current));
+				else if (!Point(words[0].Substring(1), line.Substring(words[0].Length + 1))) Console.Error.WriteLine("No control named " + words[1]);
+			}
+			else if (line.StartsWith("/") && line.Length > 1)
 			{
 				string[] parts = line.Substring(1).Split(' ');
 				if (Enum.TryParse(parts[0], true, out KeyCode key))
@@ -48,6 +62,7 @@ namespace FendaTo.Host
 					}
 					else Input.TapKey(key);
 				}
+				else Point(parts[0], line.Substring(parts[0].Length + 1).Trim());
 			}
 			else
 			{
@@ -94,6 +109,13 @@ namespace FendaTo.Host
 			}
 		}
 
+		/// <summary>The first active control of that name in the open views.</summary>
+		public Selectable Control(string name)
+		{
+			return UnityEngine.Object.FindObjectsOfType<Selectable>()
+				.FirstOrDefault(s => string.Equals(s.name, name, StringComparison.OrdinalIgnoreCase) && s.GetComponentInParent<GameView>() is GameView v && v.IsOpen);
+		}
+
 		/// <summary>The text of every label in the open views, rich-text tags removed.</summary>
 		public IEnumerable<KeyValuePair<Component, string>> VisibleText()
 		{
@@ -102,7 +124,8 @@ namespace FendaTo.Host
 				if (!view.IsOpen) continue;
 				foreach (Component label in view.GetComponentsInChildren<Component>())
 				{
-					string text = label is TMP_Text tmp && tmp.enabled ? tmp.text : label is TMP_InputField field ? field.text : null;
+					string text = label is TMP_Text tmp && tmp.enabled ? tmp.text : label is TMP_InputField field ? field.text
+						: label is UnityEngine.UI.Text legacy && legacy.enabled ? legacy.text : label is UnityEngine.UI.InputField input ? input.text : null;
 					text = Regex.Replace(text ?? string.Empty, "<[^>]*>", string.Empty).Trim();
 					if (text.Length > 0) yield return new KeyValuePair<Component, string>(label, text);
 				}
@@ -112,7 +135,15 @@ namespace FendaTo.Host
 		/// <summary>All the text on screen, one label a line.</summary>
 		public string ScreenText { get { return string.Join("\n", VisibleText().Select(p => p.Value)); } }
 
-		string Snapshot() { return ScreenText; }
+		/// <summary>The raw text of the open views' labels, to see whether the screen changed.</summary>
+		static string Snapshot()
+		{
+			var sb = new StringBuilder();
+			foreach (GameView view in UnityEngine.Object.FindObjectsOfType<GameView>())
+				if (view.IsOpen)
+					foreach (TMP_Text label in view.GetComponentsInChildren<TMP_Text>()) sb.Append(label.text).Append('\n');
+			return sb.ToString();
+		}
 
 		/// <summary>The labels whose text changed since the last call, each with its view's name.</summary>
 		public string TakeNewText()
