@@ -113,6 +113,9 @@ namespace FendaTo.Tests
 				Title(game);
 
 				Assert.True(UI.Get<MainView>().continueButton.interactable);
+				// As after a restart, nothing of the game is left in memory.
+				Session.ClearSession();
+				Global.Get<Inventory>().ClearInventory();
 				game.Enter("continue");
 				Assert.Equal(Scenes.Plains, SceneLoader.CurrentSceneName);
 				Assert.Equal(new Vector3(10f, 0f, 0f), Global.Hero.transform.position);
@@ -153,6 +156,7 @@ namespace FendaTo.Tests
 			{
 				NewGame(game);
 				Session.SetBool("met-wizard", true);
+				Session.SetSessionString("difficulty", GameDifficulty.Sierra.ToString());
 				Travel(game, LevelId.Plains, SpawnPointId.Plains_Cabin_Window);
 				Travel(game, LevelId.Tutorial);
 				game.Enter("/" + Options.Pause, "q", "y", "n");
@@ -162,6 +166,9 @@ namespace FendaTo.Tests
 				Assert.Contains("[1] Autosave - Tutorial", list);
 				Assert.Contains("[2] Autosave - Plains", list);
 				Assert.Contains("[3] Autosave - Tutorial", list);
+				string[] labels = UI.Get<LoadGameView>().buttonGrid.GetComponentsInChildren<SaveGameButton>().Select(b => b.infoLabel.text).ToArray();
+				Assert.StartsWith(">[" + GlobalVariables.ColorCheck(TextColors.Red) + "1", labels[0]);
+				Assert.StartsWith(">[" + GlobalVariables.ColorCheck(TextColors.Yellow) + "3", labels[2]);
 				// L then D: Y answers the last question asked.
 				Assert.Contains("Delete Autosave - Tutorial? Y/N", game.Enter("1", "l", "d"));
 				game.Enter("y");
@@ -324,11 +331,14 @@ namespace FendaTo.Tests
 				Assert.True(UI.Get<HUDView>().IsOpen);
 				Assert.True(Global.Hero.movement.canControl);
 
-				Global.Hero.GetComponent<Health>().Damage(3);
+				// The death the dark zones and enemies bring: the load view has no way back to the game.
+				Global.Hero.Die();
 				game.Host.Settle();
 				Assert.Contains("[1] Autosave - Tutorial", game.Enter("l"));
+				Assert.False(UI.Get<LoadGameView>().backButton.gameObject.activeSelf);
 				game.Enter("1", "l", "y", "start");
 				Assert.True(UI.Get<HUDView>().IsOpen);
+				Assert.Equal(ActorState.Alive, Global.Hero.CurrentState);
 
 				Global.Hero.GetComponent<Health>().Damage(3);
 				game.Host.Settle();

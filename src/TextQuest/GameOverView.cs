@@ -101,7 +101,7 @@ namespace FendaTo.TextQuest
                     break;
                 case "l":
                 case "load":
-                    UI.Open<LoadGameView>();
+                    UI.Get<LoadGameView>().Open(false);
                     break;
                 case "q":
                 case "quit":
