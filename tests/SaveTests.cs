@@ -34,12 +34,9 @@ namespace FendaTo.Tests
 			};
 		}
 
-		/// <summary>From the title, a new game; the hero prefab takes the menu keys if nothing else gave them.</summary>
 		static void NewGame(GameRun game)
 		{
 			AddScenes();
-			Player hero = UnityEngine.Object.FindObjectOfType<Global>().heroPrefab;
-			if (!hero.GetComponent<MenuControls>()) hero.gameObject.AddComponent<MenuControls>();
 			game.NewGame();
 		}
 
@@ -52,7 +49,7 @@ namespace FendaTo.Tests
 		}
 
 		/// <summary>An item from the item database, now carried by the hero (a plain prefab is made if missing).</summary>
-		static Item Give(string id, string type = "Default", bool clothing = false)
+		static Item Give(string id, string type = "Default")
 		{
 			ItemId itemId = CollectionManager.Find<ItemId>(id);
 			Item prefab = Global.ItemDatabase.FindItem(itemId);
@@ -61,13 +58,12 @@ namespace FendaTo.Tests
 				using (Resources.AssetScope())
 				{
 					var go = new GameObject(id);
-					prefab = clothing ? go.AddComponent<Clothing>() : go.AddComponent<Item>();
+					prefab = go.AddComponent<Item>();
 					prefab.itemId = itemId;
 					prefab.objectInfoJson = new TextAsset("{\"Info\":{\"NAMES\":[\"" + id.ToLower() + "\"]},\"Item\":{\"ID\":\"" + id + "\",\"TYPE\":\"" + type + "\"}}");
 					GameObject model = GamePrefabs.Child(go.transform, "Model");
 					model.AddComponent<BoxCollider>();
 					model.AddComponent<ModelModule>();
-					model.AddComponent<CollisionModule>();
 				}
 				Global.ItemDatabase.items.Add(prefab);
 			}
@@ -104,7 +100,7 @@ namespace FendaTo.Tests
 				Travel(game, LevelId.Plains, SpawnPointId.Plains_Cabin_Window);
 				Session.SetBool("chest-open", true);
 				Give("Rusty_Key");
-				Global.Get<Inventory>().EquipItem(Give("Heros_Sword", "Equippable"));
+				Global.Get<Inventory>().EquipItem(Give("Heros_Sword"));
 				Global.Hero.transform.rotation = Quaternion.Euler(0f, 200f, 0f);
 				Global.Get<Inventory>().DropItem(Give("Gold_Ring").ItemId);
 				Vector3 dropped = Global.Hero.GetItemDropPoint();
@@ -249,8 +245,8 @@ namespace FendaTo.Tests
 				Session.OnTreasureFound();
 				Session.SetSessionInt("hp", 5);
 				Give("Rusty_Key");
-				Global.Get<Inventory>().EquipItem(Give("Lantern", "Equippable"));
-				Global.Get<Inventory>().EquipClothes((Clothing)Give("Wizard_Cap", "Equippable", true));
+				Global.Get<Inventory>().EquipItem(Give("Lantern"));
+				Global.Get<Inventory>().EquipClothes((Clothing)Give("Wizard_Cap"));
 				Session.GetLevelInfo(LevelId.Tutorial).containers["chest"] = new ContainerContents(false, "Potion,Bread");
 				Item ring = Give("Gold_Ring");
 				Global.Hero.transform.position = new Vector3(-3f, 0f, -5f);
@@ -380,7 +376,7 @@ namespace FendaTo.Tests
 				Session.SetSessionInt("words", 12);
 				Session.SetSessionInt("sentences", 4);
 				Give("Gold_Ring", "Treasure");
-				Give("Heros_Sword", "Equippable");
+				Give("Heros_Sword");
 				Travel(game, LevelId.Demo_End, start: false);
 				EngineHost.RunFor(10f, HostGame.FrameTime);
 				string screen = game.Host.ScreenText;
