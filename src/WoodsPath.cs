@@ -14,7 +14,7 @@ public class WoodsPath : MonoBehaviour {
 
     void OnTriggerEnter(Collider col)
     {
-        // Fires for any collider entering the trigger, not only the player.
-        OnPathEnter(this);
+        if (col.CompareTag("Player"))
+            OnPathEnter(this);
     }
 }

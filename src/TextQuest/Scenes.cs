@@ -77,8 +77,7 @@ namespace FendaTo.TextQuest {
 		}
 
 		/// <summary>
-		/// The match is exact and case-sensitive. Any other name, including "Demo End", gives
-		/// LevelId.None, so Demo_End does not round-trip.
+		/// The match is exact and case-sensitive. Any other name gives LevelId.None.
 		/// </summary>
 		public static LevelId GetLevelId(string levelName) {
 
@@ -121,6 +120,8 @@ namespace FendaTo.TextQuest {
                 return LevelId.Undercastle_Treasury;
             case CastleExit:
                 return LevelId.CastleExit;
+            case "Demo End":
+                return LevelId.Demo_End;
 			}
 
 			return LevelId.None;

@@ -53,6 +53,7 @@ namespace FendaTo.TextQuest
 			set
 			{
 				currentLevel = value;
+				Session.SetSessionString("level", value.ToString());
 			}
 		}
 
