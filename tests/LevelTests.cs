@@ -1,0 +1,209 @@
+using System;
+using System.Linq;
+using CinemaDirector;
+using FendaTo.Common;
+using FendaTo.TextQuest;
+using UnityEngine;
+using Xunit;
+
+namespace FendaTo.Tests
+{
+	/// <summary>
+	/// Levels (J13) and the level managers' puzzles (J12). The puzzles are built here as their
+	/// scenes would hold them, inside the first level of a new game.
+	/// </summary>
+	public class LevelTests
+	{
+		#region Building
+
+		static DataId Id(string name) { return CollectionManager.Find<DataId>(name); }
+
+		static T Make<T>(string name, Vector3 position = default(Vector3), Transform parent = null) where T : Component
+		{
+			var go = new GameObject(name);
+			go.transform.SetParent(parent, false);
+			go.transform.position = position;
+			return go.AddComponent<T>();
+		}
+
+		static BoxCollider Box(Component on, Vector3 size, bool trigger = true)
+		{
+			var box = on.gameObject.AddComponent<BoxCollider>();
+			box.size = size;
+			box.isTrigger = trigger;
+			return box;
+		}
+
+		/// <summary>A component set up before its Awake runs, as a scene's serialized values are.</summary>
+		static T Inactive<T>(string name, Action<T> setup) where T : Component
+		{
+			var go = new GameObject(name);
+			go.SetActive(false);
+			T component = go.AddComponent<T>();
+			setup(component);
+			go.SetActive(true);
+			return component;
+		}
+
+		static string Verb(string verb, string effect = "Text_Only", string dataId = "", string outputs = "\"default\"")
+		{
+			return "{\"VERB\":\"" + verb + "\",\"EFFECT\":\"" + effect + "\",\"RANDOMIZE_OUTPUT\":false,\"RESET_ON_INTERACT\":false,\"USE_ALL_REQ_ITEMS\":false,\"OUTPUT_DATA_ID\":\"" + dataId + "\",\"OUTPUT_DATA_VALUE\":\"\",\"OUTPUT\":[" + outputs + "],\"DESTROY_AFTER\":false}";
+		}
+
+		const string DoorInfo = ",\"Door\":{\"DATA_ID\":\"\",\"LOCKED_ID\":\"\",\"LOCKED\":false,\"NEEDS_KEY\":false,\"NO_KEY_OUTPUT\":\"\"}";
+
+		static TextAsset Json(string names, string adjectives, string more, params string[] verbs)
+		{
+			return new TextAsset("{\"Info\":{\"NAMES\":[" + names + "],\"ADJECTIVES\":[" + adjectives + "]},\"Verbs\":[" + string.Join(",", verbs) + "]" + more + "}");
+		}
+
+		/// <summary>An object of the level from its object JSON, with a model and animations.</summary>
+		static T Thing<T>(TextAsset json, Vector3 position = default(Vector3)) where T : InteractiveObject
+		{
+			return Inactive<T>("Thing", t =>
+			{
+				t.transform.position = position;
+				t.gameObject.AddComponent<Animator>();
+				t.gameObject.AddComponent<AnimationModule>();
+				t.objectInfoJson = json;
+				var model = new GameObject("Model");
+				model.transform.SetParent(t.transform, false);
+				model.AddComponent<BoxCollider>();
+				model.AddComponent<ModelModule>();
+			});
+		}
+
+		/// <summary>Looks at the objects (as the interaction key does) and types a command.</summary>
+		static string Say(GameRun game, string line, params InteractiveObject[] objects)
+		{
+			UI.Open<InputView>();
+			game.Host.Settle();
+			Parser.SetInteractedObjects(objects);
+			return game.Enter(line);
+		}
+
+		/// <summary>Puts the hero into a trigger and lets the physics notice.</summary>
+		static void Step(GameRun game, Component into)
+		{
+			UI.Close<InputView>();
+			Global.Hero.transform.position = into.transform.position;
+			game.Enter("/W 0.1");
+		}
+
+		#endregion
+
+		#region J12 puzzles
+
+		[Fact]
+		public void CastleQuartersCurtainsThroneAndExit()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				var lever = Make<LeverSwitch>("Lever");
+				lever.names.Add("lever");
+				var barrier = Make<MeshRenderer>("Barrier");
+				var torch = new GameObject("Torch");
+				Make<MeshRenderer>("Flame", default(Vector3), torch.transform);
+				var particles = Make<ParticleSystem>("Smoke", default(Vector3), torch.transform);
+				Make<AudioSource>("Crackle", default(Vector3), torch.transform);
+				particles.Play();
+				var trigger = Make<TextQuestTrigger>("Throne Trigger", new Vector3(0f, 0f, -20f));
+				Box(trigger, new Vector3(2f, 3f, 2f));
+				var cutscene = Make<Cutscene>("Wizard Appears");
+				cutscene.Duration = 1f;
+				var damaged = Json("\"door\"", "\"broken\"", DoorInfo, Verb("Examine"));
+				var quarters = Inactive<CastleQuartersManager>("Quarters", m =>
+				{
+					m.id = LevelId.Castle;
+					m.throneTriggeredId = Id("Castle_Throne_Triggered");
+					m.exitDoorOpenedId = Id("Castle_Exit_Opened");
+					m.throneTrigger = trigger;
+					m.king = Thing<InteractiveObject>(Json("\"king\"", "", "", Verb("Speak")));
+					m.exitDoor = Thing<Door>(Json("\"gate\"", "", DoorInfo, Verb("Open", dataId: "Castle_Exit_Opened")));
+					m.secretCurtains = Thing<Door>(Json("\"curtains\"", "", DoorInfo, Verb("Open"), Verb("Move")));
+					m.throneRoomDoor = Thing<Door>(Json("\"door\"", "", DoorInfo, Verb("Close")));
+					m.denDoor = Thing<Door>(Json("\"door\"", "\"den\"", DoorInfo, Verb("Open")));
+					m.denDoorDamagedInfo = damaged;
+					m.secretLever = lever;
+					m.magicAudio = new[] { Make<SECTR_RegionSource>("Hum") };
+					m.magicBarriers = new Renderer[] { barrier };
+					m.torches = new[] { torch };
+					m.wizardAppears = cutscene;
+					m.torchMaterial = new ProceduralMaterial((Shader)null);
+				});
+				game.Enter("/W 0.1");
+				Assert.False(barrier.gameObject.activeSelf);
+
+				Assert.Contains("Moved.", Say(game, "move curtains", quarters.secretCurtains));
+				Assert.Contains(lever, Parser.interactingObjects);
+				Assert.DoesNotContain(quarters.secretCurtains, Parser.interactingObjects);
+
+				bool closed = false;
+				quarters.throneRoomDoor.VerbSuccess += (o, v) => closed |= v.verb == VerbType.Close;
+				Step(game, trigger);
+				Assert.True(Session.GetBool("Castle_Throne_Triggered"));
+				Assert.Equal(SpawnPointId.CastleThrone, TextQuestSceneLoader.CurrentSpawnPoint);
+				Assert.True(barrier.gameObject.activeSelf);
+				Assert.True(closed);
+				game.Enter("/W 1.5");
+				Assert.False(particles.isPlaying);
+				Assert.Same(damaged, quarters.denDoor.objectInfoJson);
+				Assert.Contains("broken", quarters.denDoor.adjectives);
+
+				Say(game, "open gate", quarters.exitDoor);
+				Assert.Equal(Scenes.CastleExit, SceneLoader.CurrentSceneName);
+				Assert.True(UI.Get<NonStandardGameOverView>().IsOpen);
+			}
+		}
+
+		[Fact]
+		public void CastleSewersThreeValvesRaiseTheSealThatLeadsOn()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				var valves = new[] { "red", "blue", "green" }.Select((c, i) => Thing<InteractiveObject>(Json("\"valve\"", "\"" + c + "\"", "", Verb("Move", dataId: "Sewer_Valve_" + (i + 1))))).ToArray();
+				var waterfall = new GameObject("Waterfall");
+				var troll = new GameObject("Troll");
+				var outflow = Make<MeshRenderer>("Outflow");
+				InteractiveObject seal = null;
+				var sewers = Inactive<CastleSewersManager>("Sewers", m =>
+				{
+					m.id = LevelId.Sewers;
+					m.valve1Id = Id("Sewer_Valve_1");
+					m.valve2Id = Id("Sewer_Valve_2");
+					m.valve3Id = Id("Sewer_Valve_3");
+					m.waterId = Id("Sewer_Water_Flowing");
+					m.trollDefeated = Id("Sewer_Troll_Defeated");
+					m.pipesMatLit = new Material((Shader)null);
+					m.pipesMagicFlowing = new Material((Shader)null);
+					m.finalOutflow.Add(outflow);
+					m.waterfallObject = waterfall;
+					m.troll = troll;
+					m.magicSeal = seal = Thing<InteractiveObject>(Json("\"seal\"", "", "", Verb("Examine")));
+					seal.gameObject.AddComponent<ObjectRotation>();
+					m.waterfallAudio = m.gameObject.AddComponent<AudioSource>();
+					m.sewageAudio = m.gameObject.AddComponent<SECTR_SplineSource>();
+				});
+				game.Enter("/W 0.1");
+				Assert.False(seal.gameObject.activeSelf);
+				Assert.True(troll.activeSelf);
+
+				Say(game, "turn red valve", valves);
+				Say(game, "turn green valve", valves);
+				Assert.True(waterfall.activeSelf);
+				Say(game, "turn blue valve", valves);
+				Assert.False(waterfall.activeSelf);
+				Assert.True(seal.gameObject.activeSelf);
+				Assert.Same(sewers.pipesMatLit, outflow.sharedMaterial);
+				Assert.True(Session.GetBool("Sewer_Water_Flowing"));
+
+				Say(game, "examine seal", seal);
+				Assert.Equal(Scenes.Plains, SceneLoader.CurrentSceneName);
+			}
+		}
+
+		#endregion
+	}
+}
