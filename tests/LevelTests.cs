@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using CinemaDirector;
 using FendaTo.Common;
+using FendaTo.Host;
 using FendaTo.TextQuest;
 using UnityEngine;
 using Xunit;
@@ -71,6 +72,18 @@ namespace FendaTo.Tests
 				model.AddComponent<BoxCollider>();
 				model.AddComponent<ModelModule>();
 			});
+		}
+
+		/// <summary>An item prefab in the item database, from its object JSON.</summary>
+		static Item ItemPrefab(string names, string item)
+		{
+			using (Resources.AssetScope())
+			{
+				Item prefab = Thing<Item>(Json(names, "", ",\"Item\":{" + item + "}", Verb("Take", "Add_To_Inventory"), Verb("Drop", "Remove_From_Inventory")));
+				prefab.UpdateObject();
+				Global.ItemDatabase.items.Add(prefab);
+				return prefab;
+			}
 		}
 
 		/// <summary>Looks at the objects (as the interaction key does) and types a command.</summary>
@@ -201,6 +214,96 @@ namespace FendaTo.Tests
 
 				Say(game, "examine seal", seal);
 				Assert.Equal(Scenes.Plains, SceneLoader.CurrentSceneName);
+			}
+		}
+
+		[Fact]
+		public void HerosGroveSwordComesFreeOnceEveryTorchIsLit()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				ItemPrefab("\"sword\"", "\"ID\":\"Heros_Sword\",\"TYPE\":\"Equippable\",\"EQUIP_TYPE\":\"Visible\",\"LIGHT\":false,\"EQUIPPED\":false,\"LIT\":false");
+				Item lamp = PoolManager.Request(ItemPrefab("\"lamp\"", "\"ID\":\"Lantern\",\"TYPE\":\"Equippable\",\"EQUIP_TYPE\":\"Visible\",\"LIGHT\":true,\"EQUIPPED\":false,\"LIT\":true"));
+				Inventory inventory = Global.Get<Inventory>();
+				var torches = new[] { "red", "blue" }.Select(c => Thing<TorchObject>(Json("\"torch\"", "\"" + c + "\"", "", Verb("Light", "Light"), Verb("Extinguish", "Extinguish")))).ToArray();
+				var stone = Make<Transform>("Stone", new Vector3(0f, 0f, 3f));
+				Inactive<HerosGroveManager>("Grove", m =>
+				{
+					m.id = LevelId.HerosGrove;
+					m.dataId = "Grove_Torches_Lit";
+					m.canPullText = "The sword slides free.";
+					m.cannotPullText = "The sword will not budge.";
+					m.swordInfo = new ItemSpawnInfo { itemId = CollectionManager.Find<ItemId>("Heros_Sword"), spawnPoint = stone, dataVariableId = Id("Grove_Sword_Taken") };
+					m.torches = torches;
+				});
+				game.Enter("/W 0.1");
+				Item sword = stone.GetComponentInChildren<Item>();
+
+				Assert.Contains("You have nothing to light", Say(game, "light red torch", torches));
+				inventory.ObtainItem(lamp);
+				inventory.EquipItem(lamp);
+				Say(game, "light red torch", torches);
+				Say(game, "take sword", sword);
+				Assert.Null(inventory.FindItem(sword.ItemId));
+
+				Say(game, "light blue torch", torches);
+				Assert.True(Session.GetBool("Grove_Torches_Lit"));
+				Say(game, "take sword", sword);
+				Assert.Same(sword, inventory.FindItem(sword.ItemId));
+				Assert.True(Session.GetBool("Grove_Sword_Taken"));
+			}
+		}
+
+		[Fact]
+		public void CabinBearKillsOnceAngered()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				var bear = Thing<InteractiveObject>(Json("\"bear\"", "", "", Verb("Hit", outputs: "\"The bear stirs.\",\"The bear opens an eye.\"", dataId: "Cabin_Bear_Angered"), Verb("Examine")));
+				Inactive<Bear>("Bear", b => { b.bear = bear; b.hitResponses = new[] { "The bear snores.", "The bear growls.", "The bear eats you." }; });
+				Inactive<CabinManager>("Cabin", m => { m.id = LevelId.Cabin; m.bearAggrivatedId = Id("Cabin_Bear_Angered"); m.bear = bear; });
+				game.Enter("/W 0.1");
+
+				Say(game, "hit bear", bear);
+				Assert.False(UI.Get<GameOverView>().IsOpen);
+				Say(game, "hit bear", bear);
+				Assert.True(Session.GetBool("Cabin_Bear_Angered"));
+				Assert.True(UI.Get<GameOverView>().IsOpen);
+				Assert.Contains("THE BEAR WAS ALIVE", game.Host.ScreenText);
+			}
+		}
+
+		[Fact]
+		public void NodWoodsPathLettersWarpLoadOrFail()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				WoodsPath[] paths = "HEROX".Select((c, i) =>
+				{
+					var path = Make<WoodsPath>("Path " + c, new Vector3(i * 10f, 0f, -20f));
+					Box(path, new Vector3(2f, 3f, 2f));
+					path.pathLetter = c.ToString();
+					path.pathTarget = Make<Transform>("Clearing " + c, new Vector3(i * 10f, 0f, -30f));
+					return path;
+				}).ToArray();
+				var woods = Inactive<NodWoodsManager>("Woods", m =>
+				{
+					m.id = LevelId.NodWoods;
+					m.pathSequences = new[] { new NodWoodsManager.WoodsPathSequence { sequenceTarget = LevelId.HerosGrove, spawnPoint = SpawnPointId.Grove, pathSequence = "hero" } };
+				});
+				woods.OnLevelLoadComplete(false);
+
+				Step(game, paths[0]);
+				EngineHost.RunFor(2.5f, HostGame.FrameTime);
+				Assert.Equal(paths[0].pathTarget.position, Global.Hero.transform.position);
+				Step(game, paths[1]);
+				EngineHost.RunFor(2.5f, HostGame.FrameTime);
+				Step(game, paths[4]);
+				Assert.Equal(LevelId.Plains, TextQuestSceneLoader.CurrentLevel);
+				Assert.Equal(SpawnPointId.Plains_Forest, TextQuestSceneLoader.CurrentSpawnPoint);
 			}
 		}
 
