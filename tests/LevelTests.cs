@@ -307,6 +307,162 @@ namespace FendaTo.Tests
 			}
 		}
 
+		static T Room<T>(TutorialRoom.TutorialId id, float x, Action<T> setup = null) where T : TutorialRoom
+		{
+			return Inactive<T>(id + " Room", r =>
+			{
+				r.id = id;
+				r.transform.position = new Vector3(x, 0f, -20f);
+				r.spawnPoint = r.transform;
+				r.exit = new GameObject("Exit");
+				r.exit.SetActive(false);
+				r.tutorialText = new[] { id + ": press SPRINT, INTERACT, MOVEFORWARD." };
+				var exit = Make<TutorialExit>("Exit Trigger", new Vector3(x, 0f, -15f), r.transform);
+				Box(exit, Vector3.one * 2f);
+				exit.room = r;
+				if (setup != null) setup(r);
+			});
+		}
+
+		static Door RoomDoor(bool locked)
+		{
+			return Thing<Door>(Json("\"door\"", "", ",\"Door\":{\"DATA_ID\":\"\",\"LOCKED_ID\":\"\",\"LOCKED\":" + (locked ? "true" : "false") + ",\"NEEDS_KEY\":false,\"NO_KEY_OUTPUT\":\"\"}", Verb("Open"), Verb("Unlock")));
+		}
+
+		[Fact]
+		public void TutorialRoomsLeadOneToTheNextAndOutToThePlains()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				var floor = Make<MeshRenderer>("Sprint Floor");
+				floor.sharedMaterial = new Material((Shader)null);
+				var rooms = new TutorialRoom[]
+				{
+					Room<MoveRoom>(TutorialRoom.TutorialId.Movement, 0f),
+					Room<SprintRoom>(TutorialRoom.TutorialId.Sprinting, 100f, r =>
+					{
+						r.startWall = Make<Transform>("Start Wall", new Vector3(100f, 0f, -25f), r.transform);
+						r.endWall = Make<Transform>("End Wall", new Vector3(100f, 0f, 20f), r.transform);
+						r.leftWall = Make<Transform>("Left Wall", default(Vector3), r.transform);
+						r.rightWall = Make<Transform>("Right Wall", default(Vector3), r.transform);
+						r.floor = floor.transform;
+					}),
+					Room<InteractRoom>(TutorialRoom.TutorialId.Interaction, 200f, r => r.exitDoor = RoomDoor(false)),
+					Room<MenuRoom>(TutorialRoom.TutorialId.Menu, 300f, r => r.exitDoor = RoomDoor(true)),
+					Room<PuzzleRoom>(TutorialRoom.TutorialId.Puzzle, 400f, r => r.exitDoor = RoomDoor(false)),
+				};
+				Inactive<TutorialManager>("Tutorial", m => { m.id = LevelId.Tutorial; m.rooms = rooms; });
+				Assert.Equal(rooms[0].transform.position, Global.Hero.transform.position);
+				Assert.False(rooms[1].gameObject.activeSelf);
+
+				Step(game, rooms[0].GetComponentInChildren<TutorialExit>());
+				Assert.True(rooms[0].IsComplete);
+				Assert.True(rooms[0].exit.activeSelf);
+				EngineHost.RunFor(1.5f, HostGame.FrameTime);
+				Assert.Equal(TutorialRoom.TutorialId.Sprinting, TutorialManager.currentRoom);
+				Assert.Equal(rooms[1].transform.position, Global.Hero.transform.position);
+				Assert.False(rooms[0].gameObject.activeSelf);
+				Assert.Contains("Sprinting: press LeftShift", game.Host.ScreenText);
+
+				Step(game, rooms[1].GetComponentInChildren<TutorialExit>());
+				EngineHost.RunFor(1.5f, HostGame.FrameTime);
+				Assert.Equal(TutorialRoom.TutorialId.Interaction, TutorialManager.currentRoom);
+				Assert.Contains("Interaction: press SPRINT, E", game.Host.ScreenText);
+
+				Say(game, "open door", ((InteractRoom)rooms[2]).exitDoor);
+				EngineHost.RunFor(1.5f, HostGame.FrameTime);
+				Assert.Equal(TutorialRoom.TutorialId.Menu, TutorialManager.currentRoom);
+
+				Door locked = ((MenuRoom)rooms[3]).exitDoor;
+				Say(game, "open door", locked);
+				Assert.False(rooms[3].IsComplete);
+				Say(game, "unlock door", locked);
+				Say(game, "open door", locked);
+				EngineHost.RunFor(1.5f, HostGame.FrameTime);
+				Assert.Equal(TutorialRoom.TutorialId.Puzzle, TutorialManager.currentRoom);
+
+				Say(game, "open door", ((PuzzleRoom)rooms[4]).exitDoor);
+				game.Host.Settle();
+				Assert.Equal(Scenes.Plains, SceneLoader.CurrentSceneName);
+				Assert.Equal(SpawnPointId.Plains, TextQuestSceneLoader.CurrentSpawnPoint);
+			}
+		}
+
+		[Fact]
+		public void SubErrorPillarsSpellingAPathLowerTheBarrier()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				var barrier = new GameObject("Barrier");
+				var puzzle = Inactive<SubErrorPuzzleOne>("Pillars", p => { p.barrier = barrier; p.paths.Add("CAT"); });
+				LetterPillar[] pillars = "CATX-".Select((c, i) =>
+				{
+					var pillar = Inactive<LetterPillar>("Pillar " + c, l =>
+					{
+						l.transform.SetParent(puzzle.transform, false);
+						l.transform.position = new Vector3(i * 10f, 0f, -20f);
+						l.letter = c.ToString();
+						l.indicator = new GameObject("Indicator");
+						l.indicator.transform.SetParent(l.transform, false);
+						l.gameObject.AddComponent<AudioSource>();
+					});
+					Box(pillar, new Vector3(2f, 3f, 2f));
+					return pillar;
+				}).ToArray();
+				game.Enter("/W 0.1");
+				Assert.True(barrier.activeSelf);
+
+				Step(game, pillars[0]);
+				Step(game, pillars[3]);
+				Assert.True(barrier.activeSelf);
+				Assert.False(puzzle.Completed);
+
+				Step(game, pillars[4]);
+				Assert.True(pillars[4].indicator.activeSelf);
+				Step(game, pillars[0]);
+				Step(game, pillars[1]);
+				Assert.True(pillars[1].indicator.activeSelf);
+				Step(game, pillars[2]);
+				Assert.True(puzzle.Completed);
+				Assert.False(barrier.activeSelf);
+			}
+		}
+
+		[Fact]
+		public void SubErrorTilesDroppedDissolveOntoTheirPodiums()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				var puzzle = Make<SubErrorPuzzleThree>("Password");
+				puzzle.password = "AB";
+				SubErrorLetterTile[] tiles = new[] { SubErrorLetterTile.LetterValue.A, SubErrorLetterTile.LetterValue.B }.Select(v =>
+				{
+					var tile = Thing<SubErrorLetterTile>(Json("\"tile\"", "\"" + (v == SubErrorLetterTile.LetterValue.A ? "red" : "blue") + "\"", ",\"Item\":{\"ID\":\"Letter_Tile\",\"TYPE\":\"Default\",\"LIGHT\":false,\"EQUIPPED\":false,\"LIT\":false}", Verb("Take", "Add_To_Inventory"), Verb("Drop", "Remove_From_Inventory")));
+					tile.value = v;
+					tile.transform.SetParent(puzzle.transform, false);
+					Make<UnityEngine.UI.Image>("Letter", default(Vector3), tile.transform);
+					return tile;
+				}).ToArray();
+				var podium = Make<SubErrorLetterTilePodium>("Podium A", new Vector3(5f, 1f, 5f), puzzle.transform);
+				podium.letter = SubErrorLetterTile.LetterValue.A;
+				game.Enter("/W 0.1");
+				Inventory inventory = Global.Get<Inventory>();
+				inventory.ObtainItem(tiles[0]);
+
+				Assert.Contains("Dropped.", Say(game, "drop tile", tiles[0]));
+				Assert.Equal(podium.transform.position, tiles[0].transform.position);
+				Assert.Equal(1f, tiles[0].TileImage.fillAmount);
+				Assert.True(tiles[0].InteractionCollider.enabled);
+
+				inventory.ObtainItem(tiles[1]);
+				Say(game, "drop tile", tiles[1]);
+				Assert.False(tiles[1]);
+			}
+		}
+
 		#endregion
 	}
 }
