@@ -45,7 +45,7 @@ namespace FendaTo.Host
 			foreach (SpawnPoint point in UnityEngine.Object.FindObjectsOfType<SpawnPoint>())
 				point.surroundingZone = CollectionManager.Find<LevelZoneId>(point.spawnPointId == SpawnPointId.Plains ? "Crossroads" : "Meadow");
 			Walkway(LevelId.Tutorial, SpawnPointId.None, new Vector3(0f, 1f, -6f));
-			Interactable<Container>("PlainsCrate.json", new Vector3(0f, 0f, 2f), new Vector3(1f, 1f, 1f));
+			Interactable<Container>("PlainsCrate.json", new Vector3(0f, 0f, 2f), new Vector3(1f, 2f, 1f));
 		}
 
 		/// <summary>A wide trigger strip that loads the target level when the hero walks in.</summary>

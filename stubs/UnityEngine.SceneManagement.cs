@@ -58,6 +58,11 @@ namespace UnityEngine.SceneManagement
 		public static bool SetActiveScene(Scene scene) { if (!scene.isLoaded) return false; active = scene.data; return true; }
 		public static Scene GetSceneAt(int index) { return new Scene(scenes[index]); }
 		public static Scene GetSceneByName(string name) { return new Scene(scenes.FirstOrDefault(s => s.name == name)); }
+		public static void MoveGameObjectToScene(GameObject go, Scene scene)
+		{
+			if (go.transform.parent != null) throw new ArgumentException("Gameobject is not a root in a scene");
+			go.sceneData = scene.data;
+		}
 
 		static SceneData ActiveData
 		{

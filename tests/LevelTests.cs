@@ -5,6 +5,7 @@ using FendaTo.Common;
 using FendaTo.Host;
 using FendaTo.TextQuest;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace FendaTo.Tests
@@ -71,6 +72,7 @@ namespace FendaTo.Tests
 				model.transform.SetParent(t.transform, false);
 				model.AddComponent<BoxCollider>();
 				model.AddComponent<ModelModule>();
+				model.AddComponent<CollisionModule>();
 			});
 		}
 
@@ -101,6 +103,53 @@ namespace FendaTo.Tests
 			UI.Close<InputView>();
 			Global.Hero.transform.position = into.transform.position;
 			game.Enter("/W 0.1");
+		}
+
+		#endregion
+
+		#region J13 levels
+
+		static void Food(string id)
+		{
+			ItemPrefab("\"" + id.ToLower() + "\"],\"DESCRIPTION\":\"Some " + id.ToLower() + ".\",\"PLURAL_NAMES\":[\"x\"", "\"ID\":\"" + id + "\",\"TYPE\":\"Consumable\",\"LIGHT\":false,\"EQUIPPED\":false,\"LIT\":false");
+		}
+
+		/// <summary>Walks back into the walkway behind the spawn and waits out the load.</summary>
+		static string WalkBack(GameRun game)
+		{
+			return game.Enter("/S 2", "start");
+		}
+
+		static Item[] Lying(string id)
+		{
+			return UnityEngine.Object.FindObjectsOfType<Item>().Where(i => i.ItemId.name == id && i.Model.activeSelf && i.gameObject.scene == SceneManager.GetActiveScene()).ToArray();
+		}
+
+		[Fact]
+		public void WalkingToThePlainsAndBackKeepsDroppedItemsAndContainerContents()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				Food("Apple");
+				Food("Bread");
+				Assert.Contains("Plains\n    Crossroads", WalkBack(game));
+				Assert.Equal(LevelId.Plains, Session.Level);
+				game.Enter("/E", "open crate", "take apple", "take bread", "drop apple", "put bread in crate", "close crate", "");
+				Assert.Equal(new Vector3(0f, 0f, 1f), Lying("Apple").Single().transform.position);
+
+				Assert.Contains("Tutorial\n    Training Hall", WalkBack(game));
+				Assert.Empty(Lying("Apple"));
+				Assert.Equal(Vector3.zero, Global.Hero.transform.position);
+
+				Assert.Contains("Plains\n    Crossroads", WalkBack(game));
+				Assert.Equal(new Vector3(0f, 0f, 1f), Lying("Apple").Single().transform.position);
+				Assert.Empty(Lying("Bread"));
+				string crate = game.Enter("/E", "open crate");
+				Assert.Contains("Some bread.", crate);
+				Assert.DoesNotContain("Some apple.", crate);
+				Assert.Empty(Global.Get<Inventory>().Contents);
+			}
 		}
 
 		#endregion
@@ -460,6 +509,24 @@ namespace FendaTo.Tests
 				inventory.ObtainItem(tiles[1]);
 				Say(game, "drop tile", tiles[1]);
 				Assert.False(tiles[1]);
+			}
+		}
+
+		[Theory]
+		[InlineData(LevelId.Demo_End, "Thanks for playing!")]
+		[InlineData(LevelId.CastleExit, "You step out of the castle into the light.")]
+		public void EndingLevelsShowTheirScreenAndDoNotAutosave(LevelId level, string message)
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				int saves = SessionUtility.AutoSaveIndex;
+				TextQuestSceneLoader.LoadScene(level, SpawnPointId.None);
+				game.Host.Settle();
+				Assert.Equal(level, Scenes.GetLevelId(SceneLoader.CurrentSceneName));
+				Assert.Contains(message, game.Host.ScreenText);
+				Assert.True(level == LevelId.Demo_End ? UI.Get<DemoEndScreen>().IsOpen : UI.Get<NonStandardGameOverView>().IsOpen);
+				Assert.Equal(saves, SessionUtility.AutoSaveIndex);
 			}
 		}
 

@@ -283,6 +283,7 @@ namespace FendaTo.TextQuest {
             if (specificItems.Count == 0 || specificItems.Contains(item.ItemId)) {
                 if (item.IsInInventory) {
                     CachedInventory.RemoveItemFromInventory(item);
+                    Session.RemoveItemCoordinate(item);
                 }
                 contents.Add(item);
 

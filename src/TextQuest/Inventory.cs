@@ -332,6 +332,7 @@ namespace FendaTo.TextQuest
 				item.transform.position = pos;
 				// Unparented after being placed, so it stays in the world at the drop point.
 				item.transform.parent = null;
+				UnityEngine.SceneManagement.SceneManager.MoveGameObjectToScene(item.gameObject, UnityEngine.SceneManagement.SceneManager.GetActiveScene());
 
 				RemoveItemFromInventory(item);
 			}
