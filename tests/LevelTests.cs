@@ -152,6 +152,173 @@ namespace FendaTo.Tests
 			}
 		}
 
+		/// <summary>Types a line and holds Return a moment, as a player does, so the loading screen takes the focus.</summary>
+		static string Submit(GameRun game, string line)
+		{
+			Input.TypeText(line);
+			EngineHost.RunFrame(HostGame.FrameTime);
+			return game.Enter("/Return 0.2");
+		}
+
+		[Fact]
+		public void DoorAndLadderLoadThePlainsAtTheirSpawnsAndZonesAreNamedOnTheHud()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				game.Enter("/A 2", "/E");
+				Assert.Contains("swings open", Submit(game, "open door"));
+				Assert.Contains("Plains\n    Meadow", game.Enter("start"));
+				Assert.Equal(new Vector3(10f, 0f, 0f), Global.Hero.transform.position);
+
+				WalkBack(game);
+				game.Enter("/A 3", "/E");
+				Assert.Contains("Climbing up.", Submit(game, "climb up ladder"));
+				game.Enter("start");
+				Assert.Equal(Scenes.Plains, SceneLoader.CurrentSceneName);
+				Assert.Equal(new Vector3(20f, 0f, 0f), Global.Hero.transform.position);
+				Assert.Contains("Crossroads", game.Enter("/A 5"));
+			}
+		}
+
+		static GameObject Section(string name, Vector3 center, Vector3 size, Transform parent = null)
+		{
+			var go = Make<BoxCollider>(name, center, parent);
+			go.size = size;
+			go.isTrigger = true;
+			return go.gameObject;
+		}
+
+		static void Lamp()
+		{
+			Item lamp = PoolManager.Request(ItemPrefab("\"lamp\"", "\"ID\":\"Lantern\",\"TYPE\":\"Equippable\",\"EQUIP_TYPE\":\"Visible\",\"LIGHT\":true,\"EQUIPPED\":false,\"LIT\":true"));
+			Global.Get<Inventory>().ObtainItem(lamp);
+			Global.Get<Inventory>().EquipItem(lamp);
+		}
+
+		[Theory]
+		[InlineData("dark", false)]
+		[InlineData("dark", true)]
+		[InlineData("light", false)]
+		[InlineData("trigger", false)]
+		[InlineData("trigger", true)]
+		public void WalkingIntoTheDarkWithoutLightEatsTheHero(string zone, bool lit)
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				if (lit) Lamp();
+				if (zone == "dark")
+				{
+					Inactive<DarkZone>("Cave", d =>
+					{
+						d.outerSection = Section("Outer", new Vector3(-10f, 1f, 0f), new Vector3(6f, 3f, 10f)).AddComponent<DarkZoneSection>();
+						d.innerSection = Section("Inner", new Vector3(-12f, 1f, 0f), new Vector3(2f, 3f, 10f)).AddComponent<DarkZoneSection>();
+					});
+					Assert.Equal(!lit, game.Enter("/A 2").Contains("It is dark. You are likely to be eaten by a grue."));
+					Assert.True(Global.Hero.InDark);
+					game.Enter("/A 1");
+				}
+				else if (zone == "light")
+				{
+					Section("Lit Room", new Vector3(0f, 1f, 0f), new Vector3(4f, 3f, 4f)).AddComponent<LightZone>();
+					game.Enter("/A 1", "/A 5");
+				}
+				else
+				{
+					var trigger = Section("Threshold", new Vector3(-6f, 1f, 0f), new Vector3(2f, 3f, 10f)).AddComponent<LightDarkTriggerZone>();
+					trigger.lightSide = Make<Transform>("Light Side", new Vector3(-3f, 0f, 0f));
+					trigger.darkSide = Make<Transform>("Dark Side", new Vector3(-9f, 0f, 0f));
+					Assert.Equal(!lit, game.Enter("/A 1.5").Contains("grue"));
+					Assert.True(Global.Hero.InDark);
+					game.Enter("/A 1");
+				}
+				Assert.Equal(!lit, UI.Get<GameOverView>().IsOpen);
+				Assert.Equal(!lit, game.Host.ScreenText.Contains("You were eaten by a grue."));
+			}
+		}
+
+		[Fact]
+		public void SteppingOnTheMagmaPlatformRidesItToTheEnd()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				var platform = Make<MagmaPlatform>("Platform", new Vector3(0f, 0f, -3f));
+				platform.targetAnimator = platform.gameObject.AddComponent<Animator>();
+				platform.startPoint = Make<Transform>("Start", new Vector3(0f, 0f, -3f));
+				platform.endPoint = Make<Transform>("End", new Vector3(-20f, 0f, -3f));
+				platform.duration = 2f;
+				var trigger = Make<MagmaTrigger>("Step", new Vector3(0f, 0f, -3f), platform.transform);
+				trigger.platform = platform;
+				Box(trigger, new Vector3(2f, 1f, 2f));
+
+				game.Enter("/S 0.75");
+				Assert.Same(platform.transform, Global.Hero.transform.parent);
+				Assert.True(platform.targetAnimator.GetBool("IsClosing"));
+				EngineHost.RunFor(2.5f, HostGame.FrameTime);
+				Assert.Equal(-20f, platform.transform.position.x, 1);
+				Assert.Equal(-20f, Global.Hero.transform.position.x, 1);
+			}
+		}
+
+		static T Asset<T>(string name, Action<T> setup) where T : Component
+		{
+			using (Resources.AssetScope())
+			{
+				T component = Make<T>(name);
+				setup(component);
+				return component;
+			}
+		}
+
+		static WoodsChunk Chunk(WoodsChunkId id)
+		{
+			return Asset<WoodsChunk>(id.ToString(), c =>
+			{
+				c.id = id;
+				var mesh = new Mesh { vertices = new[] { new Vector3(-5f, 0f, -5f), new Vector3(5f, 1f, 5f) } };
+				mesh.RecalculateBounds();
+				Make<MeshFilter>("Trees", default(Vector3), c.transform).sharedMesh = mesh;
+				c.transform.Find("Trees").gameObject.AddComponent<MeshRenderer>();
+			});
+		}
+
+		[Fact]
+		public void WoodsSpawnTheCentreSectionAndItsNeighboursAndWrapAtTheEdges()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				var entrance = Asset<WoodsSection>("Entrance", w =>
+				{
+					w.gameObject.AddComponent<BoxCollider>();
+					w.id = WoodsSectionId.Entrance;
+					w.topLeftSection = w.topSection = w.topRightSection = w.leftSection = w.rightSection = w.bottomLeftSection = w.bottomSection = w.bottomRightSection = WoodsSectionId.Cross;
+				});
+				var cross = Asset<WoodsSection>("Cross", w => { w.gameObject.AddComponent<BoxCollider>(); w.id = WoodsSectionId.Cross; });
+				var woods = Inactive<WoodsManager>("Woods", m =>
+				{
+					m.id = LevelId.NodWoods;
+					m.sectionPrefabs.AddRange(new[] { entrance, cross });
+					m.chunkPrefabs.AddRange(new[] { Chunk(WoodsChunkId.Basic), Chunk(WoodsChunkId.Empty) });
+				});
+				woods.OnLevelLoadComplete(false);
+				game.Enter("/W 0.1");
+
+				WoodsSection[] sections = UnityEngine.Object.FindObjectsOfType<WoodsSection>();
+				Assert.Equal(9, sections.Length);
+				Assert.Equal(81, UnityEngine.Object.FindObjectsOfType<WoodsChunk>().Length);
+				Assert.Equal(Vector3.zero, woods.GetSection(WoodsSectionId.Entrance).transform.position);
+				Assert.Contains(sections, w => w.transform.position == new Vector3(30f, 0f, -30f));
+				Assert.Equal(new Vector3(30f, 1f, 30f), woods.GetSection(WoodsSectionId.Entrance).CalculateBounds().size);
+
+				Global.Hero.transform.position = new Vector3(12f, 0f, 0f);
+				game.Enter("/D 1");
+				Assert.InRange(Global.Hero.transform.position.x, -15f, -12f);
+			}
+		}
+
 		#endregion
 
 		#region J12 puzzles
