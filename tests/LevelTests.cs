@@ -109,11 +109,6 @@ namespace FendaTo.Tests
 
 		#region J13 levels
 
-		static void Food(string id)
-		{
-			ItemPrefab("\"" + id.ToLower() + "\"],\"DESCRIPTION\":\"Some " + id.ToLower() + ".\",\"PLURAL_NAMES\":[\"x\"", "\"ID\":\"" + id + "\",\"TYPE\":\"Consumable\",\"LIGHT\":false,\"EQUIPPED\":false,\"LIT\":false");
-		}
-
 		/// <summary>Walks back into the walkway behind the spawn and waits out the load.</summary>
 		static string WalkBack(GameRun game)
 		{
@@ -131,8 +126,6 @@ namespace FendaTo.Tests
 			using (var game = new GameRun())
 			{
 				game.NewGame();
-				Food("Apple");
-				Food("Bread");
 				Assert.Contains("Plains\n    Crossroads", WalkBack(game));
 				Assert.Equal(LevelId.Plains, Session.Level);
 				game.Enter("/E", "open crate", "take apple", "take bread", "drop apple", "put bread in crate", "close crate", "");
@@ -146,8 +139,8 @@ namespace FendaTo.Tests
 				Assert.Equal(new Vector3(0f, 0f, 1f), Lying("Apple").Single().transform.position);
 				Assert.Empty(Lying("Bread"));
 				string crate = game.Enter("/E", "open crate");
-				Assert.Contains("Some bread.", crate);
-				Assert.DoesNotContain("Some apple.", crate);
+				Assert.Contains("A loaf of bread.", crate);
+				Assert.DoesNotContain("A red apple.", crate);
 				Assert.Empty(Global.Get<Inventory>().Contents);
 			}
 		}
@@ -439,7 +432,6 @@ namespace FendaTo.Tests
 			using (var game = new GameRun())
 			{
 				game.NewGame();
-				ItemPrefab("\"sword\"", "\"ID\":\"Heros_Sword\",\"TYPE\":\"Equippable\",\"EQUIP_TYPE\":\"Visible\",\"LIGHT\":false,\"EQUIPPED\":false,\"LIT\":false");
 				Item lamp = PoolManager.Request(ItemPrefab("\"lamp\"", "\"ID\":\"Lantern\",\"TYPE\":\"Equippable\",\"EQUIP_TYPE\":\"Visible\",\"LIGHT\":true,\"EQUIPPED\":false,\"LIT\":true"));
 				Inventory inventory = Global.Get<Inventory>();
 				var torches = new[] { "red", "blue" }.Select(c => Thing<TorchObject>(Json("\"torch\"", "\"" + c + "\"", "", Verb("Light", "Light"), Verb("Extinguish", "Extinguish")))).ToArray();
@@ -491,8 +483,10 @@ namespace FendaTo.Tests
 			}
 		}
 
-		[Fact]
-		public void NodWoodsPathLettersWarpLoadOrFail()
+		[Theory]
+		[InlineData("HERO", LevelId.HerosGrove, SpawnPointId.Grove)]
+		[InlineData("HX", LevelId.Plains, SpawnPointId.Plains_Forest)]
+		public void NodWoodsPathLettersWarpThenLoadTheSequenceOrFail(string walked, LevelId level, SpawnPointId spawn)
 		{
 			using (var game = new GameRun())
 			{
@@ -512,14 +506,16 @@ namespace FendaTo.Tests
 				});
 				woods.OnLevelLoadComplete(false);
 
-				Step(game, paths[0]);
-				EngineHost.RunFor(2.5f, HostGame.FrameTime);
-				Assert.Equal(paths[0].pathTarget.position, Global.Hero.transform.position);
-				Step(game, paths[1]);
-				EngineHost.RunFor(2.5f, HostGame.FrameTime);
-				Step(game, paths[4]);
-				Assert.Equal(LevelId.Plains, TextQuestSceneLoader.CurrentLevel);
-				Assert.Equal(SpawnPointId.Plains_Forest, TextQuestSceneLoader.CurrentSpawnPoint);
+				for (int i = 0; i < walked.Length - 1; i++)
+				{
+					WoodsPath path = paths["HEROX".IndexOf(walked[i])];
+					Step(game, path);
+					EngineHost.RunFor(2.5f, HostGame.FrameTime);
+					Assert.Equal(path.pathTarget.position, Global.Hero.transform.position);
+				}
+				Step(game, paths["HEROX".IndexOf(walked[walked.Length - 1])]);
+				Assert.Equal(level, TextQuestSceneLoader.CurrentLevel);
+				Assert.Equal(spawn, TextQuestSceneLoader.CurrentSpawnPoint);
 			}
 		}
 
