@@ -15,6 +15,7 @@ namespace FendaTo.Host
 		static partial void AddLevelScenes(Dictionary<string, Action> scenes)
 		{
 			scenes.Add(Scenes.Plains, Plains);
+			scenes.Add(Scenes.Castle, () => Level<LevelManager>(LevelId.Castle, SpawnPointId.CastleEntrance));
 			scenes.Add(Scenes.CastleExit, () => Level<CastleExitManager>(LevelId.CastleExit).message = "You step out of the castle into the light.");
 			scenes.Add(Scenes.GetLevelName(LevelId.Demo_End), () => Level<DemoEndManager>(LevelId.Demo_End).message = "Thanks for playing!");
 		}
