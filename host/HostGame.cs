@@ -103,7 +103,7 @@ namespace FendaTo.Host
 				TextQuestSceneLoader loader = UnityEngine.Object.FindObjectOfType<TextQuestSceneLoader>();
 				float fade = UI.LoadingCanvasGroup.alpha;
 				if ((loader != null && EngineHost.HasCoroutines(loader)) || (fade > 0f && fade < 1f)) return false;
-				if (input != null && input.isFocused) return true;
+				if (input != null && input.isFocused && input.isActiveAndEnabled) return true;
 				Player hero = UnityEngine.Object.FindObjectOfType<Player>();
 				return hero != null && (GameView.CurrentMenu == null || GameView.CurrentMenu is HUDView);
 			}

@@ -10,11 +10,8 @@ using Xunit;
 namespace FendaTo.Tests
 {
 	/// <summary>Continue, load and delete, pause, save, game over and the endings (J3–J7).</summary>
-	public class SaveTests : IDisposable
+	public class SaveTests
 	{
-		/// <summary>Static state GameRun cannot set back (invoking a type initializer again does not run it).</summary>
-		public SaveTests() { SessionUtility.ActiveSaveIndex = -1; }
-		public void Dispose() { SessionUtility.ActiveSaveIndex = -1; }
 
 
 
