@@ -58,6 +58,11 @@ namespace UnityEngine.SceneManagement
 		public static bool SetActiveScene(Scene scene) { if (!scene.isLoaded) return false; active = scene.data; return true; }
 		public static Scene GetSceneAt(int index) { return new Scene(scenes[index]); }
 		public static Scene GetSceneByName(string name) { return new Scene(scenes.FirstOrDefault(s => s.name == name)); }
+		public static void MoveGameObjectToScene(GameObject go, Scene scene)
+		{
+			if (go.transform.parent != null) throw new ArgumentException("Gameobject is not a root in a scene");
+			go.sceneData = scene.data;
+		}
 
 		static SceneData ActiveData
 		{
@@ -67,6 +72,7 @@ namespace UnityEngine.SceneManagement
 				{
 					active = new SceneData("Untitled");
 					scenes.Add(active);
+					EngineHost.Changed();
 				}
 				return active;
 			}
@@ -110,6 +116,7 @@ namespace UnityEngine.SceneManagement
 			DestroyContent(scene);
 			scenes.Remove(scene);
 			scene.loaded = false;
+			EngineHost.Changed();
 			if (active == scene) active = scenes[0];
 			return true;
 		}
@@ -146,12 +153,14 @@ namespace UnityEngine.SceneManagement
 				{
 					DestroyContent(old);
 					old.loaded = false;
+					EngineHost.Changed();
 				}
 				scenes.Clear();
 				active = scene;
 				Time.timeSinceLevelLoad = 0f;
 			}
 			scenes.Add(scene);
+			EngineHost.Changed();
 			loading = scene;
 			try { EngineHost.SceneBuilder?.Invoke(r.name); }
 			catch (Exception e) { EngineHost.LogException(e); }
@@ -166,6 +175,7 @@ namespace UnityEngine.SceneManagement
 			active = loading = null;
 			DontDestroyScene.loaded = false;
 			DontDestroyScene = new SceneData("DontDestroyOnLoad");
+			EngineHost.Changed();
 		}
 	}
 }
