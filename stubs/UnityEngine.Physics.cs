@@ -119,7 +119,8 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return Raycast(origin, direction, out _, maxDistance, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers); }
 
-		/// <summary>The nearest box the ray enters within maxDistance; boxes that hold the origin are not hit.</summary>
+		/// <summary>The nearest box the ray enters within maxDistance; boxes that hold the origin are not hit,
+		/// and a box the origin lies on the surface of is hit (at distance 0) only by a ray going into it.</summary>
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction query = QueryTriggerInteraction.UseGlobal)
 		{
 			hitInfo = default(RaycastHit);
@@ -131,7 +132,8 @@ namespace UnityEngine
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				if (c.isTrigger && (query == QueryTriggerInteraction.Ignore || (query == QueryTriggerInteraction.UseGlobal && !queriesHitTriggers))) continue;
 				Bounds b = c.bounds;
-				if (b.Contains(origin)) continue;
+				Vector3 lo = b.min, hi = b.max;
+				if (origin.x > lo.x && origin.x < hi.x && origin.y > lo.y && origin.y < hi.y && origin.z > lo.z && origin.z < hi.z) continue;
 				if (Enter(b, origin, dir, out float dist, out Vector3 normal) && dist <= best)
 				{
 					best = dist;
@@ -167,7 +169,7 @@ namespace UnityEngine
 				if (tMin > tMax) return false;
 			}
 			dist = tMin;
-			return true;
+			return tMax > 0f;
 		}
 
 		public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents)

@@ -302,9 +302,7 @@ namespace FendaTo.Tests
 				game.Enter("/S 1", "/W 1");
 				Assert.False(music.isPlaying);
 
-				// A source follows its volume times the master volume; a SECTR source keeps its own level as the top.
-				var fountain = new GameObject("Fountain").AddComponent<AudioSource>();
-				fountain.gameObject.AddComponent<RespectAudioSettings>().id = SettingsUtility.SettingsId.AudioVolumeSfx;
+				// Footsteps follow the effects volume times the master volume; a SECTR source keeps its own level as the top.
 				var ambience = new GameObject("Wind").AddComponent<SECTR_AudioSource>();
 				ambience.Volume = 0.8f;
 				ambience.gameObject.AddComponent<RespectSECTRAudioSettings>().id = SettingsUtility.SettingsId.AudioVolumeAmbience;
@@ -313,7 +311,7 @@ namespace FendaTo.Tests
 				sliders.Single(o => o.control.id == SettingsUtility.SettingsId.AudioVolumeMaster).control.slider.value = 50f;
 				sliders.Single(o => o.control.id == SettingsUtility.SettingsId.AudioVolumeSfx).control.slider.value = 40f;
 				game.Enter("apply");
-				Assert.Equal(0.2f, fountain.volume, 3);
+				Assert.Equal(0.2f, Hero.GetComponent<AudioSource>().volume, 3);
 				Assert.Equal(0.4f, ambience.Volume, 3);
 			}
 		}

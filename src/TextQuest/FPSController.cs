@@ -169,15 +169,15 @@ public class FPSController : MonoBehaviour
 			}
 			else
 			{
-				position.y = ground + movement.skinWidth;
+				position.y = ground;
 			}
 		}
 		else
 		{
 			fallStartHeight = Mathf.Max(fallStartHeight, position.y);
-			if (velocity.y <= 0f && position.y <= ground + movement.skinWidth)
+			if (velocity.y <= 0f && position.y <= ground)
 			{
-				position.y = ground + movement.skinWidth;
+				position.y = ground;
 				velocity.y = 0f;
 				grounded = true;
 				jumping.IsJumping = false;

@@ -16,7 +16,6 @@ public class FPSMovement
 	public float gravity = 20f;             // downward acceleration while in the air
 	public float maxFallSpeed = 30f;        // the fastest we can fall
 	public float stepHeight = 0.5f;         // ground up to this far above the feet is stepped onto
-	public float skinWidth = 0.08f;         // gap kept under the feet, so rays cast down from them find the ground
 	public float safeFallHeight = 4f;       // falls up to this height do no damage
 	public float fallDamagePerUnit = 0.5f;  // damage for every unit fallen past safeFallHeight
 	public string fallMessage = "The ground might not like you, but you were dying to meet it."; // for ground without a Ground component

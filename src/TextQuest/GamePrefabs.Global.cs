@@ -86,6 +86,7 @@ namespace FendaTo.TextQuest
             go.AddComponent<MenuControls>();
             go.AddComponent<Health>();
             go.AddComponent<AudioSource>();
+            go.AddComponent<RespectAudioSettings>().id = SettingsUtility.SettingsId.AudioVolumeSfx;
             go.AddComponent<FPSSoundController>().walkSoundClips = go.AddComponent<WalkSounds>();
             go.AddComponent<Rigidbody>().isKinematic = true;
             var body = go.AddComponent<BoxCollider>();
