@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using FendaTo.Common;
 using FendaTo.TextQuest;
+using CinemaDirector;
 using UnityAnalyticsHeatmap;
 using UnityEngine;
 using Xunit;
@@ -449,6 +450,118 @@ namespace FendaTo.Tests
 				Assert.True(particles.BaseSystem.isPlaying);
 				particles.Deactivate();
 				Assert.False(particles.BaseSystem.isPlaying);
+			}
+		}
+	
+		/// <summary>Types a line into the console and presses Return, running no more frames than that.</summary>
+		static void Type(string line)
+		{
+			Input.TypeText(line);
+			EngineHost.RunFrame(HostGameFrame);
+			Input.TapKey(KeyCode.Return);
+			EngineHost.RunFrame(HostGameFrame);
+		}
+
+		/// <summary>The zone by the lantern's shelf where dropping the lantern plays the cutscene, once per game.</summary>
+		static UseItemWithCutscene Zone(Cutscene cutscene)
+		{
+			UseItemWithCutscene zone = Inactive<UseItemWithCutscene>("Cellar Zone", new Vector3(-2f, 1f, 0f));
+			var box = zone.gameObject.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = new Vector3(2f, 2f, 2f);
+			zone.id = new DataId("Extras_Lantern_Dropped");
+			zone.itemId = CollectionManager.Find<ItemId>("Lantern");
+			zone.cutscene = cutscene;
+			zone.gameObject.SetActive(true);
+			return zone;
+		}
+
+		[Fact]
+		public void DroppingTheItemInItsZonePlaysTheCutsceneItemsForTheirDuration()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				var cutscene = new GameObject("Cellar Cutscene").AddComponent<Cutscene>();
+				cutscene.Duration = 3f;
+				var text = GamePrefabs.Child<DisplayTextEvent>(cutscene.transform, "Text");
+				text.text = "The floor trembles.";
+				text.firetime = 0.5f;
+				text.duration = 2f;
+				var bell = new GameObject("Bell").AddComponent<AudioSource>();
+				bell.clip = AudioClip.Create("Bell", 44100 * 2, 1, 44100, false);
+				var ring = GamePrefabs.Child<PlayAudioEvent>(cutscene.transform, "Ring");
+				ring.actor = bell.gameObject;
+				ring.firetime = 1f;
+				int finished = 0;
+				cutscene.CutsceneFinished += (sender, e) => finished++;
+				Zone(cutscene);
+
+				game.Enter("/A 0.5", "/E", "take lantern");
+				Type("drop lantern");
+				EngineHost.RunFor(0.3f, HostGameFrame);
+				Assert.DoesNotContain("The floor trembles.", game.Host.ScreenText);
+				EngineHost.RunFor(0.5f, HostGameFrame);
+				Assert.Contains(">The floor trembles.", UI.Get<InputView>().outputLabel.text);
+				Assert.Contains("The floor trembles.", UI.Get<HUDView>().infoLabel.text);
+				Assert.False(bell.isPlaying);
+				EngineHost.RunFor(0.5f, HostGameFrame);
+				Assert.True(bell.isPlaying);
+				Assert.Equal(0, finished);
+				EngineHost.RunFor(2f, HostGameFrame);
+				Assert.Equal(1, finished);
+				Assert.True(Session.GetBool("Extras_Lantern_Dropped"));
+
+				// Once used, a zone made again (as on coming back to the level) skips to the end at once.
+				Zone(cutscene);
+				EngineHost.RunFrame(HostGameFrame);
+				Assert.Equal(2, finished);
+			}
+		}
+	
+		const string VaultJson = "{\"Info\": {\"NAMES\": [\"door\"], \"DESCRIPTION\": \"An iron vault door.\"}, \"Verbs\": ["
+			+ "{\"VERB\": \"Open\", \"EFFECT\": \"Text_Only\", \"RANDOMIZE_OUTPUT\": false, \"RESET_ON_INTERACT\": true, \"USE_ALL_REQ_ITEMS\": false, \"OUTPUT_DATA_ID\": \"\", \"OUTPUT_DATA_VALUE\": true, \"OUTPUT\": [\"It swings open.\"], \"DESTROY_AFTER\": false}, "
+			+ "{\"VERB\": \"Close\", \"EFFECT\": \"Text_Only\", \"RANDOMIZE_OUTPUT\": false, \"RESET_ON_INTERACT\": true, \"USE_ALL_REQ_ITEMS\": false, \"OUTPUT_DATA_ID\": \"\", \"OUTPUT_DATA_VALUE\": true, \"OUTPUT\": [\"It slams shut.\"], \"DESTROY_AFTER\": false}], "
+			+ "\"Door\": {\"DATA_ID\": \"\", \"LOCKED_ID\": \"\", \"LOCKED\": false, \"NEEDS_KEY\": false, \"TARGET_LEVEL\": \"None\", \"TARGET_SPAWN\": \"None\", \"NO_KEY_OUTPUT\": \"\"}}";
+
+		[Fact]
+		public void ADoorLoadsItsSavedStateThroughItsAnimatorAndSoundsWhereItStands()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				Session.SetBool("Extras_Vault_Open", true);
+				Door vault = Inactive<Door>("Vault", new Vector3(0f, 0f, -2f));
+				vault.objectInfoJson = new TextAsset(VaultJson);
+				vault.openClip = AudioClip.Create("Creak", 44100, 1, 44100, false);
+				vault.closeClip = AudioClip.Create("Slam", 44100, 1, 44100, false);
+				GameObject model = GamePrefabs.Child(vault.transform, "Model");
+				model.layer = 9;
+				model.AddComponent<BoxCollider>().size = new Vector3(1f, 4f, 1f);
+				model.AddComponent<CollisionModule>();
+				model.AddComponent<AnimationModule>();
+				var load = ScriptableObject.CreateInstance<LoadDoorAnimationState>();
+				load.dataId = CollectionManager.Find<DataId>("Extras_Vault_Open");
+				load.animVariableId = "IsOpen";
+				model.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { states = { new RuntimeAnimatorController.State { name = "Shut", behaviours = { load } } } };
+				vault.gameObject.SetActive(true);
+
+				EngineHost.RunFrame(HostGameFrame);
+				Assert.True(vault.IsOpen);
+				AudioSource creak = Object.FindObjectsOfType<AudioSource>().Single(a => a.name == "One Shot Audio");
+				Assert.Equal(vault.transform.position, creak.transform.position);
+				Assert.True(creak.isPlaying);
+				EngineHost.RunFor(1.1f, HostGameFrame);
+				Assert.False(creak);
+
+				Input.SetAxis("Mouse X", 12f);
+				EngineHost.RunFrame(HostGameFrame);
+				Input.SetAxis("Mouse X", 0f);
+				Assert.Contains("An iron vault door.", game.Enter("/E"));
+				Assert.Contains("The Door is already open.", game.Enter("open door"));
+				Assert.Empty(Object.FindObjectsOfType<AudioSource>().Where(a => a.name == "One Shot Audio"));
+				Assert.Contains("It slams shut.", game.Enter("close door"));
+				Assert.Single(Object.FindObjectsOfType<AudioSource>().Where(a => a.name == "One Shot Audio"));
 			}
 		}
 	}
