@@ -564,5 +564,49 @@ namespace FendaTo.Tests
 				Assert.Single(Object.FindObjectsOfType<AudioSource>().Where(a => a.name == "One Shot Audio"));
 			}
 		}
+	
+		[Fact]
+		public void SwitchAnimationAndMultiMovementModulesFollowTheSwitches()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				var dial = Object.FindObjectOfType<DialSwitch>();
+				var face = GamePrefabs.Child<Animator>(dial.transform, "Face");
+				face.gameObject.AddComponent<SwitchAnimationModule>().listeners.Add(new ListeningAnimationModule.AnimListener
+				{
+					dataId = CollectionManager.Find<DataId>("Tutorial_Dial"), type = ModuleVarListenType.Int, animId = "Index"
+				});
+				dial.Modules = null;
+				dial.ActivateModules();
+
+				// At the start every check counts (the iron lever is up, so the portcullis stays down);
+				// a verb only answers for its own data, so the wooden lever alone raises it.
+				Actor portcullis = Inactive<Actor>("Portcullis", Vector3.zero);
+				var lift = portcullis.gameObject.AddComponent<MultiMovementModule>();
+				lift.duration = 1f;
+				lift.startPoint = new GameObject("Down").transform;
+				lift.endPoint = new GameObject("Up").transform;
+				lift.endPoint.position = Vector3.up * 3f;
+				lift.multiListeners = new[]
+				{
+					new MultiMovementModule.MultiMovementInfo { dataId = CollectionManager.Find<DataId>("Tutorial_Lever_Down"), overrideTarget = Object.FindObjectOfType<LeverSwitch>() },
+					new MultiMovementModule.MultiMovementInfo { dataId = CollectionManager.Find<DataId>("Tutorial_Iron_Lever_Down") },
+				};
+				portcullis.gameObject.SetActive(true);
+				game.Enter("/D 1.5", "/E");
+				Assert.Equal(MultiMovementModule.MoveState.AtStart, lift.CurrentState);
+
+				game.Enter("pull lever down");
+				Assert.Equal(Vector3.up * 3f, portcullis.transform.position);
+				game.Enter("push lever up");
+				Assert.Equal(Vector3.zero, portcullis.transform.position);
+
+				game.Enter("turn dial", "clockwise");
+				Assert.Equal(1, face.GetInteger("Index"));
+				game.Enter("turn dial left");
+				Assert.Equal(0, face.GetInteger("Index"));
+			}
+		}
 	}
 }
