@@ -162,7 +162,7 @@ namespace UnityEngine
 		public static string inputString { get; private set; } = string.Empty;
 		public static Vector3 mousePosition { get; private set; }
 		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
+		public static bool anyKeyDown { get { return down.Count > 0 || inputString.Length > 0; } }
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }

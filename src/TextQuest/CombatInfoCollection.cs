@@ -29,7 +29,11 @@ namespace FendaTo.TextQuest {
                 JsonArray items = json.GetArray(SECTION_ITEMS);
                 JsonArray enemies = json.GetArray(SECTION_ENEMIES);
 
-                this.escapeInfo = new CombatInfo(fleeInfo);
+                // Updated in place like the other entries, so its attack patterns are kept.
+                if (this.escapeInfo == null) {
+                    this.escapeInfo = new CombatInfo();
+                }
+                this.escapeInfo.FromJson(fleeInfo);
                 this.escapeInfo.id = SECTION_FLEE;
 
                 foreach (JsonObject item in items.ObjectValues) {

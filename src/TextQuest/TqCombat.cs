@@ -350,10 +350,11 @@ namespace FendaTo.TextQuest
             {
                 case ItemCombatEffect.Heal:
                     message = string.Format("Recovered {0} HP!", item.combatAmount);
-                    // HP is capped at 20 here, while the view gets the full amount, so the label
-                    // can show more than the stored value.
-                    playerHP = Mathf.Min(playerHP + item.combatAmount.ToInt(), 20);
-                    CombatView.ChangePlayerHealth(item.combatAmount.ToInt());
+                    // HP is capped at the length of the health label, and the view gets the HP
+                    // gained.
+                    int healed = Mathf.Min(playerHP + item.combatAmount.ToInt(), CombatView.PLAYER_HEALTH_LABEL.Length) - playerHP;
+                    playerHP += healed;
+                    CombatView.ChangePlayerHealth(healed);
                     break;
                 case ItemCombatEffect.Damage:
                     message = string.Format("Damaged enemy by {0} HP!", item.combatAmount);
@@ -687,7 +688,7 @@ namespace FendaTo.TextQuest
                     break;
                 case CombatAction.Battle:
                     cutscene = playerWin ? combatPlayerWinCutscene : combatEnemyWinCutscene;
-                    finishAction = SelectAction;
+                    finishAction = () => OnPlayerWinFinished(null, null);
                     break;
             }
 
@@ -705,20 +706,13 @@ namespace FendaTo.TextQuest
                     enemyHP -= damage;
                     CombatView.ChangeEnemyHealth(-damage);
                 }
-                // This plays the cutscene, or calls the finish handler when there is none; the
-                // block after the combo reset plays the same cutscene again.
-                if (cutscene)
-                    cutscene.Play();
-                else
-                    OnPlayerWinFinished(null, null);
             }
             else
             {
                 // A loss always costs one HP, with no floor at 0.
                 playerHP -= 1;
                 CombatView.ChangePlayerHealth(-1);
-                if (action != CombatAction.Item)
-                    finishAction = SelectAction;
+                finishAction = () => OnEnemyWinFinished(null, null);
             }
 
             playerCombo = 0;
@@ -801,12 +795,12 @@ namespace FendaTo.TextQuest
 
         protected virtual void Update()
         {
-            // Only the first character typed in a frame is checked, so fast typists can lose
-            // letters.
+            // Every character typed in the frame is checked, in order.
             if (playerAttackPattern != null)
             {
-                if (Input.anyKeyDown && Input.inputString.Length > 0)
-                    playerAttackPattern.CheckInput(Input.inputString[0].ToString());
+                if (Input.anyKeyDown)
+                    foreach (char letter in Input.inputString)
+                        playerAttackPattern.CheckInput(letter.ToString());
             }
         }
     }
