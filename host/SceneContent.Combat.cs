@@ -78,7 +78,7 @@ namespace FendaTo.Host
 			combat.enemyAttackArea = GamePrefabs.Child(words, "Enemy Attacks").GetComponent<RectTransform>();
 			go.AddComponent<RemoveWithScene>().target = words.gameObject;
 
-			combat.introCutscene = Cutscene(go, "Intro", 3f);
+			combat.introCutscene = Cutscene(go, "Intro", 1.5f);
 			combat.enemyDefeatedCutscene = Cutscene(go, "Enemy Defeated", 3f);
 			combat.playerDefeatedCutscene = Cutscene(go, "Player Defeated", 3f);
 			combat.fleeCutscene = Cutscene(go, "Flee", 3f);
