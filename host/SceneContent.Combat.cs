@@ -16,26 +16,17 @@ namespace FendaTo.Host
 		}
 
 		/// <summary>
-		/// A troll two steps right of the spawn point, facing the way the hero does; gone once
-		/// beaten or sent off.
+		/// A troll in the row of the first level's objects, left of the shelf ("/A 1.5" from the
+		/// spawn point); gone once beaten or sent off.
 		/// </summary>
 		static partial void TutorialEnemy()
 		{
-			Enemy troll = Object<Enemy>("Troll.json", new Vector3(2f, 0f, 2f));
+			Enemy troll = Object<Enemy>("Troll.json", new Vector3(-6f, 0f, 2f));
 			troll.combatLevel = LevelId.SewerCombat;
 			troll.combatMusic = AudioClip.Create("Troll Battle", 44100, 1, 44100, false);
 			troll.defeatedId = CollectionManager.Find<DataId>("Troll_Defeated");
 			troll.specialId = CollectionManager.Find<DataId>("Troll_Special");
-
-			// As tall as a troll, and found by the hero's interaction ray.
-			GameObject model = troll.Model;
-			var body = model.GetComponent<BoxCollider>();
-			body.size = new Vector3(1f, 2.2f, 1f);
-			body.center = new Vector3(0f, 1.1f, 0f);
-			model.layer = 9;
-			model.AddComponent<CollisionModule>();
-			troll.Modules = null;
-			troll.ActivateModules();
+			Reachable(troll);
 
 			var gone = new GameObject("Troll Gone").AddComponent<EnableGameobject>();
 			gone.objects = new[] { troll.gameObject };

@@ -37,7 +37,7 @@ namespace FendaTo.Tests
 		/// <summary>The hero steps to the troll, looks at it and hits it.</summary>
 		static string HitTroll(GameRun game)
 		{
-			Global.Hero.transform.position = new Vector3(2f, 0f, 0f);
+			Global.Hero.transform.position = new Vector3(-6f, 0f, 0f);
 			return game.Enter("/E", "hit troll");
 		}
 
