@@ -23,6 +23,8 @@ namespace FendaTo.Host
 		public const string FirstScene = "Boot";
 
 		readonly Dictionary<Component, string> shown = new Dictionary<Component, string>();
+		readonly StringBuilder newText = new StringBuilder();
+		string lastSnapshot = string.Empty;
 
 		/// <summary>Starts the game from the first scene and runs it until the splash is up.</summary>
 		public void Boot()
@@ -57,7 +59,7 @@ namespace FendaTo.Host
 					if (parts.Length > 1 && float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float seconds))
 					{
 						Input.PressKey(key);
-						EngineHost.RunFor(seconds, FrameTime);
+						RunFor(seconds);
 						Input.ReleaseKey(key);
 					}
 					else Input.TapKey(key);
@@ -67,8 +69,11 @@ namespace FendaTo.Host
 			else
 			{
 				Input.TypeText(line);
-				EngineHost.RunFrame(FrameTime);
-				Input.TapKey(KeyCode.Return);
+				Frame();
+				// Return is held about as long as a player's key press.
+				Input.PressKey(KeyCode.Return);
+				RunFor(0.1f);
+				Input.ReleaseKey(KeyCode.Return);
 			}
 			Settle();
 		}
@@ -79,15 +84,27 @@ namespace FendaTo.Host
 		/// </summary>
 		public void Settle()
 		{
-			string last = Snapshot();
 			float still = 0f;
 			for (float t = 0f; t < 10f && (still < 1f || !Waiting); t += FrameTime)
 			{
-				EngineHost.RunFrame(FrameTime);
-				string now = Snapshot();
-				still = now == last ? still + FrameTime : 0f;
-				last = now;
+				still = Frame() ? 0f : still + FrameTime;
 			}
+		}
+
+		/// <summary>Runs one frame and keeps the text that appeared in it; true when the screen changed.</summary>
+		bool Frame()
+		{
+			EngineHost.RunFrame(FrameTime);
+			string now = Snapshot();
+			if (now == lastSnapshot) return false;
+			lastSnapshot = now;
+			Collect();
+			return true;
+		}
+
+		void RunFor(float seconds)
+		{
+			for (float t = 0f; t < seconds; t += FrameTime) Frame();
 		}
 
 		/// <summary>
@@ -145,18 +162,30 @@ namespace FendaTo.Host
 			return sb.ToString();
 		}
 
-		/// <summary>The labels whose text changed since the last call, each with its view's name.</summary>
+		/// <summary>
+		/// The labels whose text changed since the last call, each with its view's name; text that
+		/// showed and went again while frames ran is included.
+		/// </summary>
 		public string TakeNewText()
 		{
-			var sb = new StringBuilder();
-			foreach (var pair in VisibleText().ToList())
+			Collect();
+			string text = newText.ToString();
+			newText.Clear();
+			return text;
+		}
+
+		/// <summary>Keeps the text of the labels that changed or showed again since they were last seen.</summary>
+		void Collect()
+		{
+			var visible = VisibleText().ToList();
+			foreach (Component gone in shown.Keys.Except(visible.Select(p => p.Key)).ToList()) shown.Remove(gone);
+			foreach (var pair in visible)
 			{
 				if (shown.TryGetValue(pair.Key, out string before) && before == pair.Value) continue;
 				shown[pair.Key] = pair.Value;
 				GameView view = pair.Key.GetComponentInParent<GameView>();
-				sb.Append('[').Append(view.GetType().Name).Append("] ").AppendLine(pair.Value.Replace("\n", "\n    "));
+				newText.Append('[').Append(view.GetType().Name).Append("] ").AppendLine(pair.Value.Replace("\n", "\n    "));
 			}
-			return sb.ToString();
 		}
 	}
 }

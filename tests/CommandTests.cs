@@ -33,8 +33,7 @@ namespace FendaTo.Tests
 		/// <summary>Enters a line and returns the console's reply to it, from the echoed line on.</summary>
 		static string Say(GameRun game, string line)
 		{
-			game.Enter(line);
-			string text = Regex.Replace(UI.Get<InputView>().outputLabel.text, "<[^>]*>", string.Empty);
+			string text = game.Enter(line).Replace("\n    ", "\n");
 			int at = text.LastIndexOf(">" + line);
 			return at < 0 ? text : text.Substring(at);
 		}
