@@ -85,10 +85,7 @@ namespace FendaTo.TextQuest
                 menu.backButton.transform.SetParent(menu.root.transform, false);
                 menu.backButton.GetComponentInChildren<TextMeshProUGUI>().text = "Back";
                 menu.root.SetActive(false);
-                if (!menu.selectionPrefab.GetComponent<Button>())
-                {
-                    menu.selectionPrefab.gameObject.AddComponent<Button>();
-                }
+                menu.selectionPrefab.gameObject.AddComponent<Button>();
             }
         }
 
