@@ -87,16 +87,5 @@ namespace FendaTo.Host
 		/// Makes the object's model what the interaction ray finds: on layer 9, with a collision
 		/// module, tall enough (two metres) to meet the ray from the hero's eyes.
 		/// </summary>
-		static void Reachable(InteractiveObject obj, float height = 2f)
-		{
-			GameObject model = obj.transform.Find("Model").gameObject;
-			model.layer = 9;
-			var box = model.GetComponent<BoxCollider>();
-			box.center = new Vector3(0f, height / 2f, 0f);
-			box.size = new Vector3(1f, height, 1f);
-			model.AddComponent<CollisionModule>();
-			obj.Modules = null;
-			obj.ActivateModules();
-		}
 	}
 }

@@ -63,29 +63,13 @@ namespace FendaTo.Host
 			return transition;
 		}
 
-		/// <summary>
-		/// An object from its object JSON that the interaction ray finds: its model is on the
-		/// interactable layer with a collider, collision and animation modules.
-		/// </summary>
-		public static T Interactable<T>(string file, Vector3 position, Vector3 size) where T : InteractiveObject
+		/// <summary>An object from its object JSON that the interaction ray finds, with an animation module.</summary>
+		static T Interactable<T>(string file, Vector3 position, Vector3 size) where T : InteractiveObject
 		{
-			TextAsset json = GamePrefabs.Data("Objects/" + file);
-			var go = new GameObject(json.name);
-			go.SetActive(false);
-			go.transform.position = position;
-			go.AddComponent<Animator>();
-			go.AddComponent<AnimationModule>();
-			T obj = go.AddComponent<T>();
-			obj.objectInfoJson = json;
-			var model = new GameObject("Model");
-			model.layer = 9;
-			model.transform.SetParent(go.transform, false);
-			var box = model.AddComponent<BoxCollider>();
-			box.size = size;
-			box.center = new Vector3(0f, size.y / 2f, 0f);
-			model.AddComponent<ModelModule>();
-			model.AddComponent<CollisionModule>();
-			go.SetActive(true);
+			T obj = Object<T>(file, position);
+			obj.gameObject.AddComponent<Animator>();
+			obj.gameObject.AddComponent<AnimationModule>();
+			Reachable(obj, size.y, size.x, size.z);
 			return obj;
 		}
 

@@ -99,6 +99,22 @@ namespace FendaTo.Host
 			return obj;
 		}
 
+		/// <summary>
+		/// Puts the object's model where the interaction ray finds it: on the interactable layer,
+		/// with a collider of the given height and a collision module.
+		/// </summary>
+		public static void Reachable(InteractiveObject obj, float height = 2f, float width = 1f, float depth = 1f)
+		{
+			GameObject model = obj.transform.Find("Model").gameObject;
+			model.layer = 9;
+			var box = model.GetComponent<BoxCollider>();
+			box.center = new Vector3(0f, height / 2f, 0f);
+			box.size = new Vector3(width, height, depth);
+			model.AddComponent<CollisionModule>();
+			obj.Modules = null;
+			obj.ActivateModules();
+		}
+
 		static void Tutorial()
 		{
 			Level<LevelManager>(LevelId.Tutorial);
