@@ -534,7 +534,7 @@ namespace FendaTo.Tests
 				Door vault = Inactive<Door>("Vault", new Vector3(0f, 0f, -2f));
 				vault.objectInfoJson = new TextAsset(VaultJson);
 				vault.openClip = AudioClip.Create("Creak", 44100, 1, 44100, false);
-				vault.closeClip = AudioClip.Create("Slam", 44100, 1, 44100, false);
+				vault.closeClip = AudioClip.Create("Slam", 44100 * 5, 1, 44100, false);
 				GameObject model = GamePrefabs.Child(vault.transform, "Model");
 				model.layer = 9;
 				model.AddComponent<BoxCollider>().size = new Vector3(1f, 4f, 1f);
@@ -606,6 +606,37 @@ namespace FendaTo.Tests
 				Assert.Equal(1, face.GetInteger("Index"));
 				game.Enter("turn dial left");
 				Assert.Equal(0, face.GetInteger("Index"));
+			}
+		}
+	
+		[Fact]
+		public void HittingTheTrollPlaysItsBattleMusicAndTheFightWaitsForItsIntroCutscene()
+		{
+			using (var game = new GameRun())
+			{
+				game.NewGame();
+				Enemy troll = Object.FindObjectOfType<Enemy>();
+				Hero.transform.position = troll.transform.position - new Vector3(0f, 0f, 2f);
+				game.Enter("/E");
+				Type("hit troll");
+				AudioSource music = Global.Get<MusicManager>().GetComponent<AudioSource>();
+				Assert.Same(troll.combatMusic, music.clip);
+				Assert.True(music.isPlaying);
+
+				// The intro starts with the battle cry and lasts its duration before the health labels count in.
+				TqCombat combat = null;
+				float started = -1f, finished = -1f;
+				for (float t = 0f; finished < 0f; t += HostGameFrame)
+				{
+					Assert.True(t < 20f);
+					EngineHost.RunFrame(HostGameFrame);
+					if (!combat && (combat = Object.FindObjectOfType<TqCombat>()))
+						combat.introCutscene.CutsceneFinished += (sender, e) => finished = t;
+					if (started < 0f && UI.Get<CombatView>().declarationLabel.text.Contains("blocks the way"))
+						started = t;
+				}
+				Assert.Equal(combat.introCutscene.Duration, finished - started, 1);
+				Assert.Same(troll.combatMusic, music.clip);
 			}
 		}
 	}
