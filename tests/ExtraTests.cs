@@ -12,6 +12,7 @@ namespace FendaTo.Tests
 	/// <summary>Loading minigames, sound, cutscenes, analytics, actor modules and first-person movement.</summary>
 	public class ExtraTests
 	{
+		const float HostGameFrame = Host.HostGame.FrameTime;
 		static readonly string[] UpToLoading = { "start", "new", "Hero", "y", "n", "r", "b", "y", "y" };
 
 		/// <summary>The answer to the puzzle a minigame shows, from its own data, and what answering it prints.</summary>
@@ -113,8 +114,6 @@ namespace FendaTo.Tests
 			}
 		}
 
-		const float HostGameFrame = Host.HostGame.FrameTime;
-
 		[Fact]
 		public void EveryLevelTheGameLoadsHasLoadingPuzzles()
 		{
@@ -131,7 +130,7 @@ namespace FendaTo.Tests
 				Assert.NotEmpty(loading.minigames.OfType<WordRiddle>().Single().riddles);
 			}
 		}
-	
+
 		static Player Hero { get { return Global.Hero; } }
 
 		static void Hold(GameRun game, KeyCode key, string line)
@@ -186,7 +185,7 @@ namespace FendaTo.Tests
 				Assert.InRange(Hero.transform.position.x, 3.5f, 4.5f);
 			}
 		}
-	
+
 		[Fact]
 		public void ToggleSettingsKeyBindingsAndFootstepsByVertexColour()
 		{
@@ -250,7 +249,7 @@ namespace FendaTo.Tests
 				Assert.Contains("[GameOverView] Splat.", game.Host.TakeNewText());
 			}
 		}
-	
+
 		[Fact]
 		public void TrackersSendHeatmapEventsAndUnknownWordsRaiseAnAnalyticsEvent()
 		{
@@ -316,7 +315,7 @@ namespace FendaTo.Tests
 				Assert.Equal(0.4f, ambience.Volume, 3);
 			}
 		}
-	
+
 		const string ButtonJson = "{\"Info\": {\"NAMES\": [\"button\"], \"DESCRIPTION\": \"A stone button.\"}, \"Verbs\": [{\"VERB\": \"Move\", "
 			+ "\"EFFECT\": \"Text_Only\", \"RANDOMIZE_OUTPUT\": false, \"RESET_ON_INTERACT\": true, \"USE_ALL_REQ_ITEMS\": false, \"OUTPUT_DATA_ID\": \"Extras_Button_Pressed\", "
 			+ "\"OUTPUT_DATA_VALUE\": \"Toggle\", \"OUTPUT\": [\"Click.\"], \"DESTROY_AFTER\": false}]}";
@@ -392,7 +391,7 @@ namespace FendaTo.Tests
 				Assert.Equal(new Vector3(0f, 3f, 5f), gate.transform.position);
 			}
 		}
-	
+
 		/// <summary>An owner that keeps who its collision modules report.</summary>
 		class Recorder : Actor
 		{
@@ -452,7 +451,7 @@ namespace FendaTo.Tests
 				Assert.False(particles.BaseSystem.isPlaying);
 			}
 		}
-	
+
 		/// <summary>Types a line into the console and presses Return, running no more frames than that.</summary>
 		static void Type(string line)
 		{
@@ -518,7 +517,7 @@ namespace FendaTo.Tests
 				Assert.Equal(2, finished);
 			}
 		}
-	
+
 		const string VaultJson = "{\"Info\": {\"NAMES\": [\"door\"], \"DESCRIPTION\": \"An iron vault door.\"}, \"Verbs\": ["
 			+ "{\"VERB\": \"Open\", \"EFFECT\": \"Text_Only\", \"RANDOMIZE_OUTPUT\": false, \"RESET_ON_INTERACT\": true, \"USE_ALL_REQ_ITEMS\": false, \"OUTPUT_DATA_ID\": \"\", \"OUTPUT_DATA_VALUE\": true, \"OUTPUT\": [\"It swings open.\"], \"DESTROY_AFTER\": false}, "
 			+ "{\"VERB\": \"Close\", \"EFFECT\": \"Text_Only\", \"RANDOMIZE_OUTPUT\": false, \"RESET_ON_INTERACT\": true, \"USE_ALL_REQ_ITEMS\": false, \"OUTPUT_DATA_ID\": \"\", \"OUTPUT_DATA_VALUE\": true, \"OUTPUT\": [\"It slams shut.\"], \"DESTROY_AFTER\": false}], "
@@ -564,7 +563,7 @@ namespace FendaTo.Tests
 				Assert.Single(Object.FindObjectsOfType<AudioSource>().Where(a => a.name == "One Shot Audio"));
 			}
 		}
-	
+
 		[Fact]
 		public void SwitchAnimationAndMultiMovementModulesFollowTheSwitches()
 		{
@@ -608,7 +607,7 @@ namespace FendaTo.Tests
 				Assert.Equal(0, face.GetInteger("Index"));
 			}
 		}
-	
+
 		[Fact]
 		public void HittingTheTrollPlaysItsBattleMusicAndTheFightWaitsForItsIntroCutscene()
 		{
