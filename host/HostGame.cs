@@ -38,8 +38,8 @@ namespace FendaTo.Host
 
 		/// <summary>
 		/// Types a line into the focused field and presses Return; or "/Key [seconds]" presses a
-		/// key; "/click name" clicks the control of that name in the open views; "/set name value"
-		/// moves a slider.
+		/// key ("/W+LeftShift 2" holds both); "/type text" types without Return; "/click name"
+		/// clicks the control of that name in the open views; "/set name value" moves a slider.
 		/// </summary>
 		public void Enter(string line)
 		{
@@ -51,18 +51,23 @@ namespace FendaTo.Host
 				else if (control is IPointerClickHandler clickable) clickable.OnPointerClick(new PointerEventData(EventSystem.current));
 				else if (!Point(words[0].Substring(1), line.Substring(words[0].Length + 1))) Console.Error.WriteLine("No control named " + words[1]);
 			}
+			else if (words[0] == "/type")
+			{
+				Input.TypeText(line.Substring(words[0].Length).TrimStart());
+			}
 			else if (line.StartsWith("/") && line.Length > 1)
 			{
 				string[] parts = line.Substring(1).Split(' ');
-				if (Enum.TryParse(parts[0], true, out KeyCode key))
+				KeyCode[] keys = parts[0].Split('+').Select(k => Enum.TryParse(k, true, out KeyCode key) ? key : KeyCode.None).ToArray();
+				if (!keys.Contains(KeyCode.None))
 				{
 					if (parts.Length > 1 && float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float seconds))
 					{
-						Input.PressKey(key);
+						foreach (KeyCode key in keys) Input.PressKey(key);
 						RunFor(seconds);
-						Input.ReleaseKey(key);
+						foreach (KeyCode key in keys) Input.ReleaseKey(key);
 					}
-					else Input.TapKey(key);
+					else foreach (KeyCode key in keys) Input.TapKey(key);
 				}
 				else Point(parts[0], line.Substring(parts[0].Length + 1).Trim());
 			}

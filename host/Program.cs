@@ -6,8 +6,9 @@ namespace FendaTo.Host
 	/// <summary>
 	/// The start: plays the engine's part for the game. Each line typed is entered into the focused
 	/// input field and Return pressed; a line "/Key" presses that key (e.g. /Escape, /E, /F12),
-	/// "/Key seconds" holds it, "/click name" clicks a control of the open views by name or label,
-	/// "/hover name" and "/drag name dx dy" move the pointer, and "/set name value" moves a slider.
+	/// "/Key seconds" holds it ("/W+LeftShift 2" holds both), "/type text" types without Return,
+	/// "/click name" clicks a control of the open views by name or label, "/hover name" and
+	/// "/drag name dx dy" move the pointer, and "/set name value" moves a slider.
 	/// After each line the new text on screen is printed.
 	/// </summary>
 	public static class Program
