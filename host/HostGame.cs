@@ -44,12 +44,16 @@ namespace FendaTo.Host
 		public void Enter(string line)
 		{
 			string[] words = line.Split(' ');
-			if ((words[0] == "/click" || words[0] == "/set") && words.Length > 1)
+			if (words[0] == "/set" && words.Length > 2)
 			{
-				Selectable control = Control(words[1]);
-				if (control is Slider slider && words.Length > 2) slider.value = float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture);
-				else if (control is IPointerClickHandler clickable) clickable.OnPointerClick(new PointerEventData(EventSystem.current));
-				else if (!Point(words[0].Substring(1), line.Substring(words[0].Length + 1))) Console.Error.WriteLine("No control named " + words[1]);
+				if (Control(string.Join(" ", words.Skip(1).Take(words.Length - 2))) is Slider slider) slider.value = float.Parse(words[words.Length - 1], System.Globalization.CultureInfo.InvariantCulture);
+				else Console.Error.WriteLine("No slider named " + line.Substring(5));
+			}
+			else if (words[0] == "/click" && words.Length > 1)
+			{
+				string name = line.Substring(words[0].Length + 1);
+				if (Control(name) is IPointerClickHandler clickable) clickable.OnPointerClick(new PointerEventData(EventSystem.current));
+				else if (!Point("click", name)) Console.Error.WriteLine("No control named " + name);
 			}
 			else if (words[0] == "/type")
 			{
@@ -85,14 +89,16 @@ namespace FendaTo.Host
 
 		/// <summary>
 		/// Runs frames until the game waits for the player (a field takes typing, or no menu is
-		/// up) and the screen's text has not changed for a second; at most ten seconds.
+		/// up) and the screen's text has not changed for a second, or it has waited two seconds
+		/// while text still changes (a countdown); at most ten seconds.
 		/// </summary>
 		public void Settle()
 		{
-			float still = 0f;
-			for (float t = 0f; t < 10f && (still < 1f || !Waiting); t += FrameTime)
+			float still = 0f, waiting = 0f;
+			for (float t = 0f; t < 10f && (still < 1f || waiting == 0f) && waiting < 2f; t += FrameTime)
 			{
 				still = Frame() ? 0f : still + FrameTime;
+				waiting = Waiting ? waiting + FrameTime : 0f;
 			}
 		}
 
@@ -131,11 +137,12 @@ namespace FendaTo.Host
 			}
 		}
 
-		/// <summary>The first active control of that name in the open views.</summary>
+		/// <summary>The first active control of the open views named so, or whose parent is named so.</summary>
 		public Selectable Control(string name)
 		{
 			return UnityEngine.Object.FindObjectsOfType<Selectable>()
-				.FirstOrDefault(s => string.Equals(s.name, name, StringComparison.OrdinalIgnoreCase) && s.GetComponentInParent<GameView>() is GameView v && v.IsOpen);
+				.FirstOrDefault(s => (string.Equals(s.name, name, StringComparison.OrdinalIgnoreCase) || string.Equals(s.transform.parent.name, name, StringComparison.OrdinalIgnoreCase))
+					&& s.GetComponentInParent<GameView>() is GameView v && v.IsOpen);
 		}
 
 		/// <summary>The text of every label in the open views, rich-text tags removed.</summary>
