@@ -558,9 +558,9 @@ namespace FendaTo.Tests
 				Input.SetAxis("Mouse X", 0f);
 				Assert.Contains("An iron vault door.", game.Enter("/E"));
 				Assert.Contains("The Door is already open.", game.Enter("open door"));
-				Assert.Empty(Object.FindObjectsOfType<AudioSource>().Where(a => a.name == "One Shot Audio"));
+				Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), a => a.name == "One Shot Audio");
 				Assert.Contains("It slams shut.", game.Enter("close door"));
-				Assert.Single(Object.FindObjectsOfType<AudioSource>().Where(a => a.name == "One Shot Audio"));
+				Assert.Single(Object.FindObjectsOfType<AudioSource>(), a => a.name == "One Shot Audio");
 			}
 		}
 
