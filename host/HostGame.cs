@@ -25,6 +25,8 @@ namespace FendaTo.Host
 		readonly Dictionary<Component, string> shown = new Dictionary<Component, string>();
 		readonly StringBuilder newText = new StringBuilder();
 		string lastSnapshot = string.Empty;
+		/// <summary>The last text typed: input fields holding it are not printed again.</summary>
+		string typed;
 
 		/// <summary>Starts the game from the first scene and runs it until the splash is up.</summary>
 		public void Boot()
@@ -57,7 +59,7 @@ namespace FendaTo.Host
 			}
 			else if (words[0] == "/type")
 			{
-				Input.TypeText(line.Substring(words[0].Length).TrimStart());
+				Input.TypeText(typed = line.Substring(words[0].Length).TrimStart());
 			}
 			else if (line.StartsWith("/") && line.Length > 1)
 			{
@@ -77,7 +79,7 @@ namespace FendaTo.Host
 			}
 			else
 			{
-				Input.TypeText(line);
+				Input.TypeText(typed = line);
 				Frame();
 				// Return is held about as long as a player's key press.
 				Input.PressKey(KeyCode.Return);
@@ -153,8 +155,8 @@ namespace FendaTo.Host
 				if (!view.IsOpen) continue;
 				foreach (Component label in view.GetComponentsInChildren<Component>())
 				{
-					string text = label is TMP_Text tmp && tmp.enabled ? tmp.text : label is TMP_InputField field ? field.text
-						: label is UnityEngine.UI.Text legacy && legacy.enabled ? legacy.text : label is UnityEngine.UI.InputField input ? input.text : null;
+					string text = label is TMP_Text tmp && tmp.enabled ? tmp.text : label is TMP_InputField field && field.text != typed ? field.text
+						: label is UnityEngine.UI.Text legacy && legacy.enabled ? legacy.text : label is UnityEngine.UI.InputField input && input.text != typed ? input.text : null;
 					text = Regex.Replace(text ?? string.Empty, "<[^>]*>", string.Empty).Trim();
 					if (text.Length > 0) yield return new KeyValuePair<Component, string>(label, text);
 				}
