@@ -23,14 +23,11 @@ namespace FendaTo.TextQuest
             switch (view)
             {
                 case LoadGameView load:
-                    Label(load.backButton, "[B] - Back");
+                    Labels(load.backButton, "[B] - Back");
                     break;
                 case PauseView pause:
-                    Label(pause.resumeButton, "[R] - Resume");
-                    Label(pause.saveButton, "[S] - Save");
-                    Label(pause.loadButton, "[L] - Load");
-                    Label(pause.optionsButton, "[O] - Options");
-                    Label(pause.quitButton, "[Q] - Quit");
+                    Labels(pause.resumeButton, "[R] - Resume", pause.saveButton, "[S] - Save", pause.loadButton, "[L] - Load",
+                        pause.optionsButton, "[O] - Options", pause.quitButton, "[Q] - Quit");
                     break;
                 case GameOverView gameOver:
                     gameOver.optionsLabel.text = "[C] - Continue\n[L] - Load\n[Q] - Quit";
@@ -44,11 +41,6 @@ namespace FendaTo.TextQuest
                     demoEnd.fadeGraphics = new List<Graphic> { demoEnd.wordLabel, demoEnd.sentenceLabel, demoEnd.treasureLabel };
                     break;
             }
-        }
-
-        private static void Label(Button button, string text)
-        {
-            button.GetComponentInChildren<TextMeshProUGUI>(true).text = text;
         }
 
         #endregion
