@@ -14,7 +14,13 @@ namespace FendaTo.Tests
 			using (var game = new GameRun())
 			{
 				Assert.IsType<TitleView>(GameView.CurrentMenu);
-				Assert.Contains("That's not how you spell 'Start'!", game.Enter("strat"));
+				string menu = game.Enter("strat");
+				Assert.Contains("That's not how you spell 'Start'!", menu);
+				foreach (string word in new[] { "[C] - Continue", "[L] - Load", "[N] - New Game", "[O] - Options", "[E] - Extras", "[Q] - Quit" })
+				{
+					Assert.Contains(word, menu);
+				}
+				Assert.Equal(Color.grey, UI.Get<MainView>().loadButton.GetComponentInChildren<TMPro.TextMeshProUGUI>().color);
 				game.Enter("quit", "y");
 				Assert.True(Application.isQuitting);
 			}

@@ -12,7 +12,7 @@ using FendaTo.Common;
 namespace FendaTo.TextQuest
 {
     /// <summary>
-    /// The values of the load, pause, game-over and ending views.
+    /// The values of the main menu, the load, pause, game-over and ending views.
     /// </summary>
     public static partial class GamePrefabs
     {
@@ -22,6 +22,10 @@ namespace FendaTo.TextQuest
         {
             switch (view)
             {
+                case MainView main:
+                    Labels(main.continueButton, "[C] - Continue", main.loadButton, "[L] - Load", main.newGameButton, "[N] - New Game",
+                        main.optionsButton, "[O] - Options", main.extrasButton, "[E] - Extras", main.quitButton, "[Q] - Quit");
+                    break;
                 case LoadGameView load:
                     Labels(load.backButton, "[B] - Back");
                     break;
