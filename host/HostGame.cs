@@ -41,7 +41,8 @@ namespace FendaTo.Host
 		/// <summary>
 		/// Types a line into the focused field and presses Return; or "/Key [seconds]" presses a
 		/// key ("/W+LeftShift 2" holds both); "/type text" types without Return; "/click name"
-		/// clicks the control of that name in the open views; "/set name value" moves a slider.
+		/// clicks the control of that name in the open views; "/set name value" moves a slider;
+		/// "/look dx dy" moves the mouse for one frame.
 		/// </summary>
 		public void Enter(string line)
 		{
@@ -56,6 +57,15 @@ namespace FendaTo.Host
 				string name = line.Substring(words[0].Length + 1);
 				if (Control(name) is IPointerClickHandler clickable) clickable.OnPointerClick(new PointerEventData(EventSystem.current));
 				else if (!Point("click", name)) Console.Error.WriteLine("No control named " + name);
+			}
+			else if (words[0] == "/look" && words.Length > 2)
+			{
+				// The mouse moved by dx, dy for one frame.
+				Input.SetAxis("Mouse X", float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+				Input.SetAxis("Mouse Y", float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture));
+				Frame();
+				Input.SetAxis("Mouse X", 0f);
+				Input.SetAxis("Mouse Y", 0f);
 			}
 			else if (words[0] == "/type")
 			{

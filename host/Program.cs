@@ -8,7 +8,8 @@ namespace FendaTo.Host
 	/// input field and Return pressed; a line "/Key" presses that key (e.g. /Escape, /E, /F12),
 	/// "/Key seconds" holds it ("/W+LeftShift 2" holds both), "/type text" types without Return,
 	/// "/click name" clicks a control of the open views by name or label, "/hover name" and
-	/// "/drag name dx dy" move the pointer, and "/set name value" moves a slider.
+	/// "/drag name dx dy" move the pointer, "/look dx dy" moves the mouse for one frame, and
+	/// "/set name value" moves a slider.
 	/// After each line the new text on screen is printed.
 	/// </summary>
 	public static class Program

@@ -174,11 +174,7 @@ namespace FendaTo.Tests
 				Assert.True(Hero.movement.IsGrounded);
 
 				// Mouse X turns the body, so the hero walks the new way; mouse Y tilts the eyes.
-				Input.SetAxis("Mouse X", 6f);
-				Input.SetAxis("Mouse Y", 1f);
-				EngineHost.RunFrame(HostGameFrame);
-				Input.SetAxis("Mouse X", 0f);
-				Input.SetAxis("Mouse Y", 0f);
+				game.Enter("/look 6 1");
 				Assert.Equal(90f, Hero.transform.eulerAngles.y, 1);
 				Assert.Equal(345f, eyes.eulerAngles.x, 1);
 				game.Enter("/W 1");
