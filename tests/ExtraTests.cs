@@ -252,6 +252,7 @@ namespace FendaTo.Tests
 			using (var game = new GameRun())
 			{
 				game.NewGame();
+				Hero.transform.position = new Vector3(-1f, 0f, 1f);
 				HeatmapEvent.Sent.Clear();
 				var tracker = new GameObject("Tracker").AddComponent<HeatmapPositionTracker>();
 				tracker.transform.position = new Vector3(1f, 0f, 2f);
@@ -261,10 +262,13 @@ namespace FendaTo.Tests
 				List<HeatmapEventRecord> sent = HeatmapEvent.Sent.Where(e => e.position == tracker.transform.position).ToList();
 				Assert.Equal(new[] { 0, 5, 10 }, sent.Select(e => Mathf.RoundToInt(e.time.Value)));
 				Assert.All(sent, e => Assert.Equal("Misc", e.name));
+				// The hero's own tracker sends from where it stands.
+				Assert.Contains(HeatmapEvent.Sent, e => e.position == Hero.transform.position);
 
 				HeatmapUtility.HeatmapEnabled = false;
+				int count = HeatmapEvent.Sent.Count;
 				EngineHost.RunFor(5f, HostGameFrame);
-				Assert.Equal(4, HeatmapEvent.Sent.Count);
+				Assert.Equal(count, HeatmapEvent.Sent.Count);
 
 				game.Enter("/Return", "blorf the lamp");
 				var unknown = AnalyticsManager.Events.Single(e => e.Key == "Unknown Word").Value;
@@ -286,17 +290,6 @@ namespace FendaTo.Tests
 				box.size = new Vector3(4f, 2f, 2f);
 				var trigger = zone.AddComponent<MusicTrigger>();
 				trigger.musicClip = AudioClip.Create("Theme", 44100 * 5, 1, 44100, false);
-				game.Enter("/W 0.5");
-				AudioSource music = Global.Get<MusicManager>().GetComponent<AudioSource>();
-				Assert.Same(trigger.musicClip, music.clip);
-				Assert.True(music.isPlaying && music.loop);
-				Assert.InRange(music.volume, 0.1f, 0.9f);
-				EngineHost.RunFor(1.5f, HostGameFrame);
-				Assert.Equal(1f, music.volume);
-				EngineHost.RunFor(3f, HostGameFrame);
-				Assert.False(music.isPlaying);
-				game.Enter("/S 1", "/W 1");
-				Assert.False(music.isPlaying);
 
 				// Footsteps follow the effects volume times the master volume; a SECTR source keeps its own level as the top.
 				var ambience = new GameObject("Wind").AddComponent<SECTR_AudioSource>();
@@ -306,9 +299,23 @@ namespace FendaTo.Tests
 				List<AudioView.AudioOption> sliders = UI.Get<AudioView>().controls;
 				sliders.Single(o => o.control.id == SettingsUtility.SettingsId.AudioVolumeMaster).control.slider.value = 50f;
 				sliders.Single(o => o.control.id == SettingsUtility.SettingsId.AudioVolumeSfx).control.slider.value = 40f;
+				sliders.Single(o => o.control.id == SettingsUtility.SettingsId.AudioVolumeMusic).control.slider.value = 20f;
 				game.Enter("apply");
 				Assert.Equal(0.2f, Hero.GetComponent<AudioSource>().volume, 3);
 				Assert.Equal(0.4f, ambience.Volume, 3);
+
+				// The music fades in and out within the music volume times the master volume.
+				game.Enter("back", "resume", "/W 0.5");
+				AudioSource music = Global.Get<MusicManager>().GetComponent<AudioSource>();
+				Assert.Same(trigger.musicClip, music.clip);
+				Assert.True(music.isPlaying && music.loop);
+				Assert.InRange(music.volume, 0.01f, 0.09f);
+				EngineHost.RunFor(1.5f, HostGameFrame);
+				Assert.Equal(0.1f, music.volume, 3);
+				EngineHost.RunFor(3f, HostGameFrame);
+				Assert.False(music.isPlaying);
+				game.Enter("/S 1", "/W 1");
+				Assert.False(music.isPlaying);
 			}
 		}
 

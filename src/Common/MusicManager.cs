@@ -17,6 +17,7 @@ namespace FendaTo.Common
 
         private AudioSource source;
         private Coroutine fade;
+        private float level = 1f, share = 1f;
 
         #endregion
 
@@ -91,7 +92,7 @@ namespace FendaTo.Common
             Source.clip = clip;
             Source.loop = true;
             if (group) Source.outputAudioMixerGroup = group;
-            Source.volume = fadeTime > 0f ? 0f : volume;
+            SetVolume(fadeTime > 0f ? 0f : volume);
             Source.Play();
 
             if (fadeTime > 0f) fade = StartCoroutine(FadeCoroutine(volume, fadeTime));
@@ -106,17 +107,30 @@ namespace FendaTo.Common
             fade = null;
             yield return FadeCoroutine(0f, fadeTime);
             Source.Stop();
+            // Silent, the source stands at its level again, so a change to any level is seen.
+            SetVolume(1f);
         }
 
         private IEnumerator FadeCoroutine(float target, float duration)
         {
-            float start = Source.volume;
+            float start = share;
             for (float t = 0f; t < duration; t += Time.unscaledDeltaTime)
             {
-                Source.volume = Mathf.Lerp(start, target, t / duration);
+                SetVolume(Mathf.Lerp(start, target, t / duration));
                 yield return null;
             }
-            Source.volume = target;
+            SetVolume(target);
+        }
+
+        /// <summary>
+        /// Sets the source to a share of its level: the volume it was last given from outside, such
+        /// as by its audio settings, which music volumes and fades scale rather than undo.
+        /// </summary>
+        private void SetVolume(float value)
+        {
+            if (Source.volume != share * level) level = Source.volume;
+            share = value;
+            Source.volume = share * level;
         }
 
         #endregion

@@ -54,7 +54,9 @@ namespace FendaTo.TextQuest
             Child<Session>(go.transform, "Session");
             Child<GameSettings>(go.transform, "Settings").mixer = new UnityEngine.Audio.AudioMixer();
             Child<Inventory>(go.transform, "Inventory");
-            Child<MusicManager>(go.transform, "Music");
+            GameObject music = Child<MusicManager>(go.transform, "Music").gameObject;
+            music.AddComponent<AudioSource>();
+            music.AddComponent<RespectAudioSettings>().id = SettingsUtility.SettingsId.AudioVolumeMusic;
             Child<CombatCamera>(go.transform, "Combat Camera");
             Child<SubstanceManager>(go.transform, "Substances");
 
@@ -71,7 +73,8 @@ namespace FendaTo.TextQuest
         }
 
         /// <summary>
-        /// The hero: body with movement, look, interaction and health, and a camera at eye height.
+        /// The hero: body with movement, look, interaction, health and a heatmap tracker, and a camera at
+        /// eye height.
         /// </summary>
         private static Player BuildHero()
         {
@@ -85,6 +88,7 @@ namespace FendaTo.TextQuest
             player.interaction = go.AddComponent<Interaction>();
             go.AddComponent<MenuControls>();
             go.AddComponent<Health>();
+            go.AddComponent<HeatmapPositionTracker>();
             go.AddComponent<AudioSource>();
             go.AddComponent<RespectAudioSettings>().id = SettingsUtility.SettingsId.AudioVolumeSfx;
             go.AddComponent<FPSSoundController>().walkSoundClips = go.AddComponent<WalkSounds>();
