@@ -186,8 +186,9 @@ namespace FendaTo.Tests
 		{
 			using (var game = new GameRun())
 			{
-				NewGameWith(game, "Magma_Stone", "Tempered_Brand", "Water_Stone");
+				NewGameWith(game, "Magma_Stone", "Tempered_Brand", "Water_Stone", "Heros_Sword");
 				Session.SetSessionInt("hp", 7);
+				Assert.Contains("Equipped hero's sword.", game.Enter("/E", "equip hero's sword", ""));
 				HitTroll(game);
 				TrollSpeed(0.01f);
 				Choose("item");

@@ -378,7 +378,12 @@ namespace FendaTo.TextQuest
                     else
                     {
                         var combatInfo = Global.CombatData.GetPlayerCombatInfo(item.ItemId);
-                        currentPlayerInfo.Add(combatInfo);
+                        // The item worn in the same slot is unequipped below, so its entry goes.
+                        Item worn = item is Clothing ? Global.Get<Inventory>().Clothing : Global.Get<Inventory>().Equipment;
+                        if (worn != null)
+                            currentPlayerInfo.Remove(Global.CombatData.GetPlayerCombatInfo(worn.ItemId));
+                        if (combatInfo != null)
+                            currentPlayerInfo.Add(combatInfo);
                         message = !item.combatMessage.IsNullOrEmpty() ? item.combatMessage : string.Format("Equipped {0}!", item.Name);
                         if (item is Clothing)
                             Global.Get<Inventory>().EquipClothes(item as Clothing);
