@@ -212,6 +212,12 @@ namespace FendaTo.Tests
 
 				Turn(false, "item", "2");
 				Assert.Equal(ItemId.None, Global.Get<Inventory>().EquipmentId);
+
+				// A burn larger than the troll's last letter empties that letter alone.
+				Turn(false, "fight");
+				Assert.Equal(1, EnemyHP);
+				Turn(false, "item", "1");
+				Assert.Equal(0, EnemyHP);
 				Assert.Empty(EngineHost.Exceptions);
 			}
 		}
@@ -221,12 +227,18 @@ namespace FendaTo.Tests
 		{
 			using (var game = new GameRun())
 			{
-				NewGameWith(game, "Magma_Stone");
+				NewGameWith(game, "Magma_Stone", "Potion");
 				HitTroll(game);
 				TrollSpeed(30f);
 				Turn(false, "item", "1");
 				Assert.Equal(5, EnemyHP);
 				Assert.Equal(2, PlayerHP);
+
+				// The letter the lost duel emptied is lit again by a potion.
+				TrollSpeed(0.01f);
+				Turn(false, "item", "potion");
+				Assert.Equal(3, PlayerHP);
+				Assert.Equal(3, UI.Get<CombatView>().playerHealthLabel.GetComponentsInChildren<HealthLetter>().Count(l => l.Filled));
 			}
 		}
 

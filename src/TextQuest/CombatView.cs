@@ -438,8 +438,8 @@ namespace FendaTo.TextQuest
     }
 
     /// <summary>
-    /// Shows health as a row of pooled letters. Index points at the letter the next fill or empty
-    /// acts on.
+    /// Shows health as a row of pooled letters. Index is where the filled letters end and the
+    /// empty ones begin.
     /// </summary>
     public class HealthLabel : MonoBehaviour
     {
@@ -468,13 +468,12 @@ namespace FendaTo.TextQuest
                 return index;
             }
 
-            // Clamps to 0 through length-1, so moving past either end parks Index on the last
-            // valid letter. For an empty string it ends at 0.
+            // Clamps to 0 through length.
             set
             {
                 index = value;
-                if (index >= content.Length)
-                    index = content.Length - 1;
+                if (index > content.Length)
+                    index = content.Length;
                 if (index < 0)
                     index = 0;
             }
@@ -491,7 +490,6 @@ namespace FendaTo.TextQuest
             this.filledColor = filledColor;
             this.emptyColor = emptyColor;
             this.content = content;
-            // For RightToLeft, setting Index to content.Length clamps it to the last letter.
             Index = fillDirection == FillDirection.RightToLeft ? content.Length : 0;
             this.fillDirection = fillDirection;
             GenerateLetters();
@@ -540,18 +538,18 @@ namespace FendaTo.TextQuest
 
         private IEnumerator HealthChangeCoroutine(int amount, bool positiveValue)
         {
+            // Only as many letters as are on the side being changed can change.
+            amount = Mathf.Min(amount, positiveValue != (fillDirection == FillDirection.RightToLeft) ? content.Length - Index : Index);
             switch (fillDirection)
             {
-                // None changes every letter in the same frame and reads the raw field. Index + i
-                // must stay below the letter count or the list index throws.
+                // None changes every letter in the same frame and reads the raw field.
                 case FillDirection.None:
                     if (positiveValue)
                     {
                         for (int i = 0; i < amount; i++)
                         {
                             // Letters are changed first and Index is moved afterwards. With a fill
-                            // of 3 from index 2, letters 2, 3 and 4 change and Index moves to 5,
-                            // clamped.
+                            // of 3 from index 2, letters 2, 3 and 4 change and Index moves to 5.
                             letters[index + i].Filled = positiveValue;
                         }
                         Index += amount;
@@ -560,7 +558,7 @@ namespace FendaTo.TextQuest
                     {
                         for (int i = 0; i < amount; i++)
                         {
-                            letters[index - i].Filled = positiveValue;
+                            letters[index - 1 - i].Filled = positiveValue;
                         }
                         Index -= amount;
                     }
@@ -581,7 +579,7 @@ namespace FendaTo.TextQuest
                     {
                         for (int i = 0; i < amount; i++)
                         {
-                            letters[Index - i].Filled = positiveValue;
+                            letters[Index - 1 - i].Filled = positiveValue;
                             yield return new WaitForSeconds(multiLetterDelay);
                         }
                         Index -= amount;
@@ -592,7 +590,7 @@ namespace FendaTo.TextQuest
                     {
                         for (int i = 0; i < amount; i++)
                         {
-                            letters[Index - i].Filled = positiveValue;
+                            letters[Index - 1 - i].Filled = positiveValue;
                             yield return new WaitForSeconds(multiLetterDelay);
                         }
                         Index -= amount;
@@ -642,6 +640,8 @@ namespace FendaTo.TextQuest
                 if (filled != value)
                 {
                     filled = value;
+                    // An animation still running would end on the old colour.
+                    StopAllCoroutines();
                     StartCoroutine(FillCoroutine(filled));
                 }
             }
