@@ -31,9 +31,7 @@ namespace FendaTo.TextQuest
         public void ZoomOut(float duration)
         {
             Open();
-            // Positions keep the same order as ZoomIn while sizes swap, so the mask moves
-            // out-to-in but grows.
-            StartCoroutine(ZoomCoroutine(zoomedOutPosition, zoomedInPosition, zoomedInSize, zoomedOutSize, duration));
+            StartCoroutine(ZoomCoroutine(zoomedInPosition, zoomedOutPosition, zoomedInSize, zoomedOutSize, duration));
         }
         
         private IEnumerator ZoomCoroutine(Vector2 startPos, Vector2 endPos, Vector2 startZoom, Vector2 endZoom, float duration)

@@ -98,6 +98,7 @@ namespace FendaTo.TextQuest {
                 // Typing the whole word raises OnAttackInterrupted, not OnAttackComplete;
                 // completion is reserved for the fade timing out.
                 if (currentIndex >= AttackMessage.Length) {
+                    StopAllCoroutines();
                     AttackInterrupted();
                 }
                 RefreshLabel();
