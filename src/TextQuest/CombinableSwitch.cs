@@ -57,7 +57,7 @@ namespace FendaTo.TextQuest
                 case VerbType.Move:
                 case VerbType.Select:
                     // Without the combined flag, hitting, moving and selecting only print the
-                    // "missing something" message. The success event is still raised.
+                    // "missing something" message.
                     if (!Session.GetBool(combinedId.name, false))
                     {
                         msg = "The OBJECTNAME seems to be missing something. It cannot be used like this.";
@@ -76,9 +76,9 @@ namespace FendaTo.TextQuest
             Parser.OutputResult(msg.Replace("OBJECTNAME", Name), spaceAfter);
 
             Parser.ResetParser(false);
-            OnVerbSuccess(this, verb);
 
-            if (spaceAfter && verb.destroyAfter)
+            // Only a combine succeeds here, and CombineWithItem has raised its success event.
+            if (spaceAfter && verb.destroyAfter && verb.verb == VerbType.Combine)
             {
                 Destroy(gameObject);
             }
@@ -99,8 +99,7 @@ namespace FendaTo.TextQuest
                 // The item is removed from inventory before the combined flag is set.
                 Global.Get<Inventory>().RemoveItemFromInventory(item, true);
                 Session.SetBool(combinedId.name, true);
-                // The Combine success event is raised here and again in DoVerb after a successful
-                // combine.
+                // The Combine success event is raised here.
                 OnVerbSuccess(this, GetVerb(VerbType.Combine));
                 RefreshSwitch();
             }
