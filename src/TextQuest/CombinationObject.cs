@@ -11,6 +11,13 @@ namespace FendaTo.TextQuest {
 
             switch (action) {
                 case SuccessEffectId.Combine_Items:
+                    // With no item named, the player is asked for one, as an item asks.
+                    if (sentence.indirectObject == null) {
+                        Parser.OutputResult("What would you like to " + sentence.verb.word.ToLower() + " the " + Name + " with?");
+                        Parser.StopParser();
+                        StartCoroutine(SetParserInfo(this, sentence.verb, true));
+                        return;
+                    }
                     // Looks up the indirect object among the verb's required items; if it is not
                     // required or not held, the lookup yields no item and the refusal message is
                     // used.
@@ -69,6 +76,10 @@ namespace FendaTo.TextQuest {
 
                     Parser.OutputResult(output.Replace("OBJECTNAME", Name), spaceAfter);
                     Parser.ResetParser();
+                    // A refused combine is no success and leaves this object.
+                    if (foundItem == null) {
+                        break;
+                    }
                     OnVerbSuccess(this, verb);
 
                     // This object is recycled to the pool rather than destroyed.
