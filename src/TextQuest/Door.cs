@@ -327,9 +327,7 @@ namespace FendaTo.TextQuest
             var dataIdString = Door.GetString("DATA_ID");
             var lockedIdString = Door.GetString("LOCKED_ID");
 
-            // This branch is taken whenever any DataId collection exists, even if the string is
-            // empty. In that case Find receives an empty name.
-            if (!dataIdString.Value.IsNullOrEmpty() || Common.CollectionManager.GetCollections<DataId>().Count > 0)
+            if (!dataIdString.Value.IsNullOrEmpty() && Common.CollectionManager.GetCollections<DataId>().Count > 0)
             {
                 var dataIdCollection = Common.CollectionManager.GetCollections<DataId>()[0];
                 this.dataId = dataIdCollection.Find(dataIdString.Value);
@@ -338,7 +336,7 @@ namespace FendaTo.TextQuest
             {
                 dataId = DataId.None;
             }
-            if (!lockedIdString.Value.IsNullOrEmpty() || Common.CollectionManager.GetCollections<DataId>().Count > 0)
+            if (!lockedIdString.Value.IsNullOrEmpty() && Common.CollectionManager.GetCollections<DataId>().Count > 0)
             {
                 var lockedIdCollection = Common.CollectionManager.GetCollections<DataId>()[0];
                 this.lockedId = lockedIdCollection.Find(lockedIdString.Value);
