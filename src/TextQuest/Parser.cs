@@ -518,12 +518,12 @@ namespace FendaTo.TextQuest
                     if (groupedInteractions)
                     {
                         groupedInteractions = false;
-                        // Assumes the first sentence has at least one direct object; by this point
-                        // every sentence reaching here has borrowed or found one.
+                        // The first sentence has borrowed or found an object by now; a later one
+                        // may have none yet, and borrows one of those compared here.
                         InteractiveObject checkObj = outputSentences[0].directObjects[0];
                         foreach (Sentence s in outputSentences)
                         {
-                            if (s.directObjects.Count > 1 || s.directObjects[0] != checkObj)
+                            if (s.directObjects.Count > 1 || s.directObjects.Count == 1 && s.directObjects[0] != checkObj)
                             {
                                 groupedInteractions = true;
                                 break;
@@ -1114,11 +1114,11 @@ namespace FendaTo.TextQuest
                 {
                     for (int i = 0; i < sentence.doAdjectives.Count; i++)
                     {
-                        // An object matching several adjectives is added once per matching
-                        // adjective, so duplicates can appear in newSubjects.
+                        // An object matching several adjectives is added once.
                         if (ai.CheckAdjectives(sentence.doAdjectives[i].word))
                         {
                             newSubjects.Add(ai);
+                            break;
                         }
                     }
                 }
@@ -1665,6 +1665,7 @@ namespace FendaTo.TextQuest
                             if ((sentence.DirectObject == ai && explicitDO) || sentence.DirectObject != ai)
                             {
                                 newSubjects.Add(ai);
+                                break;
                             }
                         }
                     }
@@ -1672,9 +1673,9 @@ namespace FendaTo.TextQuest
 
                 if (newSubjects.Count == 1 || newSubjects.Count == cachedIndirectObjects.Count)
                 {
-                    // When the counts are equal but there are no candidates, newSubjects[0] would
-                    // be read from an empty list.
-                    sentence.indirectObject = newSubjects[0];
+                    // When the counts are equal but there are no candidates, the sentence goes on
+                    // without an indirect object.
+                    sentence.indirectObject = newSubjects.FirstOrDefault();
                     CompleteIndirectObject(sentence);
                     return;
                 }
