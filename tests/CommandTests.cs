@@ -163,9 +163,13 @@ namespace FendaTo.Tests
 				Assert.Contains("The dial points to the moon.", Say(game, "spin dial anticlockwise"));
 				Assert.False(Session.GetBool("Tutorial_Dial_Star"));
 
+				int ironSuccesses = 0;
+				Object.FindObjectOfType<CombinableSwitch>().VerbSuccess += (io, verb) => ironSuccesses++;
 				Assert.Contains("The Iron Lever seems to be missing something.", Say(game, "pull iron lever down"));
+				Assert.Equal(0, ironSuccesses);
 				Give("Iron_Handle");
 				Assert.Contains("You fit the handle onto the iron lever.", Say(game, "attach handle to iron lever"));
+				Assert.Equal(1, ironSuccesses);
 				Assert.False(Carries("Iron_Handle"));
 				Assert.True(Session.GetBool("Tutorial_Handle_Fitted"));
 				Assert.Contains("An iron lever with a sturdy handle.", Say(game, "examine iron lever"));
@@ -196,8 +200,15 @@ namespace FendaTo.Tests
 				Walk(game, 1);
 				Assert.Contains("What would you like to unlock the door with?", Say(game, "unlock door"));
 				Assert.Contains("Which key would you like to unlock the Heavy Door with?\nRusty Key, or Silver Key?", Say(game, "key"));
+				game.Enter("golden");
+				Assert.Contains("What would you like to unlock the door with?", Say(game, "rusty"));
+				Assert.Contains("Which key would you like to unlock the Heavy Door with?\nRusty Key, or Silver Key?", Say(game, "key"));
 				Assert.Contains("The rusty key turns in the lock. Click!", Say(game, "rusty"));
 				Assert.Contains("There were no verbs in that sentence!", Say(game, "door"));
+
+				Global.Get<Inventory>().FindItem(CollectionManager.Find<ItemId>("Rusty_Key")).adjectives.Add("old");
+				game.Enter("drop key");
+				Assert.Contains(">old rusty\nDropped.", Say(game, "old rusty"));
 			}
 		}
 
@@ -206,7 +217,9 @@ namespace FendaTo.Tests
 		{
 			using (GameRun game = Start())
 			{
-				game.Enter("/E", "open chest");
+				game.Enter("/E");
+				Assert.Contains("An old wooden chest with a heavy lid.\nYou can't do that.", Say(game, "examine chest and take all"));
+				game.Enter("open chest");
 				Assert.Contains(">take silver key\nDone.", Say(game, "take silver key"));
 				Assert.True(Carries("Silver_Key") && !Carries("Rusty_Key"));
 				Assert.Contains("You used 'silver' in a way I don't understand.", Say(game, "drop silver"));
@@ -319,9 +332,16 @@ namespace FendaTo.Tests
 				Assert.Contains("\"Eh? Speak up,\" says the Old Man.", Say(game, "talk to man"));
 				Assert.Contains("\"The rusty key opens the door,\" says the Old Man.", Say(game, "ask old man about door"));
 
-				Give("Bread");
 				Walk(game, 1);
 				Assert.Contains("How exactly does one combine an Altar with a Wizard's Cap?", Say(game, "combine altar with cap"));
+				var altar = Object.FindObjectOfType<CombinationObject>();
+				int altarSuccesses = 0;
+				altar.VerbSuccess += (io, verb) => altarSuccesses++;
+				Assert.Contains("What would you like to combine the Altar with?", Say(game, "combine altar"));
+				Parser.SetInteractedObjects(PoolManager.Request(Global.ItemDatabase.FindItem(CollectionManager.Find<ItemId>("Bread"))));
+				Assert.Contains("You can't combine the Altar with the Bread.", Say(game, "bread"));
+				Assert.True(altar.gameObject.activeSelf && altarSuccesses == 0);
+				Give("Bread");
 				Assert.Contains("a potion rises in its place", Say(game, "combine altar with bread"));
 				Assert.True(Carries("Potion") && !Carries("Bread"));
 				Assert.Contains("You feel better.", Say(game, "drink potion"));
