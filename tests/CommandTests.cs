@@ -246,6 +246,12 @@ namespace FendaTo.Tests
 				Give("Wizard_Cap");
 				Give("Wizard_Note");
 				Assert.Contains("Your inventory is full! You will have to drop something to pick up the Rusty Key.", Say(game, "take rusty key"));
+				Walk(game, -1);
+				Assert.Contains("Your inventory is full! You will have to drop something to pick up the Lantern.", Say(game, "take lantern"));
+				Walk(game, -1);
+				Assert.Contains("Your inventory is full! You will have to drop something to pick up the Hero's Sword.", Say(game, "take sword"));
+				Assert.False(Session.GetBool("Tutorial_Lantern_Taken") || Session.GetBool("Tutorial_Sword_Taken"));
+				Walk(game, 2);
 				game.Enter("close chest");
 				Assert.Contains("A rusty key.", Say(game, "open chest"));
 				game.Enter("drink potion");
@@ -269,6 +275,11 @@ namespace FendaTo.Tests
 				Assert.Contains("The silver key turns. Click!", Say(game, "unlock crate with silver key"));
 				Assert.Contains("The Small Crate is already unlocked.", Say(game, "unlock crate"));
 				Assert.Contains("The lid creaks open.\nThe small crate's contents are:\n  A pointed wizard's cap.", Say(game, "open crate"));
+				Give("Rusty_Key");
+				Give("Apple");
+				Give("Potion");
+				Assert.Contains("Your inventory is full! You will have to drop something to pick up the Wizard's Cap.", Say(game, "take cap"));
+				Assert.Contains("A pointed wizard's cap.", Say(game, "examine crate"));
 				Assert.Contains("The Small Crate is already open.", Say(game, "open crate"));
 				Assert.Contains("You shut the crate.", Say(game, "close crate"));
 				Assert.Contains("I don't see a bread around here!", Say(game, "take bread from crate"));

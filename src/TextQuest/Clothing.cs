@@ -80,7 +80,9 @@ namespace FendaTo.TextQuest
                         }
                         else
                         {
-                            output = (CachedInventory.InventoryFull) ? "Your inventory is full! You will have to drop something to pick up the OBJECTNAME." : "You are overburdened! You will have to drop something to pick up the OBJECTNAME.";
+                            Parser.OutputResult((CachedInventory.InventoryFull ? "Your inventory is full! You will have to drop something to pick up the OBJECTNAME." : "You are overburdened! You will have to drop something to pick up the OBJECTNAME.").Replace("OBJECTNAME", Name));
+                            Parser.StopParser();
+                            return;
                         }
                     }
                     else
@@ -132,8 +134,9 @@ namespace FendaTo.TextQuest
                     }
                     else
                     {
-                        output = "You are already wearing the " + Name + ".";
+                        Parser.OutputResult("You are already wearing the " + Name + ".");
                         Parser.StopParser();
+                        return;
                     }
                     break;
                 case SuccessEffectId.Unequip:
@@ -153,9 +156,9 @@ namespace FendaTo.TextQuest
                     }
                     else
                     {
-                        output = "You aren't wearing the " + this.Name + ".";
+                        Parser.OutputResult("You aren't wearing the " + this.Name + ".");
                         Parser.StopParser();
-                        break;
+                        return;
                     }
                     break;
                 default:

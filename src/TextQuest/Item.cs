@@ -329,7 +329,9 @@ namespace FendaTo.TextQuest
                             }
                             else
                             {
-                                output = (CachedInventory.InventoryFull) ? "Your inventory is full! You will have to drop something to pick up the OBJECTNAME." : "You are overburdened! You will have to drop something to pick up the OBJECTNAME.";
+                                Parser.OutputResult((CachedInventory.InventoryFull ? "Your inventory is full! You will have to drop something to pick up the OBJECTNAME." : "You are overburdened! You will have to drop something to pick up the OBJECTNAME.").Replace("OBJECTNAME", Name));
+                                Parser.StopParser();
+                                return;
                             }
                         }
                     }
@@ -494,8 +496,9 @@ namespace FendaTo.TextQuest
                         {
                             if (itemType != ItemType.Equippable)
                             {
-                                output = "You can't equip the " + Name.ToLower() + ".";
+                                Parser.OutputResult("You can't equip the " + Name.ToLower() + ".");
                                 Parser.StopParser();
+                                return;
                             }
                             else
                             {
@@ -506,15 +509,17 @@ namespace FendaTo.TextQuest
                                 }
                                 else
                                 {
-                                    output = "You already have the " + Name.ToLower() + " equipped.";
+                                    Parser.OutputResult("You already have the " + Name.ToLower() + " equipped.");
                                     Parser.StopParser();
+                                    return;
                                 }
                             }
                         }
                         else
                         {
-                            output = "The " + Name.ToLower() + " isn't in your inventory.";
+                            Parser.OutputResult("The " + Name.ToLower() + " isn't in your inventory.");
                             Parser.StopParser();
+                            return;
                         }
                     }
                     else
@@ -532,8 +537,9 @@ namespace FendaTo.TextQuest
 
                         if (item.itemType != ItemType.Equippable)
                         {
-                            output = "You can't equip the " + item.Name.ToLower() + ".";
+                            Parser.OutputResult("You can't equip the " + item.Name.ToLower() + ".");
                             Parser.StopParser();
+                            return;
                         }
                         else
                         {
@@ -548,8 +554,9 @@ namespace FendaTo.TextQuest
                             }
                             else
                             {
-                                output = "You already have the " + item.Name.ToLower() + " equipped.";
+                                Parser.OutputResult("You already have the " + item.Name.ToLower() + " equipped.");
                                 Parser.StopParser();
+                                return;
                             }
                         }
                     }
@@ -571,14 +578,16 @@ namespace FendaTo.TextQuest
                         }
                         else
                         {
-                            output = "You don't have the " + Name + " equipped.";
+                            Parser.OutputResult("You don't have the " + Name + " equipped.");
                             Parser.StopParser();
+                            return;
                         }
                     }
                     else
                     {
-                        output = "The " + Name.ToLower() + " isn't in your inventory.";
+                        Parser.OutputResult("The " + Name.ToLower() + " isn't in your inventory.");
                         Parser.StopParser();
+                        return;
                     }
                     break;
 
@@ -592,7 +601,7 @@ namespace FendaTo.TextQuest
                     {
                         if (isLightSource)
                         {
-                            // Only an equipped light source can be lit; each failure sets its own
+                            // Only an equipped light source can be lit; each failure prints its own
                             // message and stops the parser.
                             if (IsEquipped)
                             {
@@ -603,29 +612,30 @@ namespace FendaTo.TextQuest
                                 }
                                 else
                                 {
-                                    output = "The " + Name.ToLower() + " is already lit.";
+                                    Parser.OutputResult("The " + Name.ToLower() + " is already lit.");
                                     Parser.StopParser();
-                                    break;
+                                    return;
                                 }
                             }
                             else
                             {
-                                output = "Best equip the " + Name.ToLower() + " before lighting it.";
+                                Parser.OutputResult("Best equip the " + Name.ToLower() + " before lighting it.");
                                 Parser.StopParser();
-                                break;
+                                return;
                             }
                         }
                         else
                         {
-                            output = "You can't " + sentence.verb.word.ToLower() + " the " + Name.ToLower() + ".";
+                            Parser.OutputResult("You can't " + sentence.verb.word.ToLower() + " the " + Name.ToLower() + ".");
                             Parser.StopParser();
-                            break;
+                            return;
                         }
                     }
                     else
                     {
-                        output = "The " + Name.ToLower() + " isn't in your inventory.";
+                        Parser.OutputResult("The " + Name.ToLower() + " isn't in your inventory.");
                         Parser.StopParser();
+                        return;
                     }
 
                     break;
@@ -646,15 +656,16 @@ namespace FendaTo.TextQuest
                         }
                         else
                         {
-                            output = "The " + Name + " is not lit.";
+                            Parser.OutputResult("The " + Name + " is not lit.");
                             Parser.StopParser();
-                            break;
+                            return;
                         }
                     }
                     else
                     {
-                        output = "The " + Name.ToLower() + " isn't in your inventory.";
+                        Parser.OutputResult("The " + Name.ToLower() + " isn't in your inventory.");
                         Parser.StopParser();
+                        return;
                     }
 
                     break;
@@ -683,7 +694,9 @@ namespace FendaTo.TextQuest
 
                         if (reqItem == null)
                         {
-                            output = "You can't " + sentence.verb.word.ToLower() + " the " + Name + " with the " + sentence.indirectObject.Name + ".";
+                            Parser.OutputResult("You can't " + sentence.verb.word.ToLower() + " the " + Name + " with the " + sentence.indirectObject.Name + ".");
+                            Parser.StopParser();
+                            return;
                         }
                         else
                         {
@@ -734,7 +747,7 @@ namespace FendaTo.TextQuest
             }
 
             // When word checks are listed, the one matching the typed verb word replaces any
-            // output set above, success and failure messages alike.
+            // output set above.
             if (verb.wordChecks.Count == 0)
             {
                 if (output == string.Empty)

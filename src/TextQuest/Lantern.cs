@@ -57,8 +57,9 @@ namespace FendaTo.TextQuest
                         {
                             if (IsLit)
                             {
-                                output = "The " + Name + " is already lit.";
+                                Parser.OutputResult("The " + Name + " is already lit.");
                                 Parser.StopParser();
+                                return;
                             }
                             else
                             {
@@ -68,8 +69,9 @@ namespace FendaTo.TextQuest
                         }
                         else
                         {
-                            output = "Best equip the " + Name + " before lighting it.";
+                            Parser.OutputResult("Best equip the " + Name + " before lighting it.");
                             Parser.StopParser();
+                            return;
                         }
 
                         // With Text_Only the light result is final; any other effect also runs the
@@ -82,8 +84,9 @@ namespace FendaTo.TextQuest
                     {
                         if (!IsLit)
                         {
-                            output = "The " + Name + " is not lit.";
+                            Parser.OutputResult("The " + Name + " is not lit.");
                             Parser.StopParser();
+                            return;
                         }
                         else
                         {
@@ -120,7 +123,9 @@ namespace FendaTo.TextQuest
                                     }
                                     else
                                     {
-                                        output = (CachedInventory.InventoryFull) ? "Your inventory is full! You will have to drop something to pick up the OBJECTNAME." : "You are overburdened! You will have to drop something to pick up the OBJECTNAME.";
+                                        Parser.OutputResult((CachedInventory.InventoryFull ? "Your inventory is full! You will have to drop something to pick up the OBJECTNAME." : "You are overburdened! You will have to drop something to pick up the OBJECTNAME.").Replace("OBJECTNAME", Name));
+                                        Parser.StopParser();
+                                        return;
                                     }
                                 }
                                 else
@@ -166,8 +171,9 @@ namespace FendaTo.TextQuest
                                 }
                                 else
                                 {
-                                    output = "You already have the " + Name + " equipped.";
+                                    Parser.OutputResult("You already have the " + Name + " equipped.");
                                     Parser.StopParser();
+                                    return;
                                 }
                                 break;
                             case SuccessEffectId.Unequip:
@@ -187,9 +193,9 @@ namespace FendaTo.TextQuest
                                 }
                                 else
                                 {
-                                    output = "You don't have the " + this.Name + " equipped.";
+                                    Parser.OutputResult("You don't have the " + this.Name + " equipped.");
                                     Parser.StopParser();
-                                    break;
+                                    return;
                                 }
                                 break;
                             default:
