@@ -238,6 +238,7 @@ namespace FendaTo.Tests
 			using (GameRun game = Start())
 			{
 				game.Enter("/E", "open chest");
+				Assert.Contains("The Red Apple isn't in your inventory.", Say(game, "drop apple up"));
 				Give("Bread");
 				Assert.Contains("There is no room.", Say(game, "put bread in chest"));
 				game.Enter("take apple");
@@ -246,6 +247,8 @@ namespace FendaTo.Tests
 				Give("Wizard_Cap");
 				Give("Wizard_Note");
 				Assert.Contains("Your inventory is full! You will have to drop something to pick up the Rusty Key.", Say(game, "take rusty key"));
+				Assert.Contains("Your inventory is full! You will have to drop something to pick up the Rusty Key.", Say(game, "take rusty key up"));
+				Assert.False(Carries("Rusty_Key"));
 				Walk(game, -1);
 				Assert.Contains("Your inventory is full! You will have to drop something to pick up the Lantern.", Say(game, "take lantern"));
 				Walk(game, -1);

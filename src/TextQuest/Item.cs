@@ -308,10 +308,18 @@ namespace FendaTo.TextQuest
                                 }
                             }
 
+                            // Reached when the direction was not "out" or the named object is no
+                            // container; the item still needs room and leaves its container.
+                            if (!CachedInventory.CanCarryItem(this))
+                            {
+                                Parser.OutputResult((CachedInventory.InventoryFull ? "Your inventory is full! You will have to drop something to pick up the OBJECTNAME." : "You are overburdened! You will have to drop something to pick up the OBJECTNAME.").Replace("OBJECTNAME", Name));
+                                Parser.StopParser();
+                                return;
+                            }
                             output = verb.Output;
-                            // Reached when a container was found but the direction was not "out";
-                            // no carry check is made here.
                             CachedInventory.ObtainItem(this);
+                            if (ContainerObject != null)
+                                ContainerObject.RemoveItem(this);
                         }
                         else
                         {
@@ -419,6 +427,12 @@ namespace FendaTo.TextQuest
                                 }
                             }
 
+                            if (!IsInInventory)
+                            {
+                                Parser.OutputResult("The " + Name + " isn't in your inventory.");
+                                Parser.StopParser();
+                                return;
+                            }
                             output = verb.Output;
                             CachedInventory.DropItem(ItemId);
                         }
