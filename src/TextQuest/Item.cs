@@ -187,13 +187,13 @@ namespace FendaTo.TextQuest
             Item reqItem = sentence.indirectObject as Item;
 
             // && binds tighter than ||: fail when an item was given to a verb needing none, or
-            // when the given item is not one the verb requires.
-            if (reqItem && verb.requireItems.Count == 0 || verb.requireItems.Count > 0 && !verb.RequiresItem(reqItem.ItemId))
+            // when the given object is not one the verb requires.
+            if (reqItem && verb.requireItems.Count == 0 || verb.requireItems.Count > 0 && !verb.RequiresItem(sentence.indirectObject.Id))
             {
                 // A matching ItemCheck supplies custom failure text and resets the parser; with
                 // none, generic text is used and the parser stops.
-                ItemCheck itemCheck = verb.itemChecks.Find((ItemCheck ic) => { return ic.itemId == reqItem.ItemId; });
-                string failure = itemCheck == null ? InteractiveObjectUtility.GetItemCheckFailure(this, reqItem, verb.verb) : itemCheck.output;
+                ItemCheck itemCheck = verb.itemChecks.Find((ItemCheck ic) => { return ic.itemId == sentence.indirectObject.Id; });
+                string failure = itemCheck == null ? InteractiveObjectUtility.GetItemCheckFailure(this, sentence.indirectObject, verb.verb) : itemCheck.output;
                 Parser.OutputResult(failure);
 
                 if (itemCheck == null)
