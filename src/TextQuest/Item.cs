@@ -909,10 +909,6 @@ namespace FendaTo.TextQuest
             isLit = itemObject.GetBoolValue("LIT");
         }
 
-        /// <summary>
-        /// Writes only ID, type and the three flags; combat fields and EQUIP_TYPE read in FromJson
-        /// are not saved here.
-        /// </summary>
         public override JsonObject ToJson()
         {
             JsonObject result = base.ToJson();
@@ -920,6 +916,11 @@ namespace FendaTo.TextQuest
             JsonObject itemObject = new JsonObject();
             itemObject.Add("ID", ItemId.name);
             itemObject.Add("TYPE", itemType.ToString());
+            itemObject.Add("EQUIP_TYPE", equipType.ToString());
+            itemObject.Add("COMBAT_EFFECT", combatEffect.ToString());
+            itemObject.Add("EFFECT_AMOUNT", combatAmount);
+            itemObject.Add("EFFECT_MESSAGE", combatMessage);
+            itemObject.Add("REVERSE_EFFECT_MESSAGE", combatMessageReverse);
             itemObject.Add("LIGHT", isLightSource);
             itemObject.Add("LIT", isLit);
             itemObject.Add("EQUIPPED", isEquipped);

@@ -137,7 +137,7 @@ public class Verb : IJsonSerializable {
       this.dataValue = outputDataValue.Value.ToString().ToEnum<DataValueType>();
     }
     else {
-      JsonString dataValue = json.GetString(InteractiveObjectUtility.VERB_OUTPUT_DATA_VALUE);
+      JsonString dataValue = json.GetString(InteractiveObjectUtility.VERB_OUTPUT_DATA_VALUE, string.Empty);
       // A missing or empty value defaults to True.
       this.dataValue = !dataValue.Value.IsNullOrEmpty() ? dataValue.Value.ToEnum<DataValueType>() : DataValueType.True;
     }
@@ -187,19 +187,24 @@ public class Verb : IJsonSerializable {
 
   public JsonObject ToJson() {
     JsonObject json = new JsonObject();
-    // The key names used here differ from the ones FromJson reads ("Verbs" against "VERB", and a
-    // single OUTPUT string against an array), so saved output does not load back the same way.
-    json.Add(InteractiveObjectUtility.VERB_INFO, new JsonString(this.verb.ToString()));
+    json.Add(InteractiveObjectUtility.VERB, new JsonString(this.verb.ToString()));
     json.Add(InteractiveObjectUtility.VERB_EFFECT, new JsonString(this.successEffect.ToString()));
-    json.Add(InteractiveObjectUtility.VERB_OUTPUT, new JsonString(this.customOutput));
+    json.Add(InteractiveObjectUtility.VERB_RANDOMIZE_OUTPUT, new JsonBool(this.randomizeOutput));
+    json.Add(InteractiveObjectUtility.VERB_OUTPUT_RESET, new JsonBool(this.resetOnInteract));
+    json.Add(InteractiveObjectUtility.VERB_USE_ALL_REQUIRED_ITEMS, new JsonBool(this.useAllRequiredItems));
+    json.Add(InteractiveObjectUtility.VERB_OUTPUT_DATA_ID, new JsonString(this.outputId.name));
+    json.Add(InteractiveObjectUtility.VERB_OUTPUT_DATA_VALUE, new JsonString(this.dataValue.ToString()));
+    JsonArray outputs = new JsonArray();
+    this.outputs.ForEach(o => outputs.Add(new JsonString(o)));
+    json.Add(InteractiveObjectUtility.VERB_OUTPUT, outputs);
     json.Add(InteractiveObjectUtility.VERB_REQUIRE_EQUIPPED, new JsonBool(this.equippedOnly));
     json.Add(InteractiveObjectUtility.VERB_OBTAIN_ITEMS_ONCE, new JsonBool(this.obtainItemsOnce));
     json.Add(InteractiveObjectUtility.VERB_DESTROY_AFTER, new JsonBool(this.destroyAfter));
 
     JsonArray requiredItems = new JsonArray();
     JsonArray obtainableItems = new JsonArray();
-    JsonArray itemChecks = new JsonArray();
-    JsonArray wordChecks = new JsonArray();
+    JsonObject itemChecks = new JsonObject();
+    JsonObject wordChecks = new JsonObject();
     for (int i = 0; i < this.requireItems.Count; i++) {
       // Only the item id is written for each entry, not the rest of its settings.
       requiredItems.Add(new JsonString(this.requireItems[i].item.ToString()));
@@ -208,10 +213,10 @@ public class Verb : IJsonSerializable {
       obtainableItems.Add(this.items[j].ToJson());
     }
     for (int k = 0; k < this.itemChecks.Count; k++) {
-      itemChecks.Add(this.itemChecks[k].ToJson());
+      itemChecks.Add(k.ToString(), this.itemChecks[k].ToJson());
     }
     for (int l = 0; l < this.wordChecks.Count; l++) {
-      wordChecks.Add(this.wordChecks[l].ToJson());
+      wordChecks.Add(l.ToString(), this.wordChecks[l].ToJson());
     }
 
     json.Add(InteractiveObjectUtility.VERB_REQUIRED_ITEMS, requiredItems);
