@@ -115,9 +115,9 @@ namespace FendaTo.TextQuest
                                     if (CachedInventory.CanCarryItem(this))
                                     {
                                         Model.SetActive(false);
-                                        // Unlike the IsLit setter, this does not check lightSource
-                                        // for null, and isLit is left unchanged.
-                                        lightSource.enabled = false;
+                                        // Unlike the IsLit setter, isLit is left unchanged.
+                                        if (lightSource)
+                                            lightSource.enabled = false;
                                         CachedInventory.ObtainItem(this);
                                         output = verb.Output;
                                     }
