@@ -246,6 +246,10 @@ namespace FendaTo.TextQuest {
                         foreach (var item in Contents) {
                             item.VerbSuccess -= OnContentItemSuccess;
                         }
+                    } else {
+                        Parser.OutputResult(InteractiveObjectUtility.DefaultOutputFailure);
+                        Parser.StopParser();
+                        return;
                     }
                     break;
                 case VerbType.Examine:
@@ -285,7 +289,7 @@ namespace FendaTo.TextQuest {
                     CachedInventory.RemoveItemFromInventory(item);
                     Session.RemoveItemCoordinate(item);
                 }
-                contents.Add(item);
+                Contents.Add(item);
 
                 item.InContainer = true;
                 item.ContainerObject = this;
