@@ -196,10 +196,10 @@ namespace FendaTo.TextQuest
 
 		public void ClearInventory()
 		{
-			// Equipped slots are cleared first so their unequip runs while the items still exist;
-			// the accessory slot is left as it is.
+			// Equipped slots are cleared first so their unequip runs while the items still exist.
 			EquipItem(null);
 			EquipClothes(null);
+			EquipAccessory(null);
 			// Goes backwards because every removal shrinks the list.
 			for (int i = inventory.Count - 1; i >= 0; i--)
 			{
