@@ -187,13 +187,13 @@ namespace FendaTo.TextQuest
             Item reqItem = sentence.indirectObject as Item;
 
             // && binds tighter than ||: fail when an item was given to a verb needing none, or
-            // when the given item is not one the verb requires.
-            if (reqItem && verb.requireItems.Count == 0 || verb.requireItems.Count > 0 && !verb.RequiresItem(reqItem.ItemId))
+            // when the given object is not one the verb requires.
+            if (reqItem && verb.requireItems.Count == 0 || verb.requireItems.Count > 0 && !verb.RequiresItem(sentence.indirectObject.Id))
             {
                 // A matching ItemCheck supplies custom failure text and resets the parser; with
                 // none, generic text is used and the parser stops.
-                ItemCheck itemCheck = verb.itemChecks.Find((ItemCheck ic) => { return ic.itemId == reqItem.ItemId; });
-                string failure = itemCheck == null ? InteractiveObjectUtility.GetItemCheckFailure(this, reqItem, verb.verb) : itemCheck.output;
+                ItemCheck itemCheck = verb.itemChecks.Find((ItemCheck ic) => { return ic.itemId == sentence.indirectObject.Id; });
+                string failure = itemCheck == null ? InteractiveObjectUtility.GetItemCheckFailure(this, sentence.indirectObject, verb.verb) : itemCheck.output;
                 Parser.OutputResult(failure);
 
                 if (itemCheck == null)
@@ -308,10 +308,18 @@ namespace FendaTo.TextQuest
                                 }
                             }
 
+                            // Reached when the direction was not "out" or the named object is no
+                            // container; the item still needs room and leaves its container.
+                            if (!CachedInventory.CanCarryItem(this))
+                            {
+                                Parser.OutputResult((CachedInventory.InventoryFull ? "Your inventory is full! You will have to drop something to pick up the OBJECTNAME." : "You are overburdened! You will have to drop something to pick up the OBJECTNAME.").Replace("OBJECTNAME", Name));
+                                Parser.StopParser();
+                                return;
+                            }
                             output = verb.Output;
-                            // Reached when a container was found but the direction was not "out";
-                            // no carry check is made here.
                             CachedInventory.ObtainItem(this);
+                            if (ContainerObject != null)
+                                ContainerObject.RemoveItem(this);
                         }
                         else
                         {
@@ -329,7 +337,9 @@ namespace FendaTo.TextQuest
                             }
                             else
                             {
-                                output = (CachedInventory.InventoryFull) ? "Your inventory is full! You will have to drop something to pick up the OBJECTNAME." : "You are overburdened! You will have to drop something to pick up the OBJECTNAME.";
+                                Parser.OutputResult((CachedInventory.InventoryFull ? "Your inventory is full! You will have to drop something to pick up the OBJECTNAME." : "You are overburdened! You will have to drop something to pick up the OBJECTNAME.").Replace("OBJECTNAME", Name));
+                                Parser.StopParser();
+                                return;
                             }
                         }
                     }
@@ -417,6 +427,12 @@ namespace FendaTo.TextQuest
                                 }
                             }
 
+                            if (!IsInInventory)
+                            {
+                                Parser.OutputResult("The " + Name + " isn't in your inventory.");
+                                Parser.StopParser();
+                                return;
+                            }
                             output = verb.Output;
                             CachedInventory.DropItem(ItemId);
                         }
@@ -494,8 +510,9 @@ namespace FendaTo.TextQuest
                         {
                             if (itemType != ItemType.Equippable)
                             {
-                                output = "You can't equip the " + Name.ToLower() + ".";
+                                Parser.OutputResult("You can't equip the " + Name.ToLower() + ".");
                                 Parser.StopParser();
+                                return;
                             }
                             else
                             {
@@ -506,15 +523,17 @@ namespace FendaTo.TextQuest
                                 }
                                 else
                                 {
-                                    output = "You already have the " + Name.ToLower() + " equipped.";
+                                    Parser.OutputResult("You already have the " + Name.ToLower() + " equipped.");
                                     Parser.StopParser();
+                                    return;
                                 }
                             }
                         }
                         else
                         {
-                            output = "The " + Name.ToLower() + " isn't in your inventory.";
+                            Parser.OutputResult("The " + Name.ToLower() + " isn't in your inventory.");
                             Parser.StopParser();
+                            return;
                         }
                     }
                     else
@@ -532,8 +551,9 @@ namespace FendaTo.TextQuest
 
                         if (item.itemType != ItemType.Equippable)
                         {
-                            output = "You can't equip the " + item.Name.ToLower() + ".";
+                            Parser.OutputResult("You can't equip the " + item.Name.ToLower() + ".");
                             Parser.StopParser();
+                            return;
                         }
                         else
                         {
@@ -548,8 +568,9 @@ namespace FendaTo.TextQuest
                             }
                             else
                             {
-                                output = "You already have the " + item.Name.ToLower() + " equipped.";
+                                Parser.OutputResult("You already have the " + item.Name.ToLower() + " equipped.");
                                 Parser.StopParser();
+                                return;
                             }
                         }
                     }
@@ -571,14 +592,16 @@ namespace FendaTo.TextQuest
                         }
                         else
                         {
-                            output = "You don't have the " + Name + " equipped.";
+                            Parser.OutputResult("You don't have the " + Name + " equipped.");
                             Parser.StopParser();
+                            return;
                         }
                     }
                     else
                     {
-                        output = "The " + Name.ToLower() + " isn't in your inventory.";
+                        Parser.OutputResult("The " + Name.ToLower() + " isn't in your inventory.");
                         Parser.StopParser();
+                        return;
                     }
                     break;
 
@@ -592,7 +615,7 @@ namespace FendaTo.TextQuest
                     {
                         if (isLightSource)
                         {
-                            // Only an equipped light source can be lit; each failure sets its own
+                            // Only an equipped light source can be lit; each failure prints its own
                             // message and stops the parser.
                             if (IsEquipped)
                             {
@@ -603,29 +626,30 @@ namespace FendaTo.TextQuest
                                 }
                                 else
                                 {
-                                    output = "The " + Name.ToLower() + " is already lit.";
+                                    Parser.OutputResult("The " + Name.ToLower() + " is already lit.");
                                     Parser.StopParser();
-                                    break;
+                                    return;
                                 }
                             }
                             else
                             {
-                                output = "Best equip the " + Name.ToLower() + " before lighting it.";
+                                Parser.OutputResult("Best equip the " + Name.ToLower() + " before lighting it.");
                                 Parser.StopParser();
-                                break;
+                                return;
                             }
                         }
                         else
                         {
-                            output = "You can't " + sentence.verb.word.ToLower() + " the " + Name.ToLower() + ".";
+                            Parser.OutputResult("You can't " + sentence.verb.word.ToLower() + " the " + Name.ToLower() + ".");
                             Parser.StopParser();
-                            break;
+                            return;
                         }
                     }
                     else
                     {
-                        output = "The " + Name.ToLower() + " isn't in your inventory.";
+                        Parser.OutputResult("The " + Name.ToLower() + " isn't in your inventory.");
                         Parser.StopParser();
+                        return;
                     }
 
                     break;
@@ -646,15 +670,16 @@ namespace FendaTo.TextQuest
                         }
                         else
                         {
-                            output = "The " + Name + " is not lit.";
+                            Parser.OutputResult("The " + Name + " is not lit.");
                             Parser.StopParser();
-                            break;
+                            return;
                         }
                     }
                     else
                     {
-                        output = "The " + Name.ToLower() + " isn't in your inventory.";
+                        Parser.OutputResult("The " + Name.ToLower() + " isn't in your inventory.");
                         Parser.StopParser();
+                        return;
                     }
 
                     break;
@@ -683,7 +708,9 @@ namespace FendaTo.TextQuest
 
                         if (reqItem == null)
                         {
-                            output = "You can't " + sentence.verb.word.ToLower() + " the " + Name + " with the " + sentence.indirectObject.Name + ".";
+                            Parser.OutputResult("You can't " + sentence.verb.word.ToLower() + " the " + Name + " with the " + sentence.indirectObject.Name + ".");
+                            Parser.StopParser();
+                            return;
                         }
                         else
                         {
@@ -734,7 +761,7 @@ namespace FendaTo.TextQuest
             }
 
             // When word checks are listed, the one matching the typed verb word replaces any
-            // output set above, success and failure messages alike.
+            // output set above.
             if (verb.wordChecks.Count == 0)
             {
                 if (output == string.Empty)
@@ -882,10 +909,6 @@ namespace FendaTo.TextQuest
             isLit = itemObject.GetBoolValue("LIT");
         }
 
-        /// <summary>
-        /// Writes only ID, type and the three flags; combat fields and EQUIP_TYPE read in FromJson
-        /// are not saved here.
-        /// </summary>
         public override JsonObject ToJson()
         {
             JsonObject result = base.ToJson();
@@ -893,6 +916,11 @@ namespace FendaTo.TextQuest
             JsonObject itemObject = new JsonObject();
             itemObject.Add("ID", ItemId.name);
             itemObject.Add("TYPE", itemType.ToString());
+            itemObject.Add("EQUIP_TYPE", equipType.ToString());
+            itemObject.Add("COMBAT_EFFECT", combatEffect.ToString());
+            itemObject.Add("EFFECT_AMOUNT", combatAmount);
+            itemObject.Add("EFFECT_MESSAGE", combatMessage);
+            itemObject.Add("REVERSE_EFFECT_MESSAGE", combatMessageReverse);
             itemObject.Add("LIGHT", isLightSource);
             itemObject.Add("LIT", isLit);
             itemObject.Add("EQUIPPED", isEquipped);
