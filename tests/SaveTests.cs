@@ -257,6 +257,9 @@ namespace FendaTo.Tests
 				Give("Apple");
 				Session.ClearTemp();
 				Assert.Equal("Lantern,Rusty_Key,Wizard_Cap", Items());
+				// The session tracks each carried item once: cleared with the inventory, none is left.
+				Global.Get<Inventory>().ClearInventory();
+				Assert.Null(Session.GetInventoryItem("Lantern"));
 
 				Session.ClearSession();
 				Global.Get<Inventory>().ClearInventory();

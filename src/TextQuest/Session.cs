@@ -60,8 +60,7 @@ namespace FendaTo.TextQuest {
     public static int TreasuresFound => GetSessionInt("treasures", 0);
 
     /// <summary>
-    /// Resets everything to a blank session, including the current zone; LoadInventory(null) then
-    /// reads from the fresh empty saveJson and returns without touching the inventory.
+    /// Resets everything to a blank session, including the current zone and the inventory.
     /// </summary>
     public static void ClearSession() {
       saveJson = new JsonObject();
@@ -74,7 +73,7 @@ namespace FendaTo.TextQuest {
       inventoryValues = new List<Item>();
       levelValues = new Dictionary<LevelId, LevelData>();
       LevelZone.currentZoneId = LevelZoneId.None;
-      LoadInventory(null);
+      LoadInventory(new JsonArray());
     }
 
     /// <summary>
@@ -218,7 +217,7 @@ namespace FendaTo.TextQuest {
       var coord = new ItemCoordinate();
       coord.itemInfo = item.ToJson();
       coord.id = item.ItemId;
-      coord.level = TextQuestSceneLoader.CurrentLevel;
+      coord.level = Session.Level;
       coord.position = item.transform.position;
       coord.rotation = item.transform.rotation;
       coord.scale = item.transform.localScale;
@@ -427,7 +426,6 @@ namespace FendaTo.TextQuest {
       foreach (var itemId in items.RawStringValues) {
         var item = PoolManager.Request<Item>(Global.ItemDatabase.FindItem(CollectionManager.Find<ItemId>(itemId), string.Empty));
         Global.Get<Inventory>().ObtainItem(item);
-        inventoryValues.Add(item);
       }
     }
   }
