@@ -125,14 +125,26 @@ namespace FendaTo.Tests
 		{
 			using (var game = new GameRun())
 			{
+				// A second sword on the first level's shelf, with its own flag.
+				Action<string> scenes = EngineHost.SceneBuilder;
+				EngineHost.SceneBuilder = scene =>
+				{
+					scenes(scene);
+					var level = UnityEngine.Object.FindObjectOfType<LevelManager>();
+					if (scene == Scenes.Tutorial)
+						level.items = level.items.Append(new ItemSpawnInfo { itemId = level.items[1].itemId, spawnPoint = Make<Transform>("Second Sword", new Vector3(-6f, 1.6f, 2f)), dataVariableId = Id("Grove_Sword_Taken") }).ToArray();
+				};
 				game.NewGame();
+				Assert.Contains("Taken.", Say(game, "take sword", Lying("Heros_Sword")[0]));
+				game.Enter("");
 				Assert.Contains("Plains\n    Crossroads", WalkBack(game));
 				Assert.Equal(LevelId.Plains, Session.Level);
-				game.Enter("/E", "open crate", "take apple", "take bread", "drop apple", "put bread in crate", "close crate", "");
+				game.Enter("/E", "open crate", "take apple", "take bread", "drop apple", "drop sword", "put bread in crate", "close crate", "");
 				Assert.Equal(new Vector3(0f, 0f, 1f), Lying("Apple").Single().transform.position);
 
 				Assert.Contains("Tutorial\n    Training Hall", WalkBack(game));
 				Assert.Empty(Lying("Apple"));
+				Assert.Single(Lying("Heros_Sword"));
 				Assert.Equal(Vector3.zero, Global.Hero.transform.position);
 
 				Assert.Contains("Plains\n    Crossroads", WalkBack(game));
@@ -170,6 +182,13 @@ namespace FendaTo.Tests
 				game.Enter("start");
 				Assert.Equal(Scenes.Plains, SceneLoader.CurrentSceneName);
 				Assert.Equal(new Vector3(20f, 0f, 0f), Global.Hero.transform.position);
+				// Out of the meadow into open ground and back: it is named again.
+				game.Enter("/W 3");
+				Assert.Contains("Meadow", game.Enter("/S 3"));
+				// The editor's Remove Zone, with a zone not yet given its parent listed first.
+				var plains = UnityEngine.Object.FindObjectOfType<LevelManager>();
+				plains.zones.Insert(0, new LevelZoneInfo(Vector3.zero, Vector3.zero));
+				plains.RemoveZone(2);
 				Assert.Contains("Crossroads", game.Enter("/A 5"));
 			}
 		}
@@ -223,6 +242,13 @@ namespace FendaTo.Tests
 					trigger.lightSide = Make<Transform>("Light Side", new Vector3(-3f, 0f, 0f));
 					trigger.darkSide = Make<Transform>("Dark Side", new Vector3(-9f, 0f, 0f));
 					Assert.Equal(!lit, game.Enter("/A 1.5").Contains("grue"));
+					Assert.True(Global.Hero.InDark);
+					// A wolf leaving on the dark side while the hero stays on the threshold.
+					var wolf = Make<Rigidbody>("Wolf", new Vector3(-6f, 1f, 3f));
+					Box(wolf, Vector3.one, false);
+					game.Host.Settle();
+					wolf.transform.position = new Vector3(-12f, 1f, 3f);
+					game.Host.Settle();
 					Assert.True(Global.Hero.InDark);
 					game.Enter("/A 1");
 				}
@@ -386,11 +412,7 @@ namespace FendaTo.Tests
 			{
 				game.NewGame();
 				var valves = new[] { "red", "blue", "green" }.Select((c, i) => Thing<InteractiveObject>(Json("\"valve\"", "\"" + c + "\"", "", Verb("Move", dataId: "Sewer_Valve_" + (i + 1))))).ToArray();
-				var waterfall = new GameObject("Waterfall");
-				var troll = new GameObject("Troll");
-				var outflow = Make<MeshRenderer>("Outflow");
-				InteractiveObject seal = null;
-				var sewers = Inactive<CastleSewersManager>("Sewers", m =>
+				Func<CastleSewersManager> build = () => Inactive<CastleSewersManager>("Sewers", m =>
 				{
 					m.id = LevelId.Sewers;
 					m.valve1Id = Id("Sewer_Valve_1");
@@ -400,14 +422,20 @@ namespace FendaTo.Tests
 					m.trollDefeated = Id("Sewer_Troll_Defeated");
 					m.pipesMatLit = new Material((Shader)null);
 					m.pipesMagicFlowing = new Material((Shader)null);
-					m.finalOutflow.Add(outflow);
-					m.waterfallObject = waterfall;
-					m.troll = troll;
-					m.magicSeal = seal = Thing<InteractiveObject>(Json("\"seal\"", "", "", Verb("Examine")));
-					seal.gameObject.AddComponent<ObjectRotation>();
+					m.finalOutflow.Add(Make<MeshRenderer>("Outflow"));
+					m.finalOutflowGi.Add(Make<MeshRenderer>("Outflow Glow"));
+					m.finalOutflowGi[0].gameObject.AddComponent<MaterialScroll>().scrollable = false;
+					m.waterfallObject = new GameObject("Waterfall");
+					m.troll = new GameObject("Troll");
+					m.magicSeal = Thing<InteractiveObject>(Json("\"seal\"", "", "", Verb("Examine")));
+					m.magicSeal.gameObject.AddComponent<ObjectRotation>();
 					m.waterfallAudio = m.gameObject.AddComponent<AudioSource>();
 					m.sewageAudio = m.gameObject.AddComponent<SECTR_SplineSource>();
 				});
+				var sewers = build();
+				GameObject waterfall = sewers.waterfallObject, troll = sewers.troll;
+				Renderer outflow = sewers.finalOutflow[0];
+				InteractiveObject seal = sewers.magicSeal;
 				game.Enter("/W 0.1");
 				Assert.False(seal.gameObject.activeSelf);
 				Assert.True(troll.activeSelf);
@@ -423,6 +451,12 @@ namespace FendaTo.Tests
 
 				Say(game, "examine seal", seal);
 				Assert.Equal(Scenes.Plains, SceneLoader.CurrentSceneName);
+
+				// Loaded again with the water flowing: the pipes are as the valves left them.
+				sewers = build();
+				game.Enter("/W 0.1");
+				Assert.Same(sewers.pipesMatLit, sewers.finalOutflow[0].sharedMaterial);
+				Assert.True(sewers.finalOutflowGi[0].GetComponent<MaterialScroll>().scrollable);
 			}
 		}
 

@@ -177,10 +177,18 @@ namespace FendaTo.TextQuest
 			{
 				foreach (Renderer r in finalOutflow) 
 				{
-					r.material = CachedLitMat;
-					r.material.SetColor ("_EmissionColor", litColor);
+					r.material = pipesMatLit;
 					
 					DynamicGI.SetEmissive (r, litColor);
+				}
+				
+				foreach (Renderer r in finalOutflowGi) 
+				{
+					r.material = CachedLitMat;
+					r.material.SetColor ("_EmissiveColor", litColor);
+					
+					if (r.GetComponent<MaterialScroll> () != null)
+						r.GetComponent<MaterialScroll> ().scrollable = true;
 				}
 				
 				waterfallObject.SetActive (false);

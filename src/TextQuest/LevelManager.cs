@@ -125,6 +125,7 @@ namespace FendaTo.TextQuest
 				}
 			}
 			zones.Clear();
+			levelZones.RemoveAll(z => z == null);
 		}
 
 		public void RemoveZone(int index)
@@ -144,7 +145,7 @@ namespace FendaTo.TextQuest
 
 			}
 			zones.RemoveAt(index);
-			levelZones.RemoveAt(index);
+			levelZones.RemoveAll(z => z == null);
 		}
 		#endregion
 
@@ -321,11 +322,12 @@ namespace FendaTo.TextQuest
 			{
 				foreach (var i in items)
 				{
-					if (item.Id == i.itemId)
+					if (item.Id == i.itemId && !Session.GetBool(i.dataVariableId.name, false))
 					{
 						// Unsubscribing makes the flag be set once per taken item.
 						item.VerbSuccess -= OnSpawnItemCollected;
 						Session.SetBool(i.dataVariableId.name, true);
+						break;
 					}
 				}
 			}

@@ -85,6 +85,8 @@ namespace FendaTo.TextQuest
 		{
 			if (col.tag == "Player" && initialized)
 			{
+				if (currentZoneId == zoneId)
+					currentZoneId = LevelZoneId.None;
 				ZoneExited(this);
 			}
 		}

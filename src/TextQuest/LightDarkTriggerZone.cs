@@ -56,10 +56,12 @@ namespace FendaTo.TextQuest
         }
 
         /// <summary>
-        /// Fires for any collider and uses the stored hero, so a player must have entered first.
+        /// Acts only on the player, through the hero stored when it entered.
         /// </summary>
         void OnTriggerExit(Collider col)
         {
+            if (col.tag != "Player")
+                return;
             // Whichever side the exit point is nearer to decides the outcome; nearer the dark side
             // means the player went deeper.
             if (Vector3.Distance(col.transform.position, darkSide.position) < Vector3.Distance(col.transform.position, lightSide.position))

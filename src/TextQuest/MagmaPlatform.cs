@@ -37,6 +37,7 @@ namespace FendaTo.TextQuest
 				t += Time.deltaTime/duration;
 				yield return null;
 			}
+			transform.position = endPoint.position;
 
 			if (targetAudio)
 				targetAudio.Stop();
