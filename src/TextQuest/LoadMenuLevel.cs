@@ -27,8 +27,8 @@ namespace FendaTo.TextQuest
 			
 			load.allowSceneActivation = true;
 			
-			// Waits a frame after activation so the LevelManager in the new scene can be found.
-			yield return null;
+			// Waits until the load is done so the LevelManager in the new scene can be found.
+			yield return load;
 
 			LevelManager manager = FindObjectOfType<LevelManager>();
 			if (manager != null)

@@ -70,7 +70,7 @@ namespace FendaTo.TextQuest
         public override void OnSubmit()
         {
             // Submits are ignored until the fade-in has finished and a minigame has been picked.
-            if (currentMinigame == null)
+            if (currentMinigame == null || !currentMinigame.gameObject.activeSelf)
             {
                 return;
             }

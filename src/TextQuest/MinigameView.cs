@@ -23,8 +23,8 @@ namespace FendaTo.TextQuest
         // The game is stopped before it goes back to the pool, so its coroutines do not run while
         // pooled.
         currentMinigame.Stop();
-        // Reference to the recycled game is kept, so a later Close stops and recycles it again.
         PoolManager.Recycle(currentMinigame.gameObject);
+        currentMinigame = null;
       }
       base.Close();
     }
