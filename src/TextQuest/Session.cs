@@ -426,6 +426,8 @@ namespace FendaTo.TextQuest {
       foreach (var itemId in items.RawStringValues) {
         var item = PoolManager.Request<Item>(Global.ItemDatabase.FindItem(CollectionManager.Find<ItemId>(itemId), string.Empty));
         Global.Get<Inventory>().ObtainItem(item);
+        if (!inventoryValues.Contains(item))
+          inventoryValues.Add(item);
       }
     }
   }
