@@ -97,9 +97,7 @@ namespace FendaTo {
 				
 			}
 		//--------------------------------
-			protected virtual void OnCollsionStay(Collision col){
-				// Unity only calls its message methods by their exact names, and this method name
-				// differs from the stay message it mirrors.
+			protected virtual void OnCollisionStay(Collision col){
 				Actor target = col.gameObject.GetComponentInParent<Actor>();
 				if(target){
 					Owner.CollisionStay(target);
@@ -123,7 +121,7 @@ namespace FendaTo {
 				
 			}
 		//--------------------------------
-			protected virtual void OnCollsionStay2D(Collision2D col){
+			protected virtual void OnCollisionStay2D(Collision2D col){
 				Actor target = col.gameObject.GetComponentInParent<Actor>();
 				if(target){
 					Owner.CollisionStay(target);

@@ -99,7 +99,7 @@ namespace FendaTo {
 				
 			}
 		//--------------------------------
-			protected override void OnCollsionStay(Collision col){
+			protected override void OnCollisionStay(Collision col){
 				// This override keeps the base method's name, so it is reached the same way the
 				// base method is.
 				Actor target = col.gameObject.GetComponentInParent<Actor>();
@@ -133,7 +133,7 @@ namespace FendaTo {
 				
 			}
 		//--------------------------------
-			protected override void OnCollsionStay2D(Collision2D col){
+			protected override void OnCollisionStay2D(Collision2D col){
 				Actor target = col.gameObject.GetComponentInParent<Actor>();
 				if(target){
 					if (targetIds.Contains(target.id) || targetTypes.Contains(target.type)){

@@ -401,6 +401,8 @@ namespace FendaTo.Tests
 			public readonly List<string> met = new List<string>();
 			public override void CollisionEnter(Actor other) { met.Add("enter " + other.GetType().Name); }
 			public override void CollisionExit(Actor other) { met.Add("exit " + other.GetType().Name); }
+			public int stays;
+			public override void CollisionStay(Actor other) { stays++; }
 		}
 
 		static T Inactive<T>(string name, Vector3 position) where T : Component
@@ -430,6 +432,14 @@ namespace FendaTo.Tests
 				post.gameObject.SetActive(true);
 				game.Enter("/W 1.5");
 				Assert.Equal(new[] { "enter Player", "exit Player" }, post.met);
+
+				// A solid part reports the hero against it on each frame it stays.
+				Recorder wall = Inactive<Recorder>("Wall", Hero.transform.position);
+				GamePrefabs.Child<CollisionModule>(wall.transform, "Stone").gameObject.AddComponent<BoxCollider>();
+				wall.gameObject.SetActive(true);
+				EngineHost.RunFor(0.5f, HostGameFrame);
+				Assert.Equal(new[] { "enter Player" }, wall.met);
+				Assert.True(wall.stays > 10);
 
 				Enemy guard = Inactive<Enemy>("Guard", Vector3.zero);
 				guard.defeatedId = new DataId("Extras_Guard_Defeated");
