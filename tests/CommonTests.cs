@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using FendaTo.Common;
 using FendaTo.TextQuest;
@@ -44,6 +45,17 @@ namespace FendaTo.Tests
 				Assert.Equal("Ada \"the\" \\ brave\nsecond line", read.GetStringValue("name"));
 				Assert.Equal(-2.5f, read.GetFloatValue("speed"));
 				Assert.Equal(3, read.GetObject("session").GetArray("items").Length);
+				Assert.Equal(text, JsonParser.Parse(Sample().ToString()).ToFormattedString());
+
+				// Where ',' is the decimal separator, the file still holds JSON numbers that read back.
+				CultureInfo culture = CultureInfo.CurrentCulture;
+				CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+				try
+				{
+					FileManager.WriteEncryptedFile(Sample().ToFormattedString(), path);
+					Assert.Equal(-2.5f, JsonParser.Parse(FileManager.ReadEncryptedFile(path)).GetFloatValue("speed"));
+				}
+				finally { CultureInfo.CurrentCulture = culture; }
 			}
 		}
 
@@ -54,6 +66,7 @@ namespace FendaTo.Tests
 			Assert.Equal(2500f, json.GetFloatValue("a"));
 			Assert.Equal("A", json.GetStringValue("b"));
 			Assert.Equal(2, json.GetArray("d").Length);
+			Assert.Equal(1, json.GetArray("a").Length);
 			Assert.Equal(0, JsonParser.Parse(string.Empty).Length);
 			Assert.ThrowsAny<FormatException>(() => JsonParser.Parse("{\"a\":}"));
 		}

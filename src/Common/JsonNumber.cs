@@ -15,7 +15,7 @@ namespace FendaTo.Common
         public JsonNumber(int value)
         :this(value.ToString())
         {}
-        public JsonNumber(float value):this(value.ToString())
+        public JsonNumber(float value):this(value.ToString(System.Globalization.CultureInfo.InvariantCulture))
         {}
         public int IntValue
         { get { return _value.ToInt(); } }

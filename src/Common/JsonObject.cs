@@ -332,10 +332,9 @@ namespace FendaTo.Common {
 				if (!IsArray(id.Value)) {
 					JsonArray arr = new JsonArray();
 
-					// Empty objects and empty strings give an empty array. Any value that is not
-					// an object goes through GetStringValue, so a number or bool member adds a ""
-					// string member as a side effect.
-					if ((IsObject(id.Value) && GetObject(id).Length > 0) || !IsObject(id.Value) && !GetStringValue(id.Value).IsNullOrEmpty()) {
+					// Empty objects and empty strings give an empty array; any other value is
+					// wrapped.
+					if ((IsObject(id.Value) && GetObject(id).Length > 0) || !IsObject(id.Value) && !(IsString(id.Value) && GetStringValue(id.Value).IsNullOrEmpty())) {
 						arr.Add(_nameValuePairs[id]);
 					}
 

@@ -18,7 +18,7 @@ public class JsonString:JsonValue
        
         public override string ToString()
         {
-            return _value;
+            return ToJsonString(_value);
         }
         public override string ToFormattedString()
         {

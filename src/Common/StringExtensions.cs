@@ -1,6 +1,7 @@
 namespace FendaTo.Common
 {
     using System.Collections.Generic;
+    using System.Globalization;
     using UnityEngine;
 
     /// <summary>
@@ -263,9 +264,9 @@ namespace FendaTo.Common
             if (value.IsNullOrEmpty()) return defaultValue;
 
             var n = 0f;
-            // Uses the current culture, so "1.5" parses differently where ',' is the decimal
-            // separator.
-            var b = float.TryParse(value, out n);
+            // Reads "1.5" the same in every culture; text the invariant culture rejects, such as
+            // "1,5" where ',' is the decimal separator, is read in the current culture.
+            var b = float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out n) || float.TryParse(value, out n);
 
             return b ? n : defaultValue;
         }
@@ -292,7 +293,7 @@ namespace FendaTo.Common
             if (value.IsNullOrEmpty()) return defaultValue;
 
             var n = 0f;
-            var b = float.TryParse(value, out n);
+            var b = float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out n) || float.TryParse(value, out n);
 
             return b ? n : defaultValue;
         }
