@@ -98,5 +98,13 @@ namespace FendaTo.Tests
 			Assert.Equal(Color.black, "no colour".HexToColor());
 			Assert.Equal("FF8000", new Color(1f, 0.5f, 0f).ColorToHex());
 		}
+
+		[Fact]
+		public void TextHelpersStripAdjacentTagsAndKeepMinusSigns()
+		{
+			Assert.Equal("bold", "<b><i>bold</i></b>".StripRichText());
+			Assert.Equal(new Vector2(-1.5f, 2f), "(-1.5, 2.0)".ToVector2());
+			Assert.Equal(new Color(-0.5f, 0f, 1f, 1f), "RGBA(-0.500, 0.000, 1.000, 1.000)".ToColor());
+		}
 	}
 }

@@ -166,7 +166,7 @@ namespace FendaTo.Common
             {
                 var chr = input[i];
 
-                if (chr == '<')
+                while (i < input.Length && input[i] == '<')
                 {
                     // Scans forward from the '<' to the first '>' and resumes just past it, so
                     // "a<b>c" gives "ac".
@@ -340,8 +340,8 @@ namespace FendaTo.Common
 
 
         /// <summary>
-        /// Parses text such as "(1.5, 2)". Only digits and '.' are kept in each part, so minus
-        /// signs and exponents are dropped: "(-1, 2)" gives (1, 2).
+        /// Parses text such as "(1.5, 2)". Only digits, '.' and '-' are kept in each part, so
+        /// exponents are dropped.
         /// </summary>
         public static Vector2 ToVector2(this string value)
         {
@@ -352,7 +352,7 @@ namespace FendaTo.Common
                 var newstr = string.Empty;
                 foreach (char c in _arr[i].ToCharArray())
                 {
-                    if (char.IsNumber(c) || object.Equals(c, '.')) newstr += c;
+                    if (char.IsNumber(c) || object.Equals(c, '.') || object.Equals(c, '-')) newstr += c;
                 }
                 _arr[i] = newstr;
             }
@@ -389,7 +389,7 @@ namespace FendaTo.Common
                 var newstr = string.Empty;
                 foreach (char c in _arr[i].ToCharArray())
                 {
-                    if (char.IsNumber(c) || object.Equals(c, '.')) newstr += c;
+                    if (char.IsNumber(c) || object.Equals(c, '.') || object.Equals(c, '-')) newstr += c;
                 }
                 _arr[i] = newstr;
             }
