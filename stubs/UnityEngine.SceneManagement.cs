@@ -44,6 +44,13 @@ namespace UnityEngine.SceneManagement
 		public override int GetHashCode() { return handle; }
 	}
 
+	/// <summary>Scenes are built by name and none is in a build list (every buildIndex is -1), so, as the
+	/// engine does for an index outside the list, every index gives an empty path.</summary>
+	public static class SceneUtility
+	{
+		public static string GetScenePathByBuildIndex(int buildIndex) { return string.Empty; }
+	}
+
 	public static class SceneManager
 	{
 		sealed class LoadRequest { public string name; public LoadSceneMode mode; public AsyncOperation op; public bool async; }

@@ -106,5 +106,18 @@ namespace FendaTo.Tests
 			Assert.Equal(new Vector2(-1.5f, 2f), "(-1.5, 2.0)".ToVector2());
 			Assert.Equal(new Color(-0.5f, 0f, 1f, 1f), "RGBA(-0.500, 0.000, 1.000, 1.000)".ToColor());
 		}
+
+		[Fact]
+		public void SceneLoadingEndIsRaisedOnceTheNewSceneIsActive()
+		{
+			using (var game = new GameRun())
+			{
+				string loaded = null;
+				SceneLoader.SceneLoadingEnd += () => loaded = SceneLoader.CurrentSceneName;
+				SceneLoader.LoadScene(Scenes.Castle);
+				game.Host.Settle();
+				Assert.Equal(Scenes.Castle, loaded);
+			}
+		}
 	}
 }

@@ -68,13 +68,9 @@ namespace FendaTo.Common
             LoadScene(sceneIndex, LoadSceneMode.Single);
         }
 
-        /// <summary>
-        /// GetSceneAt indexes the scenes loaded right now, not the build list, so sceneIndex must
-        /// be below SceneManager.sceneCount.
-        /// </summary>
         public static void LoadScene(int sceneIndex, LoadSceneMode loadMode)
         {
-            LoadScene(SceneManager.GetSceneAt(sceneIndex).name, loadMode);
+            LoadScene(SceneUtility.GetScenePathByBuildIndex(sceneIndex), loadMode);
         }
 
         public static void LoadScene(string targetScene)
@@ -94,7 +90,7 @@ namespace FendaTo.Common
 
         public static void LoadSceneAsync(int targetLevel, LoadSceneMode loadMode)
         {
-            LoadSceneAsync(SceneManager.GetSceneAt(targetLevel).name, loadMode);
+            LoadSceneAsync(SceneUtility.GetScenePathByBuildIndex(targetLevel), loadMode);
         }
 
         public static void LoadSceneAsync(string targetLevel)
@@ -119,7 +115,7 @@ namespace FendaTo.Common
 
         protected virtual void SceneTransition(int sceneIndex, LoadSceneMode loadMode)
         {
-            SceneTransition(SceneManager.GetSceneAt(sceneIndex).name, loadMode);
+            SceneTransition(SceneUtility.GetScenePathByBuildIndex(sceneIndex), loadMode);
         }
 
         protected virtual void SceneTransition(string scene)
@@ -128,13 +124,19 @@ namespace FendaTo.Common
         }
 
         /// <summary>
-        /// SceneLoadingEnd is raised straight after the load request. Unity finishes a non-async
-        /// LoadScene in a later frame, so handlers run before the new scene is active.
+        /// SceneLoadingEnd is raised a frame after the load request: Unity finishes a non-async
+        /// LoadScene in a later frame, and handlers run once the new scene is active.
         /// </summary>
         protected virtual void SceneTransition(string scene, LoadSceneMode loadMode)
         {
             SceneLoadingStart();
             SceneManager.LoadScene(scene, loadMode);
+            StartCoroutine(SceneLoadEndNextFrame());
+        }
+
+        private IEnumerator SceneLoadEndNextFrame()
+        {
+            yield return null;
             SceneLoadingEnd();
         }
 
