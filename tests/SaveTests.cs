@@ -273,8 +273,8 @@ namespace FendaTo.Tests
 				LevelData level = Session.GetLevelInfo(LevelId.Tutorial);
 				Assert.Equal("Potion,Bread", level.containers["chest"].ContentsAsString);
 				Assert.Equal("Gold_Ring", level.items.Single().id.name);
-				Assert.True(Vector3.Distance(dropped, level.items[0].position) < 0.1f);
-				// The ring where it was dropped is the one its record, rounded in the file, names.
+				Assert.Equal(dropped, level.items[0].position);
+				// The ring where it was dropped is the one its record names.
 				Global.Get<Inventory>().ObtainItem(ring);
 				Assert.Empty(level.items);
 			}

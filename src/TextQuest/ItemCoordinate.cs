@@ -44,11 +44,11 @@ namespace FendaTo.TextQuest
             wrapper.Add("item-id", id.name);
             wrapper.Add("level", level.ToString());
 
-            // Vector3.ToString rounds components to a few decimals, so positions lose precision on
-            // a save and load round trip.
-            wrapper.Add("pos", position.ToString());
-            wrapper.Add("rot", rotation.eulerAngles.ToString());
-            wrapper.Add("scale", scale.ToString());
+            // "R" writes each component in full, so positions keep their precision on a save and
+            // load round trip.
+            wrapper.Add("pos", position.ToString("R"));
+            wrapper.Add("rot", rotation.eulerAngles.ToString("R"));
+            wrapper.Add("scale", scale.ToString("R"));
 
             return wrapper;
         }
