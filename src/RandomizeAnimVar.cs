@@ -19,10 +19,9 @@ namespace FendaTo {
 			//overrides
 			public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex){
 				switch(varType){
-					// A Bool parameter is always set to true; boolWeight is not used anywhere
-					// here.
+					// A Bool parameter is set to true with the chance boolWeight.
 					case(AnimatorControllerParameterType.Bool):
-						animator.SetBool(varId, true);
+						animator.SetBool(varId, Random.value < boolWeight);
 						break;
 					case(AnimatorControllerParameterType.Float):
 						// With floats, Random.Range includes both ends, for example 0 to 1 can

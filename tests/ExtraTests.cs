@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using FendaTo.Common;
 using FendaTo.TextQuest;
@@ -367,6 +368,28 @@ namespace FendaTo.Tests
 				game.NewGame();
 				InteractiveObject button = Button();
 				Animator animator = button.GetComponentInChildren<Animator>();
+				// The pressed state draws a bool by its weight; a saved float reads the same where ',' is the decimal separator.
+				var draw = ScriptableObject.CreateInstance<RandomizeAnimVar>();
+				draw.varType = AnimatorControllerParameterType.Bool;
+				draw.varId = "Lit";
+				draw.boolWeight = 0f;
+				animator.runtimeAnimatorController.states[1].behaviours.Add(draw);
+				animator.SetBool("Lit", true);
+				Session.SetBool("Extras_Glow", true);
+				CultureInfo culture = CultureInfo.CurrentCulture;
+				CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+				try
+				{
+					var glow = animator.gameObject.AddComponent<SetAnimationVariable>();
+					glow.target = animator;
+					glow.stateType = SetAnimationVariable.AniType.Float;
+					glow.dataId = "Extras";
+					glow.variableId = "Glow";
+					glow.value = "0.5";
+					EngineHost.RunFrame(HostGameFrame);
+				}
+				finally { CultureInfo.CurrentCulture = culture; }
+				Assert.Equal(0.5f, animator.GetFloat("Glow"));
 				var gateObject = new GameObject("Gate");
 				gateObject.SetActive(false);
 				var gate = gateObject.AddComponent<Actor>();
@@ -383,6 +406,7 @@ namespace FendaTo.Tests
 				Assert.True(animator.GetBool("Pressed"));
 				Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Down"));
 				Assert.True(Session.GetBool("Extras_Button_Seen"));
+				Assert.False(animator.GetBool("Lit"));
 				Assert.Equal(MovementModule.MoveState.Moving, movement.CurrentState);
 				EngineHost.RunFor(3f, HostGameFrame);
 				Assert.Equal(MovementModule.MoveState.AtEnd, movement.CurrentState);

@@ -43,7 +43,7 @@ namespace FendaTo.TextQuest
 						target.SetInteger (variableId, int.Parse (value));
 						break;
 					case AniType.Float:
-						target.SetFloat(variableId, float.Parse (value));
+						target.SetFloat(variableId, float.Parse (value, System.Globalization.CultureInfo.InvariantCulture));
 						break;
 				}
 				
