@@ -142,7 +142,10 @@ namespace FendaTo.Tests
 				UI.Get<TextureEditView>().InitializeTarget(target);
 				UI.Open<TextureEditView>();
 
-				game.Enter("/click Mesh", "/click tri.obj", "/click Select", "/click skin.png");
+				game.Enter("/click Mesh", "/click tri.obj");
+				// Opened again, the explorer lists only the files it was opened for.
+				Assert.DoesNotContain("tri.obj", game.Enter("/click Select"));
+				game.Enter("/click skin.png");
 				Assert.Equal(3, filter.sharedMesh.vertexCount);
 				Assert.Equal(4, target.material.mainTexture.width);
 				game.Enter("/click Save", "/click filenameField", "look", "/click Save");

@@ -61,10 +61,10 @@ namespace FendaTo.Common
 
         public void Open(string[] fileExtensions, bool closeOthers = true)
         {
-            // The filter is set after Open, and Open has already refreshed with an empty filter,
-            // so the first listing ignores these extensions until the next Refresh.
+            // The filter is set after Open, which clears it, and the listing refreshed with it.
             Open(closeOthers);
             SetAcceptedExtensions(fileExtensions);
+            Refresh();
         }
         public override void Open(bool closeOthers = true)
         {
