@@ -58,7 +58,7 @@ public class InputSelection : ControlSelection
 
         // Also catches a Return that ended focus in the same frame, so that this submission is not
         // lost.
-        if (Input.GetKeyDown(KeyCode.Return))
+        if (!IsFocused && Input.GetKeyDown(KeyCode.Return))
         {
             Debug.Log("OUT");
             OnInputSubmit();
