@@ -58,6 +58,7 @@ namespace UnityEngine.EventSystems
         protected virtual void OnEnable() { }
         protected virtual void Start() { }
         protected virtual void OnDisable() { }
+        protected virtual void OnDestroy() { }
     }
 
     public class EventSystem : UIBehaviour

@@ -38,5 +38,12 @@ namespace FendaTo.Common {
 				targetSlider.onValueChanged.AddListener(OnSliderValueChanged);
 			}
 		}
+
+		protected override void OnDestroy() {
+			if (targetSlider != null) {
+				targetSlider.onValueChanged.RemoveListener(OnSliderValueChanged);
+			}
+			base.OnDestroy();
+		}
 	}
 }
