@@ -1,6 +1,7 @@
 namespace FendaTo.Common
 {
     using System.Collections.Generic;
+    using System.Globalization;
     using UnityEngine;
 
     /// <summary>
@@ -165,7 +166,7 @@ namespace FendaTo.Common
             {
                 var chr = input[i];
 
-                if (chr == '<')
+                while (i < input.Length && input[i] == '<')
                 {
                     // Scans forward from the '<' to the first '>' and resumes just past it, so
                     // "a<b>c" gives "ac".
@@ -263,9 +264,9 @@ namespace FendaTo.Common
             if (value.IsNullOrEmpty()) return defaultValue;
 
             var n = 0f;
-            // Uses the current culture, so "1.5" parses differently where ',' is the decimal
-            // separator.
-            var b = float.TryParse(value, out n);
+            // Reads "1.5" the same in every culture; text the invariant culture rejects, such as
+            // "1,5" where ',' is the decimal separator, is read in the current culture.
+            var b = float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out n) || float.TryParse(value, out n);
 
             return b ? n : defaultValue;
         }
@@ -292,7 +293,7 @@ namespace FendaTo.Common
             if (value.IsNullOrEmpty()) return defaultValue;
 
             var n = 0f;
-            var b = float.TryParse(value, out n);
+            var b = float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out n) || float.TryParse(value, out n);
 
             return b ? n : defaultValue;
         }
@@ -339,8 +340,8 @@ namespace FendaTo.Common
 
 
         /// <summary>
-        /// Parses text such as "(1.5, 2)". Only digits and '.' are kept in each part, so minus
-        /// signs and exponents are dropped: "(-1, 2)" gives (1, 2).
+        /// Parses text such as "(1.5, 2)". Only digits, '.' and '-' are kept in each part, so
+        /// exponents are dropped.
         /// </summary>
         public static Vector2 ToVector2(this string value)
         {
@@ -351,7 +352,7 @@ namespace FendaTo.Common
                 var newstr = string.Empty;
                 foreach (char c in _arr[i].ToCharArray())
                 {
-                    if (char.IsNumber(c) || object.Equals(c, '.')) newstr += c;
+                    if (char.IsNumber(c) || object.Equals(c, '.') || object.Equals(c, '-')) newstr += c;
                 }
                 _arr[i] = newstr;
             }
@@ -388,7 +389,7 @@ namespace FendaTo.Common
                 var newstr = string.Empty;
                 foreach (char c in _arr[i].ToCharArray())
                 {
-                    if (char.IsNumber(c) || object.Equals(c, '.')) newstr += c;
+                    if (char.IsNumber(c) || object.Equals(c, '.') || object.Equals(c, '-')) newstr += c;
                 }
                 _arr[i] = newstr;
             }
