@@ -142,6 +142,8 @@ namespace FendaTo.Tests
 				UI.Get<TextureEditView>().InitializeTarget(target);
 				UI.Open<TextureEditView>();
 
+				// A load explorer closed unused leaves no handler that would read the mesh as settings.
+				game.Enter("/click Load", "/click closeButton");
 				game.Enter("/click Mesh", "/click tri.obj", "/click Select", "/click skin.png");
 				Assert.Equal(3, filter.sharedMesh.vertexCount);
 				Assert.Equal(4, target.material.mainTexture.width);
@@ -149,6 +151,10 @@ namespace FendaTo.Tests
 				JsonObject saved = ReadGame("look.json");
 				Assert.Equal(Custom("tri.obj"), saved.GetStringValue("Mesh"));
 				Assert.Equal(Custom("skin.png"), saved.GetStringValue("_MainTex"));
+				// Another save through the same dialog writes no texture settings.
+				UI.Get<FileSaveView>().Open(false);
+				game.Enter("/click filenameField", "other", "/click Save");
+				Assert.False(File.Exists(Custom("other.json")));
 
 				game.Enter("/click Reset");
 				Assert.Equal(0, filter.sharedMesh.vertexCount);
@@ -160,6 +166,8 @@ namespace FendaTo.Tests
 				game.Enter("/click Materials", "/click New Material", "/click Default");
 				Assert.Equal("Default", target.sharedMaterial.name);
 				Assert.False(UI.Get<TextureEditView>().materialArea.activeSelf);
+				game.Enter("/click Select", "/click skin.png");
+				Assert.Equal(4, target.sharedMaterial.mainTexture.width);
 			}
 		}
 

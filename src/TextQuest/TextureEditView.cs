@@ -118,6 +118,10 @@ namespace FendaTo.TextQuest
         private void OnMaterialSelected(Material mat)
         {
             target.material = mat;
+            foreach (MaterialPropertySection section in properties)
+            {
+                section.Initialize(mat);
+            }
             // Selecting a material also toggles the material list, so with the list open it
             // closes.
             OnMaterialsClicked();
@@ -142,6 +146,7 @@ namespace FendaTo.TextQuest
             var explorer = UI.Get<FileExplorerView>();
             explorer.OnFileSelected -= LoadFile;
             explorer.OnClose -= OnSaveExplorerClosed;
+            UI.Get<FileSaveView>().OnSave -= SaveFile;
         }
 
         /// <summary>
@@ -204,6 +209,7 @@ namespace FendaTo.TextQuest
         {
             var explorer = UI.Get<FileExplorerView>();
             explorer.OnFileSelected += LoadFile;
+            explorer.OnClose += OnSaveExplorerClosed;
             explorer.Open(false);
         }
 
@@ -248,7 +254,7 @@ namespace FendaTo.TextQuest
         {
             FileExplorerView explorer = UI.Get<FileExplorerView>();
             explorer.OnFileSelected -= LoadFile;
-            explorer.OnClose -= null;
+            explorer.OnClose -= OnSaveExplorerClosed;
 
             var data = JsonParser.Parse(FileManager.ReadFile(path));
             // Reuses the mesh-selection path, so the loaded mesh path is also stored for the next
