@@ -376,6 +376,15 @@ namespace FendaTo.Tests
 				movement.endPoint.position = new Vector3(0f, 3f, 5f);
 				movement.listeners = new[] { new MovementModule.MovementInfo { dataId = CollectionManager.Find<DataId>("Extras_Button_Pressed"), overrideTarget = button } };
 				gateObject.SetActive(true);
+				// With no override target a listener hears its owner: the button sinks as it is pushed.
+				var sink = button.gameObject.AddComponent<MovementModule>();
+				sink.startPoint = new GameObject("Button Up").transform;
+				sink.startPoint.position = button.transform.position;
+				sink.endPoint = new GameObject("Button Down").transform;
+				sink.endPoint.position = new Vector3(0f, 1.6f, 2.1f);
+				sink.listeners = new[] { new MovementModule.MovementInfo { dataId = movement.listeners[0].dataId } };
+				button.Modules = null;
+				button.ActivateModules();
 
 				Assert.Contains("A stone button.", game.Enter("/E"));
 				Assert.Contains("Click.", game.Enter("push button"));
@@ -387,6 +396,7 @@ namespace FendaTo.Tests
 				EngineHost.RunFor(3f, HostGameFrame);
 				Assert.Equal(MovementModule.MoveState.AtEnd, movement.CurrentState);
 				Assert.Equal(new Vector3(0f, 3f, 5f), gate.transform.position);
+				Assert.Equal(new Vector3(0f, 1.6f, 2.1f), button.transform.position);
 
 				game.Enter("push button");
 				Assert.False(animator.GetBool("Pressed"));
@@ -582,8 +592,8 @@ namespace FendaTo.Tests
 				dial.Modules = null;
 				dial.ActivateModules();
 
-				// At the start every check counts (the iron lever is up, so the portcullis stays down);
-				// a verb only answers for its own data, so the wooden lever alone raises it.
+				// Every check counts, at the start and on each verb: the wooden lever alone leaves the
+				// portcullis down while the iron lever is up; both levers down raise it.
 				Actor portcullis = Inactive<Actor>("Portcullis", Vector3.zero);
 				var lift = portcullis.gameObject.AddComponent<MultiMovementModule>();
 				lift.duration = 1f;
@@ -593,13 +603,16 @@ namespace FendaTo.Tests
 				lift.multiListeners = new[]
 				{
 					new MultiMovementModule.MultiMovementInfo { dataId = CollectionManager.Find<DataId>("Tutorial_Lever_Down"), overrideTarget = Object.FindObjectOfType<LeverSwitch>() },
-					new MultiMovementModule.MultiMovementInfo { dataId = CollectionManager.Find<DataId>("Tutorial_Iron_Lever_Down") },
+					new MultiMovementModule.MultiMovementInfo { dataId = CollectionManager.Find<DataId>("Tutorial_Iron_Lever_Down"), overrideTarget = Object.FindObjectOfType<CombinableSwitch>() },
 				};
 				portcullis.gameObject.SetActive(true);
 				game.Enter("/D 1.5", "/E");
 				Assert.Equal(MultiMovementModule.MoveState.AtStart, lift.CurrentState);
 
 				game.Enter("pull lever down");
+				Assert.Equal(Vector3.zero, portcullis.transform.position);
+				Global.Get<Inventory>().ObtainItem(PoolManager.Request(Global.ItemDatabase.FindItem(CollectionManager.Find<ItemId>("Iron_Handle"))));
+				game.Enter("attach handle to iron lever", "pull iron lever down");
 				Assert.Equal(Vector3.up * 3f, portcullis.transform.position);
 				game.Enter("push lever up");
 				Assert.Equal(Vector3.zero, portcullis.transform.position);

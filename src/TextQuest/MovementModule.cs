@@ -149,10 +149,10 @@ namespace FendaTo.TextQuest {
         /// </summary>
         protected virtual void Start() {
             for (int i = 0; i < listeners.Length; i++) {
-                // Unlike the animation module, the owner is not added here, so only override
-                // targets are subscribed.
-                if (listeners[i].overrideTarget != null && !targets.Contains(listeners[i].overrideTarget))
-                    targets.Add(listeners[i].overrideTarget);
+                // A listener without an override target listens to the owner.
+                InteractiveObject listened = listeners[i].overrideTarget != null ? listeners[i].overrideTarget : Owner as InteractiveObject;
+                if (listened != null && !targets.Contains(listened))
+                    targets.Add(listened);
                 switch (listeners[i].type) {
                     case ModuleVarListenType.Bool:
                         if (Session.GetBool(listeners[i].dataId.name))

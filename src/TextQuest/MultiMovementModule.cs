@@ -27,31 +27,28 @@ namespace FendaTo.TextQuest {
         #region Functions
 
         /// <summary>
-        /// Moves forward only when no matching listener fails; a failing check reverses the move. A
-        /// move always starts, even when no listener matches the verb.
+        /// Moves forward only when no listener fails; a failing check reverses the move. A move
+        /// always starts, even when no listener matches the verb.
         /// </summary>
         protected override void OnDataUpdated(InteractiveObject io, Verb verb) {
             if (verb.outputId == DataId.None || verb.outputId == null) return;
-            string dataName = verb.outputId.name;
             bool reverse = false;
             for (int i = 0; i < multiListeners.Length; i++) {
                 // The first failing check is final, so later listeners are not read.
                 if (reverse) break;
-                if (multiListeners[i].dataId.name == dataName) {
-                    switch (multiListeners[i].type) {
-                        case ModuleVarListenType.Bool:
-                            reverse = !Session.GetBool(multiListeners[i].dataId.name);
-                            break;
-                        case ModuleVarListenType.Bool_Inverted:
-                            reverse = Session.GetBool(multiListeners[i].dataId.name);
-                            break;
-                        case ModuleVarListenType.Int:
-                            reverse = Session.GetInt(multiListeners[i].dataId.name) < multiListeners[i].numberMinValue.ToInt();
-                            break;
-                        case ModuleVarListenType.Float:
-                            reverse = Session.GetFloat(multiListeners[i].dataId.name) < multiListeners[i].numberMinValue;
-                            break;
-                    }
+                switch (multiListeners[i].type) {
+                    case ModuleVarListenType.Bool:
+                        reverse = !Session.GetBool(multiListeners[i].dataId.name);
+                        break;
+                    case ModuleVarListenType.Bool_Inverted:
+                        reverse = Session.GetBool(multiListeners[i].dataId.name);
+                        break;
+                    case ModuleVarListenType.Int:
+                        reverse = Session.GetInt(multiListeners[i].dataId.name) < multiListeners[i].numberMinValue.ToInt();
+                        break;
+                    case ModuleVarListenType.Float:
+                        reverse = Session.GetFloat(multiListeners[i].dataId.name) < multiListeners[i].numberMinValue;
+                        break;
                 }
             }
             // This runs for any verb with an output id, so an unrelated verb still restarts the
@@ -70,10 +67,10 @@ namespace FendaTo.TextQuest {
         protected override void Start() {
             bool reverse = false;
             for (int i = 0; i < multiListeners.Length; i++) {
-                if (multiListeners[i].overrideTarget != null && !targets.Contains(multiListeners[i].overrideTarget))
-                    targets.Add(multiListeners[i].overrideTarget);
-                // Override targets are still collected after a failure; only evaluation is
-                // skipped.
+                InteractiveObject listened = multiListeners[i].overrideTarget != null ? multiListeners[i].overrideTarget : Owner as InteractiveObject;
+                if (listened != null && !targets.Contains(listened))
+                    targets.Add(listened);
+                // Targets are still collected after a failure; only evaluation is skipped.
                 if (reverse) continue;
                 switch (multiListeners[i].type) {
                     case ModuleVarListenType.Bool:
