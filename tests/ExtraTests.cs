@@ -606,11 +606,17 @@ namespace FendaTo.Tests
 					new MultiMovementModule.MultiMovementInfo { dataId = CollectionManager.Find<DataId>("Tutorial_Iron_Lever_Down"), overrideTarget = Object.FindObjectOfType<CombinableSwitch>() },
 				};
 				portcullis.gameObject.SetActive(true);
+				// The difficulty's values are set only once its checks pass: here when the wooden lever is down.
+				var difficulty = new GameObject("Difficulty").AddComponent<UpdateDifficultyData>();
+				difficulty.checks = new[] { new SessionCheckBehaviour.SessionCheck { dataId = lift.multiListeners[0].dataId, target = lift.multiListeners[0].overrideTarget } };
+				difficulty.data = new[] { new UpdateDifficultyData.DifficultyData { id = CollectionManager.Find<DataId>("Extras_Button_Seen"), difficulty = GameDifficulty.Normal } };
 				game.Enter("/D 1.5", "/E");
 				Assert.Equal(MultiMovementModule.MoveState.AtStart, lift.CurrentState);
+				Assert.False(Session.GetBool("Extras_Button_Seen"));
 
 				game.Enter("pull lever down");
 				Assert.Equal(Vector3.zero, portcullis.transform.position);
+				Assert.True(Session.GetBool("Extras_Button_Seen"));
 				Global.Get<Inventory>().ObtainItem(PoolManager.Request(Global.ItemDatabase.FindItem(CollectionManager.Find<ItemId>("Iron_Handle"))));
 				game.Enter("attach handle to iron lever", "pull iron lever down");
 				Assert.Equal(Vector3.up * 3f, portcullis.transform.position);

@@ -24,32 +24,29 @@ namespace FendaTo.TextQuest
 		}
 
 		/// <summary>
-		/// The value argument is never read, so entries are processed whether or not the checks
-		/// pass.
+		/// Entries are applied only when value, the result of the checks, is true.
 		/// </summary>
 		protected virtual void UpdateDataValues (bool value)
 		{
 			// Loop through every values set in this script.
 			foreach (var setValue in data) {
 				// The difficulty matches the current session.
-				if (setValue.difficulty == Session.Difficulty) {
+				if (value && setValue.difficulty == Session.Difficulty) {
 					// Switch through value type and act accordingly.
 					switch (setValue.type) {
-						// These calls are reads with defaults; their results are discarded and
-						// nothing is stored.
 						case ModuleVarListenType.Bool:
-							Session.GetBool(setValue.id.name, true);
+							Session.SetBool(setValue.id.name, true);
 							break;
 						case ModuleVarListenType.Bool_Inverted:
-							Session.GetBool(setValue.id.name, false);
+							Session.SetBool(setValue.id.name, false);
 							break;
 						case ModuleVarListenType.Float:
-							Session.GetFloat (setValue.id.name, setValue.numberValue);
+							Session.SetFloat (setValue.id.name, setValue.numberValue);
 							break;
 						case ModuleVarListenType.Int:
-							// The float is converted with the ToInt extension before being passed
-							// as the int default.
-							Session.GetInt(setValue.id.name, setValue.numberValue.ToInt());
+							// The float is converted with the ToInt extension before being stored
+							// as the int.
+							Session.SetInt(setValue.id.name, setValue.numberValue.ToInt());
 							break;
 					}
 				}
@@ -60,6 +57,14 @@ namespace FendaTo.TextQuest
 		/// Runs once at start; subclasses run their overrides here too.
 		/// </summary>
 		protected void Start () {
+			foreach (var check in checks) {
+				if (check.target != null && !targets.Contains(check.target)) {
+					targets.Add (check.target);
+				}
+			}
+			foreach (var target in targets) {
+				target.VerbSuccess += OnDataUpdated;
+			}
 			UpdateDataValues(ShouldUpdate);
 		}
 
