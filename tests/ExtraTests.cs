@@ -170,6 +170,8 @@ namespace FendaTo.Tests
 				EngineHost.RunFor(0.2f, HostGameFrame);
 				Assert.False(Hero.movement.IsGrounded);
 				Assert.True(Hero.transform.position.y > 0.5f);
+				// In the air the eyes keep to their rest point.
+				Assert.InRange(eyes.localPosition.y, 1.5f, 1.7f);
 				game.Host.Settle();
 				Assert.True(Hero.movement.IsGrounded);
 

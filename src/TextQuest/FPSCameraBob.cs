@@ -43,7 +43,7 @@ namespace FendaTo.TextQuest
 		{
 			float waveSlice1 = 0f;
 			float waveSlice2 = 0f;
-			Vector3 pos = Vector3.zero;
+			Vector3 pos = startPoint;
 
 			waveSlice1 = Mathf.Sin(timer * 2f);
 
@@ -68,8 +68,7 @@ namespace FendaTo.TextQuest
 				float translateChange = fallAmount * t_Amount;
 				float translateChange2 = fallAmount * t_Amount2;
 
-				// In the air pos stays zero, so the camera is drawn toward the local origin and
-				// not toward startPoint.
+				// In the air pos stays at startPoint, so the camera settles at its rest point.
 				if (CachedMotor.IsGrounded)
 				{
 
