@@ -153,8 +153,13 @@ namespace FendaTo.Tests
 		[Fact]
 		public void LoadedValuesAreClampedAndUnlimitedFrameRateStays()
 		{
-			using (var game = WithSettings("\"display\":{\"fps\":-1,\"vsync\":5},\"graphics\":{\"aniso-level\":20,\"shadow-distance\":0,\"texture-resolution\":99}"))
+			using (var game = WithSettings("\"display\":{\"fps\":-1,\"vsync\":5},\"graphics\":{\"aniso-level\":20,\"shadow-distance\":0,\"texture-resolution\":99},\"audio\":{\"volume-master\":0}"))
 			{
+				// The mixer takes decibels: a silent master is -80 dB, a full channel 0 dB.
+				Assert.True(GameSettings.Instance.mixer.GetFloat("MasterVolume", out float master));
+				Assert.True(GameSettings.Instance.mixer.GetFloat("MusicVolume", out float music));
+				Assert.Equal(-80f, master, 3);
+				Assert.Equal(0f, music, 3);
 				Assert.Equal(-1, GameSettings.FrameRate);
 				Assert.Equal(2, GameSettings.Vsync);
 				Assert.Equal(16, GameSettings.AnisoFiltering);

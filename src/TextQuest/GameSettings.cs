@@ -376,11 +376,11 @@ namespace FendaTo.TextQuest
 
         public static void RefreshAudioSettings() {
             // A mixer must be assigned before any audio refresh or audio setter runs. The 0..1
-            // volume is passed as the parameter value.
-            Instance.mixer.SetFloat(Instance.masterVolumeParam, AudioMaster);
-            Instance.mixer.SetFloat(Instance.ambienceVolumeParam, AudioAmbience);
-            Instance.mixer.SetFloat(Instance.musicVolumeParam, AudioMusic);
-            Instance.mixer.SetFloat(Instance.sfxVolumeParam, AudioSFX);
+            // volume is passed in decibels: 1 is 0 dB and 0 is -80 dB.
+            Instance.mixer.SetFloat(Instance.masterVolumeParam, Mathf.Log10(Mathf.Max(AudioMaster, 0.0001f)) * 20f);
+            Instance.mixer.SetFloat(Instance.ambienceVolumeParam, Mathf.Log10(Mathf.Max(AudioAmbience, 0.0001f)) * 20f);
+            Instance.mixer.SetFloat(Instance.musicVolumeParam, Mathf.Log10(Mathf.Max(AudioMusic, 0.0001f)) * 20f);
+            Instance.mixer.SetFloat(Instance.sfxVolumeParam, Mathf.Log10(Mathf.Max(AudioSFX, 0.0001f)) * 20f);
 
 			OnAudioUpdate();
 		}
@@ -415,7 +415,7 @@ namespace FendaTo.TextQuest
             // For Audio.
             var audioInfo = loadedInfo.GetObject("audio", new JsonObject());
             // Volumes are clamped to 0..1, so a saved 1.5 loads as 1 and a negative value loads as
-            // 0. These same values are sent straight to the mixer in RefreshAudioSettings.
+            // 0. These same values reach the mixer, in decibels, in RefreshAudioSettings.
             audioMaster = Mathf.Clamp01(audioInfo.GetFloatValue("volume-master", 1f));
             audioAmbience = Mathf.Clamp01(audioInfo.GetFloatValue("volume-ambience", 1f));
             audioMusic = Mathf.Clamp01(audioInfo.GetFloatValue("volume-music", 1f));
