@@ -3,6 +3,7 @@ using System.Linq;
 using FendaTo.Common;
 using FendaTo.TextQuest;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -121,6 +122,18 @@ namespace FendaTo.Tests
 				Assert.Equal(node.parent, map.nodeArea);
 				Assert.Equal(540f, map.gameMap.CachedRect.anchoredPosition.x);
 				game.Enter("/hover");
+				Assert.Equal(0f, map.infoArea.alpha);
+				// Once faded out, the same node shows its info again; passing over it while the info
+				// fades out leaves no cancel behind for the next fade.
+				game.Enter("/hover RoomNode");
+				Assert.Equal(1f, map.infoArea.alpha);
+				var roomNode = node.GetComponent<RoomNode>();
+				var pointer = new PointerEventData(EventSystem.current);
+				roomNode.OnPointerExit(pointer);
+				EngineHost.RunFor(2.2f, 1f / 30f);
+				roomNode.OnPointerEnter(pointer);
+				roomNode.OnPointerExit(pointer);
+				EngineHost.RunFor(3f, 1f / 30f);
 				Assert.Equal(0f, map.infoArea.alpha);
 				game.Enter("/click Quit");
 				Assert.False(map.IsOpen);

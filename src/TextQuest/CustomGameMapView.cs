@@ -184,6 +184,7 @@ namespace FendaTo.TextQuest
         private void FadeArea(CanvasGroup area, ref Coroutine fadeCoroutine, bool fadeIn, float duration, float delay = 0f)
         {
             if (fadeCoroutine != null) StopCoroutine(fadeCoroutine);
+            cancelFade = false;
             fadeCoroutine = StartCoroutine(FadeAreaCoroutine(area, fadeIn, duration, delay));
         }
 
@@ -339,6 +340,7 @@ namespace FendaTo.TextQuest
 
             // The end alpha is set exactly, since t stops just past 1.
             area.alpha = endAlpha;
+            if (area == infoArea) infoFadeCoroutine = null;
         }
         
         private void Awake()
