@@ -77,6 +77,7 @@ namespace FendaTo.TextQuest
         {                        
             isFading = true;
             fadeBackground.canvasRenderer.SetAlpha(1.0f);
+            root.SetActive(true);
 
             if (duration > 0.0f)
             {

@@ -79,14 +79,14 @@ namespace FendaTo.TextQuest {
 
         /// <summary>
         /// Counting starts at existingOptionCount and the check runs before each add, so up to
-        /// MaxOptionsCount minus existingOptionCount plus one extras fit. For example, starting at
-        /// 4 with a cap of 10 allows 7.
+        /// MaxOptionsCount minus existingOptionCount extras fit. For example, starting at 4 with a
+        /// cap of 10 allows 6.
         /// </summary>
         private static Dictionary<string, object> GenerateOptions(int existingOptionCount, params AnalyticsEventData[] eventData) {
             Dictionary<string, object> options = new Dictionary<string, object>();
             int optionCount = existingOptionCount;
             for (int i = 0; i < eventData.Length; i++) {
-                if (optionCount > MaxOptionsCount) {
+                if (optionCount >= MaxOptionsCount) {
                     Debug.LogWarning(string.Format("Can only pass {0} event parameters with Unity's current system. Ignoring extra parameters.", MaxOptionsCount));
                     break;
                 }

@@ -31,8 +31,7 @@ namespace FendaTo.TextQuest
         public event SliderDelegate OnValueChanged = (a, b) => { };
 
         /// <summary>
-        /// Sets the display from code and raises no OnValueChanged. Setting slider.value can still
-        /// reach OnSliderChanged through the slider's own callback.
+        /// Sets the display from code and raises no OnValueChanged.
         /// </summary>
         public void SetValue(float value)
         {
@@ -43,7 +42,9 @@ namespace FendaTo.TextQuest
 
             // The text is formatted with inputFormatting. The default "0.00" shows 75 as "75.00".
             input.text = value.ToString(inputFormatting);
+            slider.onValueChanged.RemoveListener(OnSliderChanged);
             slider.value = value;
+            slider.onValueChanged.AddListener(OnSliderChanged);
         }
 
         private void OnSliderChanged(float value)
