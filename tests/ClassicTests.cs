@@ -3,6 +3,7 @@ using System.Linq;
 using FendaTo.Common;
 using FendaTo.TextQuest;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -122,6 +123,18 @@ namespace FendaTo.Tests
 				Assert.Equal(540f, map.gameMap.CachedRect.anchoredPosition.x);
 				game.Enter("/hover");
 				Assert.Equal(0f, map.infoArea.alpha);
+				// Once faded out, the same node shows its info again; passing over it while the info
+				// fades out leaves no cancel behind for the next fade.
+				game.Enter("/hover RoomNode");
+				Assert.Equal(1f, map.infoArea.alpha);
+				var roomNode = node.GetComponent<RoomNode>();
+				var pointer = new PointerEventData(EventSystem.current);
+				roomNode.OnPointerExit(pointer);
+				EngineHost.RunFor(2.2f, 1f / 30f);
+				roomNode.OnPointerEnter(pointer);
+				roomNode.OnPointerExit(pointer);
+				EngineHost.RunFor(3f, 1f / 30f);
+				Assert.Equal(0f, map.infoArea.alpha);
 				game.Enter("/click Quit");
 				Assert.False(map.IsOpen);
 				Assert.True(UI.Get<ClassicCreateView>().IsOpen);
@@ -142,6 +155,8 @@ namespace FendaTo.Tests
 				UI.Get<TextureEditView>().InitializeTarget(target);
 				UI.Open<TextureEditView>();
 
+				// A load explorer closed unused leaves no handler that would read the mesh as settings.
+				game.Enter("/click Load", "/click closeButton");
 				game.Enter("/click Mesh", "/click tri.obj");
 				// Opened again, the explorer lists only the files it was opened for.
 				Assert.DoesNotContain("tri.obj", game.Enter("/click Select"));
@@ -152,6 +167,10 @@ namespace FendaTo.Tests
 				JsonObject saved = ReadGame("look.json");
 				Assert.Equal(Custom("tri.obj"), saved.GetStringValue("Mesh"));
 				Assert.Equal(Custom("skin.png"), saved.GetStringValue("_MainTex"));
+				// Another save through the same dialog writes no texture settings.
+				UI.Get<FileSaveView>().Open(false);
+				game.Enter("/click filenameField", "other", "/click Save");
+				Assert.False(File.Exists(Custom("other.json")));
 
 				game.Enter("/click Reset");
 				Assert.Equal(0, filter.sharedMesh.vertexCount);
@@ -163,6 +182,8 @@ namespace FendaTo.Tests
 				game.Enter("/click Materials", "/click New Material", "/click Default");
 				Assert.Equal("Default", target.sharedMaterial.name);
 				Assert.False(UI.Get<TextureEditView>().materialArea.activeSelf);
+				game.Enter("/click Select", "/click skin.png");
+				Assert.Equal(4, target.sharedMaterial.mainTexture.width);
 			}
 		}
 
