@@ -58,7 +58,7 @@ namespace FendaTo.Common
 		{
 			name = json.GetStringValue(FIELD_NAME);
 			
-			hash = (int)json.GetNumber(FIELD_HASH).IntValue;
+			hash = json.GetNumber(FIELD_HASH).IntValue;
 		}
 
 		// COMPARE EQUAL

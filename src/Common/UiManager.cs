@@ -280,7 +280,7 @@ namespace FendaTo.Common
         {
             // Matches with "is", so a subclass instance satisfies a request for its base type, and
             // the first match in list order wins.
-            var view = Instance.views.Find(gm => gm is T) as GameView;
+            var view = Instance.views.Find(gm => gm is T);
             if (view == null)
             {
                 var viewPrefab = Instance.viewPrefabs.Find(gm => gm is T) as T;
