@@ -125,11 +125,8 @@ namespace FendaTo.Common
             var items = FileManager.GetItems(CurrentPath, acceptedExtentions);
             for (int i = 0; i < items.Length; i++)
             {
-                // Copy of i for the closure; the lambda actually captures newButton, which is
-                // declared per iteration.
-                int index = i;
                 var newButton = PoolManager.Request<FileExplorerButton>(buttonPrefab, selectionArea);
-                newButton.SetInfo(items[index]);
+                newButton.SetInfo(items[i]);
                 newButton.onClick.AddListener(() => OnFileButtonClicked(newButton));
                 buttons.Add(newButton);
             }
@@ -140,11 +137,10 @@ namespace FendaTo.Common
             // are removed before pooling so a reused button does not fire for a stale path.
             for (int i = buttons.Count - 1; i >= 0; i--)
             {
-                int index = i;
-                var button = buttons[index];
+                var button = buttons[i];
                 button.onClick.RemoveAllListeners();
                 PoolManager.Recycle(button.gameObject);
-                buttons.RemoveAt(index);
+                buttons.RemoveAt(i);
             }
             buttons.Clear();
         }

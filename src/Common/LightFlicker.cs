@@ -32,9 +32,7 @@ namespace FendaTo.Common
             get
             {
                 // The component is fetched once and reused.
-                var value = cachedLight ? cachedLight : cachedLight = GetComponent<Light>();
-
-                return value;
+                return cachedLight ? cachedLight : cachedLight = GetComponent<Light>();
             }
         }
 

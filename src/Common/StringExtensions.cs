@@ -164,8 +164,6 @@ namespace FendaTo.Common
 
             for (int i = 0; i < input.Length; i++)
             {
-                var chr = input[i];
-
                 while (i < input.Length && input[i] == '<')
                 {
                     // Scans forward from the '<' to the first '>' and resumes just past it, so
