@@ -38,9 +38,9 @@ namespace FendaTo.Common
         {
             // Cursor visibility is captured before base.Close, and the custom cursor is restored
             // afterwards only if the cursor was visible when the prompt closed.
-            var cursorRequest = Cursor.visible;
+            var cursorVisible = Cursor.visible;
             base.Close();
-            if (cursorRequest)
+            if (cursorVisible)
             {
                 UI.ShowCursor();
             }
