@@ -5,8 +5,7 @@ namespace FendaTo.Common {
 	public class JsonObject : JsonValueCollection {
 		/// <summary>
 		/// Keys are JsonString instances. Lookups by text go through GetJsonStringId so the
-		/// existing key object is used, because equality between JsonString instances is not
-		/// defined in the code shown.
+		/// existing key object is used, because JsonString does not override equality.
 		/// </summary>
 		private Dictionary<JsonString, JsonValue> _nameValuePairs = new Dictionary<JsonString, JsonValue>();
 
