@@ -73,10 +73,9 @@ namespace FendaTo.TextQuest {
             RecycleItemSelections();
             List<Item> items = CachedInventory.CombatItems;
             for (int i = 0; i < items.Count; ++i) {
-                int index = i;
                 ItemSelection itemSelection = PoolManager.Request<ItemSelection>(selectionPrefab, selectionArea);
                 // Numbers shown to the player start at 1, so the first item is typed as "1".
-                itemSelection.SetInfo(items[index], index + 1);
+                itemSelection.SetInfo(items[i], i + 1);
                 itemSelection.OnItemSelected += ItemSelected;
                 selections.Add(itemSelection);
             }
@@ -86,10 +85,9 @@ namespace FendaTo.TextQuest {
             // Walks backwards so RemoveAt does not shift entries still to be visited; the handler
             // is removed before the object returns to the pool.
             for (int i = selections.Count - 1; i >= 0; --i) {
-                int index = i;
-                ItemSelection selection = selections[index];
+                ItemSelection selection = selections[i];
                 selection.OnItemSelected -= ItemSelected;
-                selections.RemoveAt(index);
+                selections.RemoveAt(i);
                 PoolManager.Recycle(selection.gameObject);
             }
         }

@@ -135,14 +135,13 @@ namespace FendaTo.TextQuest
             {
                 // Handlers are detached before a pooled node is returned, so a reused node does
                 // not call this view.
-                int i1 = i;
-                nodes[i1].NodeMoved -= OnNodeMoved;
-                nodes[i1].NodeHoverEnter -= OnNodeHoverEnter;
-                nodes[i1].NodeHoverExit -= OnNodeHoverExit;
-                nodes[i1].NodeDragBegin -= OnNodeBeginDrag;
-                nodes[i1].NodeDragEnd -= OnNodeEndDrag;
+                nodes[i].NodeMoved -= OnNodeMoved;
+                nodes[i].NodeHoverEnter -= OnNodeHoverEnter;
+                nodes[i].NodeHoverExit -= OnNodeHoverExit;
+                nodes[i].NodeDragBegin -= OnNodeBeginDrag;
+                nodes[i].NodeDragEnd -= OnNodeEndDrag;
 
-                PoolManager.Recycle(nodes[i1].gameObject);
+                PoolManager.Recycle(nodes[i].gameObject);
             }
 
             nodes.Clear();
