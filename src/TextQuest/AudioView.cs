@@ -83,11 +83,9 @@ namespace FendaTo.TextQuest
 
         public override void OnSubmit()
         {
-            string inputValue = input.text;
-
             // Typed commands are matched case-insensitively. "a" and "apply" keep the current
             // values, and the other listed words restore the snapshot before leaving.
-            switch (inputValue.ToLower())
+            switch (input.text.ToLower())
             {
                 case "c":
                 case "cancel":

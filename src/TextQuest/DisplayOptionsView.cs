@@ -150,9 +150,7 @@ namespace FendaTo.TextQuest {
         }
 
         public override void OnSubmit() {
-            var command = input.text;
-
-            switch (command.ToLower()) {
+            switch (input.text.ToLower()) {
                 case "a":
                 case "apply": {
                     // Apply is ignored while a resolution awaits confirmation. Leaving now would

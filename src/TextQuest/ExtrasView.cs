@@ -46,10 +46,8 @@ namespace FendaTo.TextQuest
         
         public override void OnSubmit() 
         {
-            var value = input.text;
- 
             // Each option accepts a letter, its full word or synonyms, compared in lower case.
-            switch (value.ToLower())
+            switch (input.text.ToLower())
             {
                 case "f":
                 case "font":
