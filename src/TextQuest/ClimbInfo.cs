@@ -52,9 +52,7 @@ namespace FendaTo.TextQuest {
         /// Only writes an empty object; none of the fields are serialized back.
         /// </summary>
         public JsonObject ToJson() {
-            JsonObject json = new JsonObject();
-
-            return json;
+            return new JsonObject();
         }
     }
 }

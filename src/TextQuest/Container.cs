@@ -423,9 +423,7 @@ namespace FendaTo.TextQuest {
         }
 
         public override JsonObject ToJson() {
-            JsonObject json = base.ToJson();
-
-            return json;
+            return base.ToJson();
         }
 
         void Start() {

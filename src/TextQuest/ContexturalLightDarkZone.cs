@@ -22,8 +22,7 @@ namespace FendaTo.TextQuest
         {
             if (id == dataId.name)
             {
-                var state = value;
-                if (state)
+                if (value)
                 {
                     CachedCollider.enabled = enableIfTrue ? true : false;
                 }

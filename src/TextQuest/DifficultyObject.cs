@@ -32,9 +32,7 @@ namespace FendaTo.TextQuest {
         }
 
         void Start() {
-            var diff = Session.Difficulty;
-
-            if (diff == GameDifficulty.Sierra) {
+            if (Session.Difficulty == GameDifficulty.Sierra) {
                 CachedObject.FromJson(JsonParser.Parse(sierraInfo.text));
             } else {
                 CachedObject.FromJson(JsonParser.Parse(normalInfo.text));

@@ -64,8 +64,7 @@ namespace FendaTo.TextQuest
         {
             get
             {
-                string value = "<color=#" + ColorExtensions.ColorToHex(enemyColor) + ">" + titleName.FirstOrDefault(tn => tn.IsValid).info + "</color>";
-                return value;
+                return "<color=#" + ColorExtensions.ColorToHex(enemyColor) + ">" + titleName.FirstOrDefault(tn => tn.IsValid).info + "</color>";
             }
         }
         /// <summary>
@@ -76,8 +75,7 @@ namespace FendaTo.TextQuest
         {
             get
             {
-                var value = titleName.FirstOrDefault(hl => hl.IsValid).info.ToUpper();
-                return value;
+                return titleName.FirstOrDefault(hl => hl.IsValid).info.ToUpper();
             }
         }
         /// <summary>
@@ -88,8 +86,7 @@ namespace FendaTo.TextQuest
         {
             get
             {
-                var value = HealthName.Length;
-                return value;
+                return HealthName.Length;
             }
         }
 

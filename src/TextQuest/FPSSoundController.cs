@@ -28,15 +28,13 @@ public class FPSSoundController : MonoBehaviour
 		
 	private AudioSource CachedAudioSource {
 		get {
-			AudioSource result;
 			if (this.cachedAudioSource) {
-				result = this.cachedAudioSource;
+				return this.cachedAudioSource;
 			} else {
 				// Unity's bool test treats a destroyed source as missing, so it is looked up
 				// again.
-				result = (this.cachedAudioSource = base.GetComponentInChildren<AudioSource>());
+				return this.cachedAudioSource = GetComponentInChildren<AudioSource>();
 			}
-			return result;
 		}
 	}
 
