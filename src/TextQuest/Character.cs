@@ -12,7 +12,7 @@ namespace FendaTo.TextQuest {
 /// </summary>
 public class Character : InteractiveObject {
     public delegate void CharacterEvent(Character character);
-    public event CharacterEvent PraseRecognized = delegate { };
+    public event CharacterEvent PhraseRecognized = delegate { };
 
     public CharacterPhrase unrecognizedPhrase = new CharacterPhrase();
     public List<CharacterPhrase> phrases = new List<CharacterPhrase>();
