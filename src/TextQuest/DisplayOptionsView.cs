@@ -80,7 +80,7 @@ namespace FendaTo.TextQuest {
         private bool cachedFullscreen = true;
         private int cachedVsync;
         private int cachedResolutionWidth;
-        private int cachedResolitionHeight;
+        private int cachedResolutionHeight;
 
         /// <summary>
         /// isChecking is true while a new resolution awaits confirmation. cancelChecking asks the
@@ -94,13 +94,13 @@ namespace FendaTo.TextQuest {
 
             // Snapshot taken on every open; Cancel restores exactly these values.
             cachedResolutionWidth = ResolutionWidth;
-            cachedResolitionHeight = ResolutionHeight;
+            cachedResolutionHeight = ResolutionHeight;
             cachedFrameRate = FrameRate;
             cachedRefreshRate = RefreshRate;
             cachedFullscreen = Fullscreen;
             cachedVsync = Vsync;
 
-            resolutionValueLabel.text = string.Format("{0} x {1}", cachedResolutionWidth.ToString(), cachedResolitionHeight.ToString());
+            resolutionValueLabel.text = string.Format("{0} x {1}", cachedResolutionWidth.ToString(), cachedResolutionHeight.ToString());
             // -1 means no frame cap. OnFrameRateClicked produces it after 120.
             frameRateValueLabel.text = cachedFrameRate == -1 ? "Unlimited" : string.Format("{0} Locked", cachedFrameRate);
             refreshRateValueLabel.text = cachedRefreshRate.ToString("00.0");
@@ -200,7 +200,7 @@ namespace FendaTo.TextQuest {
 
         private void Cancel() {
             ResolutionWidth = cachedResolutionWidth;
-            ResolutionHeight = cachedResolitionHeight;
+            ResolutionHeight = cachedResolutionHeight;
             FrameRate = cachedFrameRate;
             RefreshRate = cachedRefreshRate;
             Fullscreen = cachedFullscreen;
@@ -264,21 +264,21 @@ namespace FendaTo.TextQuest {
         }
 
         private void OnRefreshRateClicked() {
-            int nextRate = 0;
-            // Finds the index of the current rate. If it is not in the list, nextRate ends at
+            int currentIndex = 0;
+            // Finds the index of the current rate. If it is not in the list, currentIndex ends at
             // Length, and the wrap check below restarts the cycle at index 0.
             for (int i = 0; i < SettingsUtility.SupportedRefreshRates.Length; i++) {
                 if (SettingsUtility.SupportedRefreshRates[i] == RefreshRate)
                     break;
 
-                nextRate++;
+                currentIndex++;
             }
             // Wraps from the last rate to the first. Example with [60, 75, 144] and 144 current:
-            // nextRate is 2, 3 >= 3, so it becomes -1 and index 0 (60) is chosen.
-            if (nextRate + 1 >= SettingsUtility.SupportedRefreshRates.Length)
-                nextRate = -1;
+            // currentIndex is 2, 3 >= 3, so it becomes -1 and index 0 (60) is chosen.
+            if (currentIndex + 1 >= SettingsUtility.SupportedRefreshRates.Length)
+                currentIndex = -1;
 
-            RefreshRate = SettingsUtility.SupportedRefreshRates[nextRate + 1];
+            RefreshRate = SettingsUtility.SupportedRefreshRates[currentIndex + 1];
             refreshRateValueLabel.text = RefreshRate.ToString("0.0");
             UpdateSettings();
         }
