@@ -40,13 +40,13 @@ namespace FendaTo.TextQuest
 
         public void UpdateMaterials()
         {
-            foreach (var dial in targets)
+            foreach (var dialGI in targets)
             {
-                foreach (var target in dial.targets)
+                foreach (var target in dialGI.targets)
                 {
                     // Each renderer list is driven by the same flag. When the flag is off, audio
                     // is stopped, with true passed to Stop.
-                    if (Session.GetBool(dial.id.name, false))
+                    if (Session.GetBool(dialGI.id.name, false))
                     {
                         target.material = activeMat;
                         // SetEmissive updates the realtime GI contribution. Swapping the material
@@ -59,9 +59,9 @@ namespace FendaTo.TextQuest
                         DynamicGI.SetEmissive(target, inactiveColor);
                     }
                 }
-                foreach (var target in dial.giTargets)
+                foreach (var target in dialGI.giTargets)
                 {
-                    if (Session.GetBool(dial.id.name, false))
+                    if (Session.GetBool(dialGI.id.name, false))
                     {
                         target.material = activeGiMat;
                     }
@@ -70,9 +70,9 @@ namespace FendaTo.TextQuest
                         target.material = inactiveGiMat;
                     }
                 }
-                foreach (var target in dial.targetAudio)
+                foreach (var target in dialGI.targetAudio)
                 {
-                    if (Session.GetBool(dial.id.name, false))
+                    if (Session.GetBool(dialGI.id.name, false))
                     {
                         target.Play();
                     }
