@@ -39,15 +39,15 @@ namespace FendaTo.TextQuest
             // destroys that item and ends the turn here.
             if (Session.Difficulty == GameDifficulty.Sierra && sentence.indirectObject != null && sentence.indirectObject is Item)
             {
-                Item temp = sentence.indirectObject as Item;
-                if (temp.itemType == ItemType.Consumable && !verb.RequiresItem(temp.ItemId))
+                Item key = sentence.indirectObject as Item;
+                if (key.itemType == ItemType.Consumable && !verb.RequiresItem(key.ItemId))
                 {
-                    CachedInventory.RemoveItemFromInventory(CachedInventory.FindItem(temp.itemId), true);
+                    CachedInventory.RemoveItemFromInventory(CachedInventory.FindItem(key.itemId), true);
                     string output = "The KEYNAME breaks. A sense of dread comes over you.";
                     output = (showName) ? Name + ": " + output : output;
                     // KEYNAME is replaced before OBJECTNAME, so an item name that contains
                     // OBJECTNAME is still replaced with this door's name.
-                    output = output.Replace("KEYNAME", temp.Name);
+                    output = output.Replace("KEYNAME", key.Name);
                     Parser.OutputResult(output.Replace("OBJECTNAME", Name), spaceAfter);
                     Parser.ResetParser(false);
                     OnVerbSuccess(this, verb);
@@ -323,9 +323,9 @@ namespace FendaTo.TextQuest
         {
             base.FromJson(json);
 
-            var Door = json.GetObject("Door");
-            var dataIdString = Door.GetString("DATA_ID");
-            var lockedIdString = Door.GetString("LOCKED_ID");
+            var door = json.GetObject("Door");
+            var dataIdString = door.GetString("DATA_ID");
+            var lockedIdString = door.GetString("LOCKED_ID");
 
             if (!dataIdString.Value.IsNullOrEmpty() && Common.CollectionManager.GetCollections<DataId>().Count > 0)
             {
@@ -346,21 +346,21 @@ namespace FendaTo.TextQuest
                 lockedId = DataId.None;
             }
 
-            locked = Door.GetBoolValue("LOCKED");
-            needsKey = Door.GetBoolValue("NEEDS_KEY");
+            locked = door.GetBoolValue("LOCKED");
+            needsKey = door.GetBoolValue("NEEDS_KEY");
 
             // Target level and spawn are only overwritten when they are present and non-empty, so
             // values set earlier survive a JSON file that lacks them.
-            if (Door.GetString("TARGET_LEVEL") != null && !Door.GetStringValue("TARGET_LEVEL").IsNullOrEmpty())
+            if (door.GetString("TARGET_LEVEL") != null && !door.GetStringValue("TARGET_LEVEL").IsNullOrEmpty())
             {
-                targetLevel = Door.GetStringValue("TARGET_LEVEL").ToEnum<LevelId>();
+                targetLevel = door.GetStringValue("TARGET_LEVEL").ToEnum<LevelId>();
             }
-            if (Door.GetString("TARGET_SPAWN") != null && !Door.GetStringValue("TARGET_SPAWN").IsNullOrEmpty())
+            if (door.GetString("TARGET_SPAWN") != null && !door.GetStringValue("TARGET_SPAWN").IsNullOrEmpty())
             {
-                targetSpawnPoint = Door.GetStringValue("TARGET_SPAWN").ToEnum<SpawnPointId>();
+                targetSpawnPoint = door.GetStringValue("TARGET_SPAWN").ToEnum<SpawnPointId>();
             }
 
-            noKeyOutput = Door.GetStringValue(NO_KEY_OUTPUT);
+            noKeyOutput = door.GetStringValue(NO_KEY_OUTPUT);
         }
     }
 }
