@@ -20,7 +20,7 @@ namespace FendaTo.TextQuest
 		public float bobbingAmount = .1f;
 		public float smooth = 10f;
 		private float bobbingSpeed;
-		private float BobbingAmount;
+		private float currentBobbingAmount;
 
 		private Vector3 startPoint = Vector3.zero;
 
@@ -59,8 +59,8 @@ namespace FendaTo.TextQuest
 			}
 			if (waveSlice1 != 0)
 			{
-				var t_Amount = waveSlice1 * BobbingAmount;
-				var t_Amount2 = waveSlice2 * BobbingAmount;
+				var t_Amount = waveSlice1 * currentBobbingAmount;
+				var t_Amount2 = waveSlice2 * currentBobbingAmount;
 
 				// This always comes out as 1, so the offsets are used unscaled.
 				float fallAmount = Mathf.Clamp(1f, 0f, 1f);
@@ -86,19 +86,19 @@ namespace FendaTo.TextQuest
 			if(CachedMotor.IsWalking && !CachedMotor.IsRunning)
 			{
 				bobbingSpeed = defaultSpeed;
-				BobbingAmount = bobbingAmount;
+				currentBobbingAmount = bobbingAmount;
 			}
 			else if (CachedMotor.IsRunning)
 			{
 				bobbingSpeed = runBobbingSpeed;
-				BobbingAmount = bobbingAmount;
+				currentBobbingAmount = bobbingAmount;
 			}
 
 			if (!CachedMotor.IsRunning && !CachedMotor.IsWalking)
 			{
 				bobbingSpeed = idleBobbingSpeed;
 				// Idle bobbing uses 30% of the amount, e.g. 0.03 when bobbingAmount is 0.1.
-				BobbingAmount = bobbingAmount * 0.3f;
+				currentBobbingAmount = bobbingAmount * 0.3f;
 			}
 
 			// Moves part of the way each step toward the target; smooth 10 at a 0.02 s step covers
