@@ -345,7 +345,7 @@ namespace FendaTo.TextQuest {
         /// <summary>
         /// Sets exactly one of the four animator flags; the first true argument wins.
         /// </summary>
-        void SetAnimBools(bool isClosed, bool isClosing, bool isOpened, bool isOpenning) {
+        void SetAnimBools(bool isClosed, bool isClosing, bool isOpened, bool isOpening) {
             if (AnimModule) {
                 if (isClosed) {
                     AnimModule.SetBool(closedId, true);
@@ -362,7 +362,7 @@ namespace FendaTo.TextQuest {
                     AnimModule.SetBool(closingId, false);
                     AnimModule.SetBool(openId, true);
                     AnimModule.SetBool(openingId, false);
-                } else if (isOpenning) {
+                } else if (isOpening) {
                     AnimModule.SetBool(closedId, false);
                     AnimModule.SetBool(closingId, false);
                     AnimModule.SetBool(openId, false);
@@ -397,10 +397,10 @@ namespace FendaTo.TextQuest {
             JsonObject obj = json.GetObject("Container");
 
             if (obj != null) {
-                var initalItemIdStrings = obj.GetArray("INITIAL_ITEMS");
+                var initialItemIdStrings = obj.GetArray("INITIAL_ITEMS");
 
-                for (int i = 0; i < initalItemIdStrings.Length; i++) {
-                    var itemId = CollectionManager.Find<ItemId>(initalItemIdStrings.GetStringValueAtIndex(i));
+                for (int i = 0; i < initialItemIdStrings.Length; i++) {
+                    var itemId = CollectionManager.Find<ItemId>(initialItemIdStrings.GetStringValueAtIndex(i));
 
                     if (itemId != ItemId.None) {
                         initialItems.Add(itemId);
