@@ -34,7 +34,7 @@ namespace FendaTo.TextQuest
             {
                 // Interaction finds what it hits by its layer and its CollisionModule.
                 GameObject model = item.transform.Find("Model").gameObject;
-                model.layer = 9;
+                model.layer = GlobalVariables.LayerInteractive;
                 model.AddComponent<CollisionModule>();
 
                 switch (item)

@@ -25,7 +25,7 @@ namespace FendaTo.TextQuest
 				// Layer 9 marks interactable objects; anything else on the ray resets the reticle.
 				var hitObject = hit.transform.gameObject.layer;
 
-				if (hitObject == 9) // interactable
+				if (hitObject == GlobalVariables.LayerInteractive) // interactable
 				{
 					// The sprite and size change only when the sprite differs, so this runs once
 					// per transition and not every frame.
@@ -99,7 +99,7 @@ namespace FendaTo.TextQuest
 				{
 					var hitObject = hit.transform.gameObject.layer;
 
-					if (hitObject == 9 && canInteract) // interactable
+					if (hitObject == GlobalVariables.LayerInteractive && canInteract) // interactable
 					{
 						if (Input.GetKeyDown(Options.Interact) || Input.GetMouseButtonDown(0))
 							if (UI.Get<HUDView>().IsOpen)

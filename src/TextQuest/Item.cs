@@ -816,12 +816,12 @@ namespace FendaTo.TextQuest
                     Model.SetActive(true);
 
                     // Layer 10 is used while equipped and layer 9 once unequipped.
-                    Model.layer = 10;
+                    Model.layer = GlobalVariables.LayerEquipped;
 
                     // Iterates the first Transform found, which is Model's own, so only its direct
                     // children get the layer.
                     foreach (Transform child in Model.transform.GetComponentInChildren<Transform>())
-                        child.gameObject.layer = 10;
+                        child.gameObject.layer = GlobalVariables.LayerEquipped;
                 }
 
                 if (EquipTypeUtility.Contains(equipType, EquipType.Overlay))
@@ -844,11 +844,11 @@ namespace FendaTo.TextQuest
                 {
                     Model.SetActive(false);
 
-                    Model.layer = 9;
+                    Model.layer = GlobalVariables.LayerInteractive;
 
                     // The model is inactive now, so its own Transform is iterated directly.
                     foreach (Transform child in Model.transform)
-                        child.gameObject.layer = 9;
+                        child.gameObject.layer = GlobalVariables.LayerInteractive;
                 }
 
                 if (EquipTypeUtility.Contains(equipType, EquipType.Overlay))

@@ -280,7 +280,7 @@ namespace FendaTo.TextQuest
 			var item = PoolManager.Request<Item>(Global.ItemDatabase.FindItem(id, string.Empty), spawnPoint);
 			item.InteractionCollider.enabled = true;
 			item.Model.SetActive(true);
-			item.Model.layer = 9;
+			item.Model.layer = GlobalVariables.LayerInteractive;
 			if (item.GetComponent<ObjectRotation>() != null)
 				item.GetComponent<ObjectRotation>().enabled = item.GetComponent<ObjectRotation>().initiallyEnabled;
 			item.VerbSuccess += OnSpawnItemCollected;
@@ -293,7 +293,7 @@ namespace FendaTo.TextQuest
 			var item = PoolManager.Request<Item>(Global.ItemDatabase.FindItem(id, string.Empty), pos, rot);
 			item.InteractionCollider.enabled = true;
 			item.Model.SetActive(true);
-			item.Model.layer = 9;
+			item.Model.layer = GlobalVariables.LayerInteractive;
 			if (item.GetComponent<ObjectRotation>() != null)
 				item.GetComponent<ObjectRotation>().enabled = item.GetComponent<ObjectRotation>().initiallyEnabled;
 			item.VerbSuccess += OnSpawnItemCollected;
