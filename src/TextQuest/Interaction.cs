@@ -23,9 +23,9 @@ namespace FendaTo.TextQuest
 			if (Physics.Raycast(ray, out hit, interactRange))
 			{
 				// Layer 9 marks interactable objects; anything else on the ray resets the reticle.
-				var hitObject = hit.transform.gameObject.layer;
+				var hitLayer = hit.transform.gameObject.layer;
 
-				if (hitObject == GlobalVariables.LayerInteractive) // interactable
+				if (hitLayer == GlobalVariables.LayerInteractive) // interactable
 				{
 					// The sprite and size change only when the sprite differs, so this runs once
 					// per transition and not every frame.
@@ -97,9 +97,9 @@ namespace FendaTo.TextQuest
 				}
 				else if (Physics.Raycast(ray, out hit, distanceRange))
 				{
-					var hitObject = hit.transform.gameObject.layer;
+					var hitLayer = hit.transform.gameObject.layer;
 
-					if (hitObject == GlobalVariables.LayerInteractive && canInteract) // interactable
+					if (hitLayer == GlobalVariables.LayerInteractive && canInteract) // interactable
 					{
 						if (Input.GetKeyDown(Options.Interact) || Input.GetMouseButtonDown(0))
 							if (UI.Get<HUDView>().IsOpen)
