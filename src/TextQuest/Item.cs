@@ -244,7 +244,7 @@ namespace FendaTo.TextQuest
                                 {
                                     // Swap roles so the combinable target parses the same sentence
                                     // with this item as its indirect object.
-                                    var indirect = (sentence.indirectObject);
+                                    var indirect = sentence.indirectObject;
                                     sentence.indirectObject = this;
                                     indirect.CheckPhrase(sentence, spaceAfter);
                                     return;
@@ -883,8 +883,8 @@ namespace FendaTo.TextQuest
 
             JsonObject itemObject = json.GetObject("Item");
             // The ID is resolved by name, matching the ItemId.name written by ToJson.
-            itemId = CollectionManager.Find<ItemId>((string)itemObject.GetStringValue("ID"));
-            itemType = (itemObject.GetStringValue("TYPE")).ToEnum<ItemType>();
+            itemId = CollectionManager.Find<ItemId>(itemObject.GetStringValue("ID"));
+            itemType = itemObject.GetStringValue("TYPE").ToEnum<ItemType>();
             // Starts with no flags; only Equippable items read EQUIP_TYPE, so other items end with
             // no visible or overlay behaviour.
             equipType = EquipType.Empty;
