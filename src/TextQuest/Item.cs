@@ -459,7 +459,7 @@ namespace FendaTo.TextQuest
                         // not this item.
                         for (int i = 0; i < verb.items.Count; i++)
                         {
-                            Item temp = CachedInventory.FindItem(verb.items[i].itemId);
+                            Item item = CachedInventory.FindItem(verb.items[i].itemId);
 
                             if (sentence.indirectObject != null)
                             {
@@ -467,8 +467,8 @@ namespace FendaTo.TextQuest
 
                                 if (container != null && (sentence.direction == null || sentence.direction.direction == DirectionType.In))
                                 {
-                                    container.InsertItem(temp, "Done.");
-                                    CachedInventory.RemoveItemFromInventory(temp, false, false);
+                                    container.InsertItem(item, "Done.");
+                                    CachedInventory.RemoveItemFromInventory(item, false, false);
                                 }
                                 else
                                 {
