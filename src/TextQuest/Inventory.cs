@@ -203,8 +203,7 @@ namespace FendaTo.TextQuest
 			// Goes backwards because every removal shrinks the list.
 			for (int i = inventory.Count - 1; i >= 0; i--)
 			{
-				Item i_item = inventory[i];
-				RemoveItemFromInventory(i_item, true);
+				RemoveItemFromInventory(inventory[i], true);
 			}
 
 			inventory.Clear();
