@@ -401,13 +401,13 @@ namespace FendaTo.TextQuest
 				return;
 			}
 
-			int check = 0;
+			int visibleCount = 0;
 			for (int i = 0; i < inventory.Count; i++)
 			{
 				if (inventory[i].itemType != ItemType.Invisible)
-					check++;
+					visibleCount++;
 				// Shows the empty message when every carried item is Invisible.
-				if (i == inventory.Count - 1 && check == 0)
+				if (i == inventory.Count - 1 && visibleCount == 0)
 				{
 					UI.Get<InputView>().ShowSingleText("You are empty handed.", true, false, TextColors.Default);
 					return;
