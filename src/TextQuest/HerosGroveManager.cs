@@ -51,12 +51,12 @@ namespace FendaTo.TextQuest
 				torches [i].VerbSuccess -= OnLight;
 			}
 			
-			Verb swordTakeVerb2 = sword.verbs.FirstOrDefault (v => v.verb == VerbType.Take);
+			Verb unlockedTakeVerb = sword.verbs.FirstOrDefault (v => v.verb == VerbType.Take);
 			
-			swordTakeVerb2.successEffect = SuccessEffectId.Add_To_Inventory;
+			unlockedTakeVerb.successEffect = SuccessEffectId.Add_To_Inventory;
 			
-			swordTakeVerb2.outputType = string.IsNullOrEmpty (canPullText) ? OutputType.Random_Response : OutputType.Custom;
-			swordTakeVerb2.customOutput = canPullText;
+			unlockedTakeVerb.outputType = string.IsNullOrEmpty (canPullText) ? OutputType.Random_Response : OutputType.Custom;
+			unlockedTakeVerb.customOutput = canPullText;
 			
 			Session.SetBool (dataId, true);
 		}
