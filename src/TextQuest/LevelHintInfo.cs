@@ -65,7 +65,7 @@ namespace FendaTo.TextQuest
 			HintNumberOperators op = json.GetStringValue(CRIT_COMP).ToEnum<HintNumberOperators>();
 			GameDifficulty diff = json.GetStringValue(HINT_DIFFICULTY).ToEnum<GameDifficulty>();
 			string zone = json.GetStringValue(HINT_ZONE);
-			string h = json.GetStringValue(HINT);
+			string hintText = json.GetStringValue(HINT);
 
 			// A criteria type outside these four cases adds no criterion, which leaves the hint
 			// unconditional.
@@ -93,7 +93,7 @@ namespace FendaTo.TextQuest
 				this.criteria.Add(criteria);
 			difficulty = diff;
 			this.zone = CollectionManager.Find<LevelZoneId>(zone);
-			hint = h;
+			hint = hintText;
 		}
 
 		public JsonObject ToJson()
