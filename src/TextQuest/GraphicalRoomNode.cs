@@ -17,9 +17,7 @@ namespace FendaTo.TextQuest
 
         public override JsonObject ToJson()
         {
-            JsonObject json = base.ToJson();
-            
-            return json;
+            return base.ToJson();
         }
     }
 }

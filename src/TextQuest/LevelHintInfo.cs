@@ -98,8 +98,7 @@ namespace FendaTo.TextQuest
 
 		public JsonObject ToJson()
 		{
-			JsonObject json = new JsonObject();
-			return json;
+			return new JsonObject();
 		}
 	}
 }

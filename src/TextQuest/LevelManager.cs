@@ -447,8 +447,7 @@ namespace FendaTo.TextQuest
 			StartAmbience();
 			for (int z = 0; z < levelZones.Count; z++)
 			{
-				int t = z;
-				levelZones[t].ZoneEntered += OnZoneEntered;
+				levelZones[z].ZoneEntered += OnZoneEntered;
 			}
 		}
 	}
