@@ -98,8 +98,8 @@ namespace FendaTo.TextQuest
         public override void ResetObject()
         {
             base.ResetObject();
-            activeDirections = (DirectionType)0;
-            inactiveDirections = (DirectionType)0;
+            activeDirections = DirectionType.None;
+            inactiveDirections = DirectionType.None;
         }
 
         public override void FromJson(JsonObject json)
