@@ -134,18 +134,18 @@ namespace FendaTo.TextQuest
 		public LevelText GetText(LevelId level)
 		{
 			LevelText returnValue = new LevelText();
-			List<LevelText> desiredLevel = new List<LevelText>();
+			List<LevelText> levelTexts = new List<LevelText>();
 			foreach (LevelText text in texts)
 			{
 				if (text.levelId == level)
 				{
-					desiredLevel.Add(text);
+					levelTexts.Add(text);
 				}
 			}
 
 			// The level must have at least one LevelText, or this index is out of range. Chance is
 			// not used in the pick.
-			returnValue = desiredLevel[Random.Range(0, desiredLevel.Count)];
+			returnValue = levelTexts[Random.Range(0, levelTexts.Count)];
 
 			return returnValue;
 		}
