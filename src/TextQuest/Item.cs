@@ -244,7 +244,7 @@ namespace FendaTo.TextQuest
                                 {
                                     // Swap roles so the combinable target parses the same sentence
                                     // with this item as its indirect object.
-                                    var indirect = (sentence.indirectObject);
+                                    var indirect = sentence.indirectObject;
                                     sentence.indirectObject = this;
                                     indirect.CheckPhrase(sentence, spaceAfter);
                                     return;
@@ -459,7 +459,7 @@ namespace FendaTo.TextQuest
                         // not this item.
                         for (int i = 0; i < verb.items.Count; i++)
                         {
-                            Item temp = CachedInventory.FindItem(verb.items[i].itemId);
+                            Item item = CachedInventory.FindItem(verb.items[i].itemId);
 
                             if (sentence.indirectObject != null)
                             {
@@ -467,8 +467,8 @@ namespace FendaTo.TextQuest
 
                                 if (container != null && (sentence.direction == null || sentence.direction.direction == DirectionType.In))
                                 {
-                                    container.InsertItem(temp, "Done.");
-                                    CachedInventory.RemoveItemFromInventory(temp, false, false);
+                                    container.InsertItem(item, "Done.");
+                                    CachedInventory.RemoveItemFromInventory(item, false, false);
                                 }
                                 else
                                 {
@@ -816,12 +816,12 @@ namespace FendaTo.TextQuest
                     Model.SetActive(true);
 
                     // Layer 10 is used while equipped and layer 9 once unequipped.
-                    Model.layer = 10;
+                    Model.layer = GlobalVariables.LayerEquipped;
 
                     // Iterates the first Transform found, which is Model's own, so only its direct
                     // children get the layer.
                     foreach (Transform child in Model.transform.GetComponentInChildren<Transform>())
-                        child.gameObject.layer = 10;
+                        child.gameObject.layer = GlobalVariables.LayerEquipped;
                 }
 
                 if (EquipTypeUtility.Contains(equipType, EquipType.Overlay))
@@ -844,11 +844,11 @@ namespace FendaTo.TextQuest
                 {
                     Model.SetActive(false);
 
-                    Model.layer = 9;
+                    Model.layer = GlobalVariables.LayerInteractive;
 
                     // The model is inactive now, so its own Transform is iterated directly.
                     foreach (Transform child in Model.transform)
-                        child.gameObject.layer = 9;
+                        child.gameObject.layer = GlobalVariables.LayerInteractive;
                 }
 
                 if (EquipTypeUtility.Contains(equipType, EquipType.Overlay))
@@ -883,8 +883,8 @@ namespace FendaTo.TextQuest
 
             JsonObject itemObject = json.GetObject("Item");
             // The ID is resolved by name, matching the ItemId.name written by ToJson.
-            itemId = CollectionManager.Find<ItemId>((string)itemObject.GetStringValue("ID"));
-            itemType = (itemObject.GetStringValue("TYPE")).ToEnum<ItemType>();
+            itemId = CollectionManager.Find<ItemId>(itemObject.GetStringValue("ID"));
+            itemType = itemObject.GetStringValue("TYPE").ToEnum<ItemType>();
             // Starts with no flags; only Equippable items read EQUIP_TYPE, so other items end with
             // no visible or overlay behaviour.
             equipType = EquipType.Empty;
