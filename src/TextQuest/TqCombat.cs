@@ -117,23 +117,23 @@ namespace FendaTo.TextQuest
             // leaves no entry.
             if (Global.Get<Inventory>().Equipment != null)
             {
-                var info2 = Global.CombatData.GetPlayerCombatInfo(Global.Get<Inventory>().EquipmentId);
-                if (info2 != null)
-                    currentPlayerInfo.Add(info2);
+                var equippedInfo = Global.CombatData.GetPlayerCombatInfo(Global.Get<Inventory>().EquipmentId);
+                if (equippedInfo != null)
+                    currentPlayerInfo.Add(equippedInfo);
             }
 
             if (Global.Get<Inventory>().Clothing != null)
             {
-                var info2 = Global.CombatData.GetPlayerCombatInfo(Global.Get<Inventory>().ClothingId);
-                if (info2 != null)
-                    currentPlayerInfo.Add(info2);
+                var equippedInfo = Global.CombatData.GetPlayerCombatInfo(Global.Get<Inventory>().ClothingId);
+                if (equippedInfo != null)
+                    currentPlayerInfo.Add(equippedInfo);
             }
 
             if (Global.Get<Inventory>().Accessory != null)
             {
-                var info2 = Global.CombatData.GetPlayerCombatInfo(Global.Get<Inventory>().AccessoryId);
-                if (info2 != null)
-                    currentPlayerInfo.Add(info2);
+                var equippedInfo = Global.CombatData.GetPlayerCombatInfo(Global.Get<Inventory>().AccessoryId);
+                if (equippedInfo != null)
+                    currentPlayerInfo.Add(equippedInfo);
             }
 
             player.SetColor(ColorExtensions.HexToColor(GlobalVariables.ColorCheck(Session.FavoriteColor)));
