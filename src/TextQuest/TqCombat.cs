@@ -559,9 +559,9 @@ namespace FendaTo.TextQuest
 
             if (playerHP <= 0)
             {
-                float victoryTime = (playerDefeatedCutscene ? playerDefeatedCutscene.Duration : 0f) +
+                float defeatTime = (playerDefeatedCutscene ? playerDefeatedCutscene.Duration : 0f) +
                 2f;
-                CombatView.ShowDeclaration(currentEnemyInfo.GetDefeatMessage(), victoryTime);
+                CombatView.ShowDeclaration(currentEnemyInfo.GetDefeatMessage(), defeatTime);
                 if (playerDefeatedCutscene)
                     playerDefeatedCutscene.Play();
                 else
