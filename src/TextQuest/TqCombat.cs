@@ -654,7 +654,7 @@ namespace FendaTo.TextQuest
             playerAttackPattern = null;
             enemyAttackPattern = null;
 
-            EndRealTimeActionCoroutine(action, itemToUse);
+            EndRealTimeAction(action, itemToUse);
         }
 
         /// <summary>
@@ -665,7 +665,7 @@ namespace FendaTo.TextQuest
         /// </summary>
         /// <param name="action">Action.</param>
         /// <param name="item">Item.</param>
-        protected virtual void EndRealTimeActionCoroutine(CombatAction action, Item item)
+        protected virtual void EndRealTimeAction(CombatAction action, Item item)
         {
             currentPhase = CombatPhase.Battle_End;
             // Ties go to the player.
