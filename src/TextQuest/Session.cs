@@ -224,7 +224,7 @@ namespace FendaTo.TextQuest {
 
       // Items count as the same when the id, level, position and scale all match, to within the
       // rounding of a save file; rotation is not compared.
-      var result = GetLevelInfo(Level).items.FirstOrDefault(ic => (CollectionItem)ic.id == (CollectionItem)coord.id && ic.level == coord.level && Vector3.Distance(ic.position, coord.position) < 0.1f && Vector3.Distance(ic.scale, coord.scale) < 0.1f);
+      var result = GetLevelInfo(Level).items.FirstOrDefault(ic => ic.id == coord.id && ic.level == coord.level && Vector3.Distance(ic.position, coord.position) < 0.1f && Vector3.Distance(ic.scale, coord.scale) < 0.1f);
       if (result != null) {
         Debug.Log("TEST");
         GetLevelInfo(Level).items.Remove(result);
