@@ -422,8 +422,7 @@ namespace FendaTo.TextQuest {
       }
 
       Global.Get<Inventory>().ClearInventory();
-      JsonArray items = json;
-      foreach (var itemId in items.RawStringValues) {
+      foreach (var itemId in json.RawStringValues) {
         var item = PoolManager.Request<Item>(Global.ItemDatabase.FindItem(CollectionManager.Find<ItemId>(itemId), string.Empty));
         Global.Get<Inventory>().ObtainItem(item);
         if (!inventoryValues.Contains(item))
