@@ -288,23 +288,23 @@ namespace FendaTo.TextQuest {
       inventoryInfo.Add(SessionUtility.INV_ITEMS, itemInfo);
 
       var bools = boolValues.Keys.ToList();
-      foreach (var value in bools) {
-        boolInfo.Add(value, boolValues[value]);
+      foreach (var key in bools) {
+        boolInfo.Add(key, boolValues[key]);
       }
 
       var numbers = numberValues.Keys.ToList();
-      foreach (var value in numbers) {
-        intInfo.Add(value, numberValues[value]);
+      foreach (var key in numbers) {
+        intInfo.Add(key, numberValues[key]);
       }
 
       var strings = stringValues.Keys.ToList();
-      foreach (var value in strings) {
-        stringInfo.Add(value, stringValues[value]);
+      foreach (var key in strings) {
+        stringInfo.Add(key, stringValues[key]);
       }
 
       var levels = levelValues.Keys.ToList();
-      foreach (var value in levels) {
-        levelInfo.Add(value.ToString(), levelValues[value].ToJson());
+      foreach (var key in levels) {
+        levelInfo.Add(key.ToString(), levelValues[key].ToJson());
       }
 
       saveObject.Add(SessionUtility.ELEMENT_SESSION, sessionInfo);
