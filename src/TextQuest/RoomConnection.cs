@@ -35,8 +35,7 @@ namespace FendaTo.TextQuest
         /// </summary>
         public JsonObject ToJson()
         {
-            var json = new JsonObject();
-            return json;
+            return new JsonObject();
         }
     }
 }

@@ -106,8 +106,7 @@ namespace FendaTo.TextQuest
         /// </summary>
         public virtual JsonObject ToJson()
         {
-            var json = new JsonObject();
-            return json;
+            return new JsonObject();
         }
         #endregion
     }

@@ -141,8 +141,7 @@ namespace FendaTo.TextQuest {
     public static string AutoSaveFilePath {
       get {
         CheckSaveDirectoryExists();
-        var path = SaveDirectoryPath + FileManager.SeparatorChar + string.Format(AutoSaveName, AutoSaveIndex);
-        return path;
+        return SaveDirectoryPath + FileManager.SeparatorChar + string.Format(AutoSaveName, AutoSaveIndex);
       }
     }
     /// <summary>
