@@ -62,13 +62,12 @@ namespace FendaTo.TextQuest
             {
                 // A new array is built on each read, so callers can change it without touching the
                 // fields; order is row by row, top-left first.
-                WoodsChunkId[] _chunks = new WoodsChunkId[]
+                return new WoodsChunkId[]
                 {
                     topLeftChunk,topCenterChunk,topRightChunk,
                     centerLeftChunk,centerChunk,centerRightChunk,
                     bottomLeftChunk,bottomCenterChunk,bottomRightChunk,
                 };
-                return _chunks;
             }
         }
 
@@ -78,13 +77,12 @@ namespace FendaTo.TextQuest
             {
                 // Eight neighbours in row order with the centre left out; index i here matches
                 // index i of SurroundingSectionRotations.
-                WoodsSectionId[] _sections = new WoodsSectionId[]
+                return new WoodsSectionId[]
                 {
                     topLeftSection,topSection,topRightSection,
                     leftSection,rightSection,
                     bottomLeftSection,bottomSection,bottomRightSection
                 };
-                return _sections;
             }
         }
 
@@ -92,13 +90,12 @@ namespace FendaTo.TextQuest
         {
             get
             {
-                float[] _rotations = new float[]
+                return new float[]
                 {
                     topLeftRotation,topRotation,topRightRotation,
                     leftRotation,rightRotation,
                     bottomLeftRotation,bottomRotation,bottomRightRotation
                 };
-                return _rotations;
             }
         }
 
