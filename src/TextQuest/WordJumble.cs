@@ -38,7 +38,6 @@ namespace FendaTo.TextQuest
       var usedIndicies = new System.Collections.Generic.List<int>();
       for (var i = 0; i < chars.Length; i++)
       {
-        var n = i;
         // Each letter goes to a random unused slot, so randChars is a permutation of the word.
         // Retries grow as slots fill; a 10-letter word does about 29 draws on average.
         var r = UnityEngine.Random.Range(0, chars.Length);
@@ -48,7 +47,7 @@ namespace FendaTo.TextQuest
         }
         usedIndicies.Add(r);
         // The shuffle may give back the word unchanged, most often for short words.
-        randChars[r] = chars[n];
+        randChars[r] = chars[i];
       }
       
       var newText = string.Empty;
