@@ -45,22 +45,22 @@ namespace FendaTo.TextQuest
 
 		protected override void UpdateMaterials (bool value)
 		{
-			foreach (var mat in renderers) {
-				mat.material = (value) ? trueMat : falseMat;
+			foreach (var renderer in renderers) {
+				renderer.material = (value) ? trueMat : falseMat;
 			}
 
-            foreach (var mat in giOverrides)
+            foreach (var ov in giOverrides)
             {
-                mat.material = (value) ? CachedTrueMat : falseGiMat;
+                ov.material = (value) ? CachedTrueMat : falseGiMat;
             }
 		}
 
 		private void UpdateEmissionValues (bool value)
 		{
-			foreach (var mat in renderers) {
+			foreach (var renderer in renderers) {
 				// Emissive colours are pushed to dynamic GI for the main renderers on both true
 				// and false.
-				DynamicGI.SetEmissive (mat, (value) ? trueColor : falseColor);
+				DynamicGI.SetEmissive (renderer, (value) ? trueColor : falseColor);
 			}
 
 			foreach (var ov in giOverrides) {

@@ -25,8 +25,8 @@ namespace FendaTo.TextQuest
 
 		protected virtual void UpdateMaterials (bool value)
 		{
-			foreach (var mat in renderers) {
-				mat.material = (value) ? trueMat : falseMat;
+			foreach (var renderer in renderers) {
+				renderer.material = (value) ? trueMat : falseMat;
 			}
 		}
 
