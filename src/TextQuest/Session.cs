@@ -224,7 +224,7 @@ namespace FendaTo.TextQuest {
 
       // Items count as the same when the id, level, position and scale all match, to within the
       // rounding of a save file; rotation is not compared.
-      var result = GetLevelInfo(Level).items.FirstOrDefault(ic => (CollectionItem)ic.id == (CollectionItem)coord.id && ic.level == coord.level && Vector3.Distance(ic.position, coord.position) < 0.1f && Vector3.Distance(ic.scale, coord.scale) < 0.1f);
+      var result = GetLevelInfo(Level).items.FirstOrDefault(ic => ic.id == coord.id && ic.level == coord.level && Vector3.Distance(ic.position, coord.position) < 0.1f && Vector3.Distance(ic.scale, coord.scale) < 0.1f);
       if (result != null) {
         Debug.Log("TEST");
         GetLevelInfo(Level).items.Remove(result);
@@ -288,23 +288,23 @@ namespace FendaTo.TextQuest {
       inventoryInfo.Add(SessionUtility.INV_ITEMS, itemInfo);
 
       var bools = boolValues.Keys.ToList();
-      foreach (var value in bools) {
-        boolInfo.Add(value, boolValues[value]);
+      foreach (var key in bools) {
+        boolInfo.Add(key, boolValues[key]);
       }
 
       var numbers = numberValues.Keys.ToList();
-      foreach (var value in numbers) {
-        intInfo.Add(value, numberValues[value]);
+      foreach (var key in numbers) {
+        intInfo.Add(key, numberValues[key]);
       }
 
       var strings = stringValues.Keys.ToList();
-      foreach (var value in strings) {
-        stringInfo.Add(value, stringValues[value]);
+      foreach (var key in strings) {
+        stringInfo.Add(key, stringValues[key]);
       }
 
       var levels = levelValues.Keys.ToList();
-      foreach (var value in levels) {
-        levelInfo.Add(value.ToString(), levelValues[value].ToJson());
+      foreach (var key in levels) {
+        levelInfo.Add(key.ToString(), levelValues[key].ToJson());
       }
 
       saveObject.Add(SessionUtility.ELEMENT_SESSION, sessionInfo);
@@ -422,8 +422,7 @@ namespace FendaTo.TextQuest {
       }
 
       Global.Get<Inventory>().ClearInventory();
-      JsonArray items = json;
-      foreach (var itemId in items.RawStringValues) {
+      foreach (var itemId in json.RawStringValues) {
         var item = PoolManager.Request<Item>(Global.ItemDatabase.FindItem(CollectionManager.Find<ItemId>(itemId), string.Empty));
         Global.Get<Inventory>().ObtainItem(item);
         if (!inventoryValues.Contains(item))

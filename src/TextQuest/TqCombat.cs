@@ -117,23 +117,23 @@ namespace FendaTo.TextQuest
             // leaves no entry.
             if (Global.Get<Inventory>().Equipment != null)
             {
-                var info2 = Global.CombatData.GetPlayerCombatInfo(Global.Get<Inventory>().EquipmentId);
-                if (info2 != null)
-                    currentPlayerInfo.Add(info2);
+                var equippedInfo = Global.CombatData.GetPlayerCombatInfo(Global.Get<Inventory>().EquipmentId);
+                if (equippedInfo != null)
+                    currentPlayerInfo.Add(equippedInfo);
             }
 
             if (Global.Get<Inventory>().Clothing != null)
             {
-                var info2 = Global.CombatData.GetPlayerCombatInfo(Global.Get<Inventory>().ClothingId);
-                if (info2 != null)
-                    currentPlayerInfo.Add(info2);
+                var equippedInfo = Global.CombatData.GetPlayerCombatInfo(Global.Get<Inventory>().ClothingId);
+                if (equippedInfo != null)
+                    currentPlayerInfo.Add(equippedInfo);
             }
 
             if (Global.Get<Inventory>().Accessory != null)
             {
-                var info2 = Global.CombatData.GetPlayerCombatInfo(Global.Get<Inventory>().AccessoryId);
-                if (info2 != null)
-                    currentPlayerInfo.Add(info2);
+                var equippedInfo = Global.CombatData.GetPlayerCombatInfo(Global.Get<Inventory>().AccessoryId);
+                if (equippedInfo != null)
+                    currentPlayerInfo.Add(equippedInfo);
             }
 
             player.SetColor(ColorExtensions.HexToColor(GlobalVariables.ColorCheck(Session.FavoriteColor)));
@@ -559,9 +559,9 @@ namespace FendaTo.TextQuest
 
             if (playerHP <= 0)
             {
-                float victoryTime = (playerDefeatedCutscene ? playerDefeatedCutscene.Duration : 0f) +
+                float defeatTime = (playerDefeatedCutscene ? playerDefeatedCutscene.Duration : 0f) +
                 2f;
-                CombatView.ShowDeclaration(currentEnemyInfo.GetDefeatMessage(), victoryTime);
+                CombatView.ShowDeclaration(currentEnemyInfo.GetDefeatMessage(), defeatTime);
                 if (playerDefeatedCutscene)
                     playerDefeatedCutscene.Play();
                 else
@@ -654,7 +654,7 @@ namespace FendaTo.TextQuest
             playerAttackPattern = null;
             enemyAttackPattern = null;
 
-            EndRealTimeActionCoroutine(action, itemToUse);
+            EndRealTimeAction(action, itemToUse);
         }
 
         /// <summary>
@@ -665,7 +665,7 @@ namespace FendaTo.TextQuest
         /// </summary>
         /// <param name="action">Action.</param>
         /// <param name="item">Item.</param>
-        protected virtual void EndRealTimeActionCoroutine(CombatAction action, Item item)
+        protected virtual void EndRealTimeAction(CombatAction action, Item item)
         {
             currentPhase = CombatPhase.Battle_End;
             // Ties go to the player.
