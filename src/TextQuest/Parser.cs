@@ -902,7 +902,7 @@ namespace FendaTo.TextQuest
                 if (sentence.sentence[i].wordType.Contains(WordType.Determiner))
                 {
                     // Only the first determiner in the sentence is used.
-                    sentence.determiner = sentence.sentence[i] as TQWord;
+                    sentence.determiner = sentence.sentence[i];
                     break;
                 }
             }
@@ -927,7 +927,7 @@ namespace FendaTo.TextQuest
                 {
                     // The first number word is parsed as the quantity; ToInt is given 1,
                     // presumably the value used when parsing fails.
-                    sentence.quantity = (sentence.sentence[i]).word.ToInt(1);
+                    sentence.quantity = sentence.sentence[i].word.ToInt(1);
                     break;
                 }
             }
@@ -994,7 +994,7 @@ namespace FendaTo.TextQuest
                 {
                     if (sentence.sentence[i].wordType.Contains(WordType.Preposition))
                     {
-                        firstPrep = sentence.sentence[i] as TQWord;
+                        firstPrep = sentence.sentence[i];
                         break;
                     }
                     prepCount += 1;
@@ -1066,7 +1066,7 @@ namespace FendaTo.TextQuest
                         }
                         else
                         {
-                            sentence.doAdjectives.Add(sentence.sentence[i] as TQWord);
+                            sentence.doAdjectives.Add(sentence.sentence[i]);
                         }
                     }
                     else
@@ -1079,7 +1079,7 @@ namespace FendaTo.TextQuest
                         }
                         else
                         {
-                            sentence.doAdjectives.Add(sentence.sentence[i] as TQWord);
+                            sentence.doAdjectives.Add(sentence.sentence[i]);
                         }
                     }
                 }
@@ -1183,7 +1183,7 @@ namespace FendaTo.TextQuest
                 {
                     if (sentence.sentence[i].wordType.Contains(WordType.Preposition))
                     {
-                        prep = sentence.sentence[i] as TQWord;
+                        prep = sentence.sentence[i];
                         break;
                     }
                     prepCount += 1;
@@ -1198,7 +1198,7 @@ namespace FendaTo.TextQuest
                     {
                         if (sentence.sentence[i].wordType.Contains(WordType.Noun) && sentence.sentence[i] != sentence.verb)
                         {
-                            dirObj = sentence.sentence[i] as TQWord;
+                            dirObj = sentence.sentence[i];
                             break;
                         }
                     }
@@ -1209,7 +1209,7 @@ namespace FendaTo.TextQuest
                     {
                         if (sentence.sentence[i].wordType.Contains(WordType.Noun) && sentence.sentence[i] != sentence.verb)
                         {
-                            dirObj = sentence.sentence[i] as TQWord;
+                            dirObj = sentence.sentence[i];
                             break;
                         }
                     }
@@ -1502,7 +1502,7 @@ namespace FendaTo.TextQuest
                 {
                     if (sentence.sentence[i].wordType.Contains(WordType.Preposition))
                     {
-                        firstPrep = sentence.sentence[i] as TQWord;
+                        firstPrep = sentence.sentence[i];
                         break;
                     }
                     prepCount += 1;
@@ -1516,7 +1516,7 @@ namespace FendaTo.TextQuest
                 {
                     if (sentence.sentence[i].wordType.Contains(WordType.Noun))
                     {
-                        firstPrep = sentence.sentence[i] as TQWord;
+                        firstPrep = sentence.sentence[i];
                         break;
                     }
 
@@ -1728,7 +1728,7 @@ namespace FendaTo.TextQuest
                 {
                     if (sentence.sentence[i].wordType.Contains(WordType.Preposition))
                     {
-                        prep = sentence.sentence[i] as TQWord;
+                        prep = sentence.sentence[i];
                         break;
                     }
                     prepCount += 1;
