@@ -683,7 +683,7 @@ namespace FendaTo.TextQuest
             }
 
             // Starts true so a command word at the start of a sentence runs.
-            bool adjectivesValid = true;
+            bool commandAllowed = true;
 
             for (int i = 0; i < sentence.sentence.Count; i++)
             {
@@ -693,7 +693,7 @@ namespace FendaTo.TextQuest
                 {
                     // A command is only accepted when the word before it is an examine verb or a
                     // preposition, or when it is the first word.
-                    if (!adjectivesValid)
+                    if (!commandAllowed)
                     {
                         OutputResult("You used '" + sentence.sentence[i].word + "' in a way I don't understand.");
                         StopParser();
@@ -708,11 +708,11 @@ namespace FendaTo.TextQuest
                 }
                 else if (sentence.sentence[i].verbType == VerbType.Examine || sentence.sentence[i].wordType == WordType.Preposition)
                 {
-                    adjectivesValid = true;
+                    commandAllowed = true;
                 }
                 else
                 {
-                    adjectivesValid = false;
+                    commandAllowed = false;
                 }
             }
 
