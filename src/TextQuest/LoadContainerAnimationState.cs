@@ -15,9 +15,7 @@ namespace FendaTo.TextQuest
 		private Container ContainerOwner (Animator anim)
 		{
 			var animTools = anim.gameObject.GetComponent<FendaTo.Common.AnimationModule>();
-			var container = animTools.Owner as Container;
-
-			return container;
+			return animTools.Owner as Container;
 		}
 
 		public override void OnStateEnter (Animator animator, AnimatorStateInfo stateInfo, int layerIndex)

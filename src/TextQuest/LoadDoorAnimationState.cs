@@ -18,9 +18,7 @@ namespace FendaTo.TextQuest
 		private Door DoorOwner (Animator anim)
 		{
 			var animTools = anim.gameObject.GetComponent<FendaTo.Common.AnimationModule>();
-			var door = animTools.Owner as Door;
-
-			return door;
+			return animTools.Owner as Door;
 		}
 
 		public override void OnStateEnter (Animator animator, AnimatorStateInfo stateInfo, int layerIndex)

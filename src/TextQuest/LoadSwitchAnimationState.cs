@@ -17,9 +17,7 @@ namespace FendaTo.TextQuest
         private SwitchObject SwitchOwner(Animator anim)
         {
             var animTools = anim.gameObject.GetComponent<FendaTo.Common.AnimationModule>();
-			var sObject = animTools.Owner as SwitchObject;
-
-            return sObject;
+            return animTools.Owner as SwitchObject;
         }
 
 		public override void OnStateEnter (Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
