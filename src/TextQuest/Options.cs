@@ -56,8 +56,7 @@ namespace FendaTo.TextQuest
                 string value = GameSettings.GetString(SettingsUtility.SettingsId.KeyBindMoveForward, KeyCode.W.ToString(), SettingsUtility.SettingsType.Keys);
                 // Enum.Parse throws if the stored string is not a KeyCode name, so a hand-edited
                 // or stale setting fails here rather than falling back to W.
-                KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), value);
-                return k;
+                return (KeyCode)Enum.Parse(typeof(KeyCode), value);
             }
             set
             {
@@ -71,8 +70,7 @@ namespace FendaTo.TextQuest
             get
             {
                 string value = GameSettings.GetString(SettingsUtility.SettingsId.KeyBindMoveLeft, KeyCode.A.ToString(), SettingsUtility.SettingsType.Keys);
-                KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), value);
-                return k;
+                return (KeyCode)Enum.Parse(typeof(KeyCode), value);
             }
             set
             {
@@ -84,8 +82,7 @@ namespace FendaTo.TextQuest
             get
             {
                 string value = GameSettings.GetString(SettingsUtility.SettingsId.KeyBindMoveBackward, KeyCode.S.ToString(), SettingsUtility.SettingsType.Keys);
-                KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), value);
-                return k;
+                return (KeyCode)Enum.Parse(typeof(KeyCode), value);
             }
             set
             {
@@ -97,8 +94,7 @@ namespace FendaTo.TextQuest
             get
             {
                 string value = GameSettings.GetString(SettingsUtility.SettingsId.KeyBindMoveRight, KeyCode.D.ToString(), SettingsUtility.SettingsType.Keys);
-                KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), value);
-                return k;
+                return (KeyCode)Enum.Parse(typeof(KeyCode), value);
             }
             set
             {
@@ -110,8 +106,7 @@ namespace FendaTo.TextQuest
             get
             {
                 string value = GameSettings.GetString(SettingsUtility.SettingsId.KeyBindJump, KeyCode.Space.ToString(), SettingsUtility.SettingsType.Keys);
-                KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), value);
-                return k;
+                return (KeyCode)Enum.Parse(typeof(KeyCode), value);
             }
             set
             {
@@ -123,8 +118,7 @@ namespace FendaTo.TextQuest
             get
             {
                 string value = GameSettings.GetString(SettingsUtility.SettingsId.KeyBindCrouch, KeyCode.LeftControl.ToString(), SettingsUtility.SettingsType.Keys);
-                KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), value);
-                return k;
+                return (KeyCode)Enum.Parse(typeof(KeyCode), value);
             }
             set
             {
@@ -136,8 +130,7 @@ namespace FendaTo.TextQuest
             get
             {
                 string value = GameSettings.GetString(SettingsUtility.SettingsId.KeyBindSprint, KeyCode.LeftShift.ToString(), SettingsUtility.SettingsType.Keys);
-                KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), value);
-                return k;
+                return (KeyCode)Enum.Parse(typeof(KeyCode), value);
             }
             set
             {
@@ -149,8 +142,7 @@ namespace FendaTo.TextQuest
             get
             {
                 string value = GameSettings.GetString(SettingsUtility.SettingsId.KeyBindPause, KeyCode.Escape.ToString(), SettingsUtility.SettingsType.Keys);
-                KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), value);
-                return k;
+                return (KeyCode)Enum.Parse(typeof(KeyCode), value);
             }
             set
             {
@@ -162,8 +154,7 @@ namespace FendaTo.TextQuest
             get
             {
                 string value = GameSettings.GetString(SettingsUtility.SettingsId.KeyBindInteract, KeyCode.E.ToString(), SettingsUtility.SettingsType.Keys);
-                KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), value);
-                return k;
+                return (KeyCode)Enum.Parse(typeof(KeyCode), value);
             }
             set
             {
@@ -175,8 +166,7 @@ namespace FendaTo.TextQuest
             get
             {
                 string value = GameSettings.GetString(SettingsUtility.SettingsId.KeyBindOpenInput, KeyCode.Return.ToString(), SettingsUtility.SettingsType.Keys);
-                KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), value);
-                return k;
+                return (KeyCode)Enum.Parse(typeof(KeyCode), value);
             }
             set
             {
@@ -188,8 +178,7 @@ namespace FendaTo.TextQuest
             get
             {
                 string value = GameSettings.GetString(SettingsUtility.SettingsId.KeyBindInventory, KeyCode.I.ToString(), SettingsUtility.SettingsType.Keys);
-                KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), value);
-                return k;
+                return (KeyCode)Enum.Parse(typeof(KeyCode), value);
             }
             set
             {
@@ -201,8 +190,7 @@ namespace FendaTo.TextQuest
             get
             {
                 string value = GameSettings.GetString(SettingsUtility.SettingsId.KeyBindHelp, KeyCode.H.ToString(), SettingsUtility.SettingsType.Keys);
-                KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), value);
-                return k;
+                return (KeyCode)Enum.Parse(typeof(KeyCode), value);
             }
             set
             {
@@ -214,8 +202,7 @@ namespace FendaTo.TextQuest
             get
             {
                 string value = GameSettings.GetString(SettingsUtility.SettingsId.KeyBindVerbs, KeyCode.V.ToString(), SettingsUtility.SettingsType.Keys);
-                KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), value);
-                return k;
+                return (KeyCode)Enum.Parse(typeof(KeyCode), value);
             }
             set
             {
@@ -289,13 +276,11 @@ namespace FendaTo.TextQuest
                 // Unlike the key bindings, the filter mode is kept directly in PlayerPrefs.
                 string value = PlayerPrefs.GetString(KEY_FONT_FILTER, FontRenderingDefault);
                 // Throws if the stored string is not a FilterMode name.
-                FilterMode mode = (FilterMode)Enum.Parse(typeof(FilterMode), value);
-                return mode;
+                return (FilterMode)Enum.Parse(typeof(FilterMode), value);
             }
             set
             {
-                string sValue = value.ToString();
-                PlayerPrefs.SetString(KEY_FONT_FILTER, sValue);
+                PlayerPrefs.SetString(KEY_FONT_FILTER, value.ToString());
             }
         }
     }
