@@ -23,8 +23,8 @@ namespace FendaTo.TextQuest
 		    Ray ray = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0f));
 		    if (Physics.Raycast(ray, out hit, Global.Hero.interaction.interactRange))
 		    {
-			    var hitObject = hit.transform.gameObject.layer;
-			    if (hitObject == 9) // interactable
+			    var hitLayer = hit.transform.gameObject.layer;
+			    if (hitLayer == GlobalVariables.LayerInteractive)
 			    {
 				    var owner = hit.transform.GetComponent<CollisionModule>().Owner;
 
