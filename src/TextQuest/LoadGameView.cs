@@ -196,24 +196,24 @@ namespace FendaTo.TextQuest
         private void GenerateButtons()
         {
             var files = SessionUtility.SaveFiles;
-            foreach (string t in files)
+            foreach (string filePath in files)
             {
                 var saveButton = PoolManager.Request<SaveGameButton>(saveButtonPrefab, buttonGrid.transform);
 
-                var session = JsonParser.Parse(FileManager.ReadEncryptedFile(t)).GetObject("session");
+                var session = JsonParser.Parse(FileManager.ReadEncryptedFile(filePath)).GetObject("session");
                 var name = session.GetStringValue("name");
                 var favoriteColor = session.GetStringValue("favorite-color");
                 var difficulty = session.GetStringValue("difficulty");
                 var level = session.GetStringValue("level");
                 
-                saveButton.SaveFilePath = t;
+                saveButton.SaveFilePath = filePath;
                 // Any file whose path contains "autosave" is labelled "Autosave" in place of the
                 // player name stored in the file.
-                saveButton.Name = t.Contains("autosave") ? "Autosave" : name;
+                saveButton.Name = filePath.Contains("autosave") ? "Autosave" : name;
                 saveButton.Color = favoriteColor;
                 saveButton.Difficulty = difficulty;
                 saveButton.Level = level;
-                saveButton.Date = FileManager.GetFileWriteTime(t);
+                saveButton.Date = FileManager.GetFileWriteTime(filePath);
 
                 saveButtons.Add(saveButton);
 
