@@ -153,7 +153,7 @@ namespace FendaTo.TextQuest
 		public static TQWord GetDirection(Sentence sentence)
 		{
 			List<TQWord> uniqueWords = new List<TQWord>();
-			List<TQWord> Adjectives = new List<TQWord>();
+			List<TQWord> verbWords = new List<TQWord>();
 
 			for (int i = 0; i < sentence.sentence.Count; i++)
 			{
@@ -170,11 +170,11 @@ namespace FendaTo.TextQuest
 				}
 				else
 				{
-					Adjectives.Add(sentence.sentence[i]);
+					verbWords.Add(sentence.sentence[i]);
 				}
 			}
 
-			return uniqueWords.Count > 0 ? uniqueWords[0] : Adjectives.Count > 0 ? Adjectives[0] : null;
+			return uniqueWords.Count > 0 ? uniqueWords[0] : verbWords.Count > 0 ? verbWords[0] : null;
 		}
 
 		/// <summary>
