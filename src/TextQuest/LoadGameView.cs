@@ -181,9 +181,9 @@ namespace FendaTo.TextQuest
         private void OnBackButtonClicked()
         {
             ResetSelection();
-            // A current level of 0 is treated the same as the main menu, so Back returns to
+            // A current level of None is treated the same as the main menu, so Back returns to
             // MainView.
-            if (TextQuestSceneLoader.CurrentLevel == LevelId.MainMenu || TextQuestSceneLoader.CurrentLevel == 0)
+            if (TextQuestSceneLoader.CurrentLevel == LevelId.MainMenu || TextQuestSceneLoader.CurrentLevel == LevelId.None)
             {
                 UI.Open<MainView>();
             }
